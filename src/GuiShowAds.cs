@@ -1,0 +1,134 @@
+using UnityEngine;
+
+/// <summary>
+/// Counts free-driving time and, after _TimeToShowAds seconds, shows a countdown popup before
+/// playing a rewarded video; it only lives while the mission type is 0.
+/// </summary>
+public class GuiShowAds : MonoBehaviour, IBXListener
+{
+	#region Serialize Variables
+	[SerializeField]
+	private TextMesh _textAdvertisment;
+	[SerializeField]
+	private GameObject _container;
+	[SerializeField]
+	private float _TimeToShowAds = 300f;
+	[SerializeField]
+	private float _popupTime = 3f;
+	#endregion
+
+	#region Other Variables
+	private bool _showAd = false;
+	private float _contTimeToShow = 0f;
+	private float _contPopupTime = 0f;
+	private bool _hayvideo = false;
+	#endregion
+
+	#region Monobehaviours Methods
+	private void Start()
+	{
+		GetComponent<Animation>().PlayQueued("AnimationText");
+		BxAds.GetInstance().AddListener(this);
+		_container.SetActive(false);
+
+		// Init runs from a callback, so it may fire after the first Update calls.
+		GooglePlayServicesHandler.Instance.GetPlayerStatType(Init);
+	}
+
+	/// <summary>
+	/// The computed availability stays in a local and is never stored, so _hayvideo keeps its false
+	/// default.
+	/// </summary>
+	private void Init(ePlayerStatType player)
+	{
+		bool rewardAvaibleToShow = false;
+		rewardAvaibleToShow = BxAds.GetInstance().IsRewardedAdAvailableToShow();
+		if (Main.Instance.PlayerStatsNoAds)
+		{
+			if (player == ePlayerStatType.highNPSpenders || player == ePlayerStatType.lowNPSpenders)
+			{
+				rewardAvaibleToShow = false;
+			}
+		}
+	}
+
+	private void Update()
+	{
+		// Any mission type other than 0 destroys this object on the first frame, which also
+		// removes the ad listener through OnDestroy.
+		if ((int)Game.Instance.MissionManager.MissionInfo.MissionType == 0)
+		{
+			_contTimeToShow += Time.deltaTime;
+			if (_contTimeToShow > _TimeToShowAds)
+			{
+				if (_contPopupTime < _popupTime)
+				{
+					if (!_container.activeSelf)
+					{
+						// With no video ready both timers restart, so the check repeats after
+						// another full _TimeToShowAds wait.
+						if (_hayvideo)
+						{
+							_container.SetActive(true);
+							return;
+						}
+						_contPopupTime = 0f;
+						_contTimeToShow = 0f;
+					}
+					else
+					{
+						_contPopupTime += Time.deltaTime;
+						// The countdown truncates toward zero: with a _popupTime of 3 and 0.4 s
+						// elapsed it shows 2.
+						_textAdvertisment.text = Configuration.Instance.GetLanguageValue("show_ad_in") + ((int)(_popupTime - _contPopupTime)).ToString() + Configuration.Instance.GetLanguageValue("seconds");
+					}
+				}
+				else if (!_showAd)
+				{
+					_showAd = true;
+					BxAds.GetInstance().ShowRewardedAd("GuiShowAds");
+				}
+			}
+		}
+		else
+		{
+			Destroy(gameObject);
+		}
+	}
+
+	private void OnDestroy()
+	{
+		BxAds.GetInstance().RemoveListener(this);
+	}
+	#endregion
+
+	#region BxAds
+	public void onAdLoadClosed() { }
+
+	public void onAdWinClosed() { }
+
+	public void onAdLoseClosed() { }
+
+	public void onAdExitClosed() { }
+
+	/// <summary>
+	/// Timers reset only when a reward was earned; otherwise _showAd stays true and no further ad
+	/// is requested.
+	/// </summary>
+	public void onAdRewardedClosed(bool pValue)
+	{
+		if (_showAd && pValue)
+		{
+			_showAd = false;
+			_contPopupTime = 0f;
+			_contTimeToShow = 0f;
+			_container.SetActive(false);
+		}
+	}
+
+	public void onConsentResult(bool hasChanged, bool currentValue, bool restartApp) { }
+
+	public void onAdsServerRequestCompleted() { }
+
+	#endregion
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members; nothing shown here uses it.
+/// </summary>
+internal class JObject
+{
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class SpeedRadarController : MonoBehaviour {
+	[SerializeField] private RadarController[] _radares;
+
+	private GuiMinimap _gm;
+
+	// Use this for initialization
+	void Start () {
+		_gm = FindObjectOfType<GuiMinimap>();
+	}
+
+	void Update () {
+	}
+
+	/// <summary>
+	/// Finds the radars again on every call, so it picks up any added or removed since the last
+	/// call.
+	/// </summary>
+	public RadarController[] getRadares() {
+		_radares = GetComponentsInChildren<RadarController>();
+		return _radares;
+	}
+}
