@@ -24,7 +24,7 @@ public class ButtonCrossPromotion : Gui
 
     private int _index;
     private bool _initiated;
-    private bool _showCrossPromotion;
+    private bool _showCrossPromotion = true;
     private string _url;
 
     [SerializeField]

@@ -275,11 +275,11 @@ public class GuiCarSelection : MonoBehaviour
         bool _show = false;
         System.DateTime _date = System.DateTime.Now;
         if (_date.DayOfWeek == System.DayOfWeek.Saturday || _date.DayOfWeek == System.DayOfWeek.Sunday) {
-            WeekendPackManager.Instance.getCurrentPack();
+            Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
 
             // Shown at most once per session and not at all once the current weekend offer is
             // flagged in PlayerPrefs.
-            if (WeekendPackManager.Instance.RemoteInformation.Weekend_offer_enabled &&
+            if (Newtonsoft.Json.Linq.WeekendPackManager.Instance.RemoteInformation.Weekend_offer_enabled &&
                 !Configuration.Instance.ShowWeekendOfferInSession &&
                 !(PlayerPrefs.GetInt("OfferActualWeekendOffer", 0) == 1))
             {

@@ -101,7 +101,7 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
         // a purchase, the fields below keep their defaults.
         if (PlayerPrefs.GetInt("BuyActualWeekendOffer", 0) != 1)
         {
-            _wp = WeekendPackManager.Instance.getCurrentPack();
+            _wp = Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
             
             if (!_wp.IsNull)
             {
@@ -169,7 +169,7 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
 
         //********Aplicando detalles a los botones**********
 
-        _wp = WeekendPackManager.Instance.getCurrentPack();
+        _wp = Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
 
         //verificar la oferta semanal y actualizar precio
         if (!_wp.IsNull)
@@ -650,7 +650,7 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
             _btnBuyPressed.GetBtn().SetActive(false);
             // With the default offer rotation, the purchased type is recorded so that pack is not
             // offered again. Custom remote offers skip this.
-            if (!WeekendPackManager.Instance.RemoteInformation.Weekend_offer_custom)
+            if (!Newtonsoft.Json.Linq.WeekendPackManager.Instance.RemoteInformation.Weekend_offer_custom)
             {
                 switch (PlayerPrefs.GetInt("WeekendOfferType", 1))
                 {
@@ -1053,9 +1053,9 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
                                 {
                                     noshow = true;
                                 }
-                                else if (WeekendPackManager.Instance.getCurrentPack().IsNull ||
-                                    !WeekendPackManager.Instance.RemoteInformation.Weekend_offer_enabled ||
-                                    (WeekendPackManager.Instance.buyAllPacks() && !WeekendPackManager.Instance.RemoteInformation.Weekend_offer_custom) ||
+                                else if (Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack().IsNull ||
+                                    !Newtonsoft.Json.Linq.WeekendPackManager.Instance.RemoteInformation.Weekend_offer_enabled ||
+                                    (Newtonsoft.Json.Linq.WeekendPackManager.Instance.buyAllPacks() && !Newtonsoft.Json.Linq.WeekendPackManager.Instance.RemoteInformation.Weekend_offer_custom) ||
                                      PlayerPrefs.GetInt("BuyActualWeekendOffer", 0) == 1)
                                 {
                                     noshow = true;

@@ -28,13 +28,13 @@ public class IdentificatorTextStore : MonoBehaviour
 	private float _price;
 
 	/// <summary>
-	/// While a weekend pack is current, its PackPrice from 1 to 4 replaces the serialized ID; any
-	/// other value keeps the ID set in the inspector.
+	/// On the weekend offer's button, the current pack's PackPrice from 1 to 4 replaces the
+	/// serialized ID; any other value, and any other button, keeps the ID set in the inspector.
 	/// </summary>
 	private void Start()
 	{
 		WeekendPack weekendPack = WeekendPackManager.Instance.getCurrentPack();
-		if(weekendPack != null)
+		if(weekendPack != null && ID.StartsWith("WeekendOffer"))
 		{
 			switch(weekendPack.PackPrice)
 			{

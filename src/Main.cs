@@ -240,7 +240,7 @@ public class Main : MonoBehaviour, IBXListener
         NotificationsAdapter.GetInstance().updateNotification("DailyNotification", "Drive for Speed", BxAds.GetInstance().GetLanguageValue("notificationdefault"), null, false, days, 1, 0, 0, "ic_stat_notify_msg", null, null, 0xff0000);
 
         DateTime date = System.DateTime.Now;
-        if (WeekendPackManager.Instance.RemoteInformation.Weekend_offer_enabled && PlayerPrefs.GetInt("BuyWeekendOffer", 0) == 0 && date.DayOfWeek < DayOfWeek.Saturday)
+        if (Newtonsoft.Json.Linq.WeekendPackManager.Instance.RemoteInformation.Weekend_offer_enabled && PlayerPrefs.GetInt("BuyWeekendOffer", 0) == 0 && date.DayOfWeek < DayOfWeek.Saturday)
         {
             // Milliseconds until Saturday 12:00, ignoring minutes: Wednesday (3) at 15:00 gives 72
             // h minus 3 h, which is 69 h. Sunday counts as 6 days ahead.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class SpeedRadarController : MonoBehaviour {
 	[SerializeField] private RadarController[] _radares;
@@ -17,8 +18,8 @@ public class SpeedRadarController : MonoBehaviour {
 	/// Finds the radars again on every call, so it picks up any added or removed since the last
 	/// call.
 	/// </summary>
-	public RadarController[] getRadares() {
+	public List<RadarController> getRadares() {
 		_radares = GetComponentsInChildren<RadarController>();
-		return _radares;
+		return new List<RadarController>(_radares);
 	}
 }

@@ -1,0 +1,166 @@
+// The start of the game: does Unity's part. Boot names the data folder, registers the scene table,
+// hands the placeholders to PrefabsList, loads the first scene; Run executes one typed command
+// (the user's touches, keys and physics events handed to the engine stand-in) and returns its output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static class Boot
+    {
+        public const string DefaultConfigUrl = "http://127.0.0.1:8642/";
+        public const string Help = "commands: frames N | tap NAME | hold NAME | release | key KEY | trigger NAME OTHER | collide NAME OTHER | screen | quit";
+
+        static readonly Vector2 Pointer = new Vector2(400, 240);
+        static GameObject _held;
+
+        /// <summary>Starts the game as the player's phone would: data folder, scenes, prefabs, first scene.</summary>
+        public static void Start(string dataDir, string configUrl)
+        {
+            Directory.CreateDirectory(dataDir);
+            EngineHost.DataPath = dataDir;
+            _held = null;
+            Scenes.ConfigUrl = configUrl;
+            Scenes.Register();
+            EngineHost.LoadFirstScene(Scenes.First);
+            // Nothing in the game starts the properties fetch: the start does, once the first scene stands.
+            Object.FindObjectOfType<BxServerStandalone>().Initialize();
+        }
+
+        /// <summary>Executes one typed command; returns what it prints (empty for most).</summary>
+        public static string Run(string command)
+        {
+            string[] w = command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) return "";
+            try
+            {
+                switch (w[0])
+                {
+                    case "frames" when w.Length == 2 && int.TryParse(w[1], out int n):
+                        for (int i = 0; i < n; i++) Frame();
+                        return "";
+                    case "tap" when w.Length == 2:
+                        return Tap(w[1]);
+                    case "hold" when w.Length == 2:
+                        return Hold(w[1]);
+                    case "release" when w.Length == 1:
+                        return Release();
+                    case "key" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode k):
+                        EngineHost.Key(k);
+                        Frame();
+                        return "";
+                    case "trigger" when w.Length == 3:
+                        return Meet(w[1], w[2], "OnTriggerEnter", false);
+                    case "collide" when w.Length == 3:
+                        return Meet(w[1], w[2], "OnCollisionEnter", true);
+                    case "screen" when w.Length == 1:
+                        return EngineHost.Screen().TrimEnd('\n');
+                    case "dbg":
+                        return string.Join("\n", EngineHost.AllObjects().Select(g => EngineHost.Path(g) + (g.activeInHierarchy ? "" : " (inactive)") + " : " + string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name))));
+                    case "quit":
+                        return "";
+                }
+            }
+            catch (Exception e)
+            {
+                return "error: " + e;
+            }
+            return Help;
+        }
+
+        // One frame; a held touch stays down across it.
+        static void Frame()
+        {
+            if (_held != null)
+            {
+                EngineHost.PointerTarget = _held;
+                EngineHost.Touch(TouchPhase.Stationary, Pointer);
+            }
+            EngineHost.Frame();
+        }
+
+        static string Tap(string name)
+        {
+            GameObject go = EngineHost.FindActive(name);
+            if (go == null) return "no active object " + name;
+            EngineHost.PointerTarget = go;
+            EngineHost.Touch(TouchPhase.Began, Pointer);
+            EngineHost.Frame();
+            EngineHost.PointerTarget = go;
+            EngineHost.Touch(TouchPhase.Ended, Pointer);
+            EngineHost.Frame();
+            EngineHost.PointerTarget = _held;
+            return "";
+        }
+
+        static string Hold(string name)
+        {
+            GameObject go = EngineHost.FindActive(name);
+            if (go == null) return "no active object " + name;
+            _held = go;
+            EngineHost.PointerTarget = go;
+            EngineHost.Touch(TouchPhase.Began, Pointer);
+            EngineHost.Frame();
+            return "";
+        }
+
+        static string Release()
+        {
+            if (_held == null) return "nothing held";
+            EngineHost.PointerTarget = _held;
+            EngineHost.Touch(TouchPhase.Ended, Pointer);
+            _held = null;
+            EngineHost.Frame();
+            EngineHost.PointerTarget = null;
+            return "";
+        }
+
+        // The physics event when two objects meet: each side's components hear of the other's collider.
+        static string Meet(string name, string other, string message, bool collision)
+        {
+            GameObject a = EngineHost.FindActive(name), b = EngineHost.FindActive(other);
+            if (a == null || b == null) return "no active object " + (a == null ? name : other);
+            Deliver(a, message, collision ? (object)Hit(a, b) : ColliderOf(b));
+            Deliver(b, message, collision ? (object)Hit(b, a) : ColliderOf(a));
+            EngineHost.Frame();
+            return "";
+        }
+
+        // A physics event needs a collider on both sides: an object without one gets one, as the editor would give it.
+        static Collider ColliderOf(GameObject go)
+        {
+            return go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>();
+        }
+
+        // What `me` learns when `other` hits it: the other's collider, a contact between them and
+        // the speed of one against the other.
+        static Collision Hit(GameObject me, GameObject other)
+        {
+            Vector3 normal = me.transform.position - other.transform.position;
+            normal.y = 0;
+            normal = normal == Vector3.zero ? Vector3.forward : normal.normalized;
+            Rigidbody ra = me.GetComponentInParent<Rigidbody>(), rb = other.GetComponentInParent<Rigidbody>();
+            return new Collision
+            {
+                collider = ColliderOf(other),
+                contacts = new[] { new ContactPoint { point = (me.transform.position + other.transform.position) * 0.5f, normal = normal } },
+                relativeVelocity = (rb != null ? rb.velocity : Vector3.zero) - (ra != null ? ra.velocity : Vector3.zero),
+            };
+        }
+
+        static void Deliver(GameObject go, string message, object arg)
+        {
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>().ToList())
+            {
+                MethodInfo m = mb.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (m == null || !mb.enabled) continue;
+                m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
+            }
+        }
+    }
+}

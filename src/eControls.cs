@@ -1,0 +1,8 @@
+/// <summary>
+/// How the car is steered on screen.
+/// </summary>
+public enum eControls
+{
+    Arrows,
+    SteeringWheel
+}

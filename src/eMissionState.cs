@@ -1,0 +1,9 @@
+/// <summary>
+/// A mission is available once the one before it is completed.
+/// </summary>
+public enum eMissionState
+{
+    locked,
+    available,
+    completed
+}

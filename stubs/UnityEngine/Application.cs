@@ -1,0 +1,67 @@
+// Stand-in for the Unity engine's Application, Debug (writes to standard output), Resources (blank placeholders)
+// and WWW (no network: a blank texture).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+
+    public static class Application
+    {
+        public static string persistentDataPath => EngineHost.DataPath;
+        public static string dataPath => EngineHost.DataPath;
+        public static int targetFrameRate { get; set; } = -1;
+        public static void Quit() => Debug.Log("Application.Quit");
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild => false;
+        public static void Log(object m) => Console.WriteLine(m);
+        public static void Log(object m, Object context) => Console.WriteLine(m);
+        public static void LogWarning(object m) => Console.WriteLine("Warning: " + m);
+        public static void LogWarning(object m, Object context) => LogWarning(m);
+        public static void LogError(object m) => Console.WriteLine("Error: " + m);
+        public static void LogError(object m, Object context) => LogError(m);
+        public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
+        public static void DrawRay(Vector3 a, Vector3 d) { }
+        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
+    }
+
+    // The art is not in the repo: Resources.Load gives a blank placeholder named after the path's last part.
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+        public static Object Load(string path) => Load(path, typeof(GameObject));
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path, Type t)
+        {
+            if (loaded.TryGetValue((path, t), out var o) && o) return o;
+            string n = path.Substring(path.LastIndexOf('/') + 1);
+            if (t == typeof(GameObject) || t == typeof(Object)) o = EngineHost.MakePrefab(n);
+            else if (typeof(Component).IsAssignableFrom(t)) o = EngineHost.MakePrefab(n).GetComponent(t);
+            else if (t == typeof(Texture2D)) o = new Texture2D(1, 1) { name = n };
+            else if (t == typeof(Material)) o = new Material((Shader)null) { name = n };
+            else { o = (Object)Activator.CreateInstance(t, true); o.name = n; }
+            return loaded[(path, t)] = o;
+        }
+        internal static void Reset() => loaded.Clear();
+    }
+
+    public class WWW
+    {
+        public WWW(string url) { this.url = url; }
+        public string url { get; }
+        public Texture2D texture => new Texture2D(8, 8) { name = url };
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI): Text, Image, Button and InputField as holders.
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+        public Font font { get; set; }
+    }
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
+    public class Button : Behaviour { }
+    public class InputField : Behaviour
+    {
+        string value = "";
+        public string text { get => value; set => this.value = value ?? ""; }
+    }
+}
