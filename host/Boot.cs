@@ -14,7 +14,7 @@ namespace Host
     public static class Boot
     {
         public const string DefaultConfigUrl = "http://127.0.0.1:8642/";
-        public const string Help = "commands: frames N | tap NAME | hold NAME | release | key KEY | trigger NAME OTHER | collide NAME OTHER | screen | quit";
+        public const string Help = "commands: frames N | tap NAME [N] | hold NAME [N] | release | key KEY | trigger NAME OTHER | collide NAME OTHER | screen | quit";
 
         static readonly Vector2 Pointer = new Vector2(400, 240);
         static GameObject _held;
@@ -44,14 +44,16 @@ namespace Host
                     case "frames" when w.Length == 2 && int.TryParse(w[1], out int n):
                         for (int i = 0; i < n; i++) Frame();
                         return "";
-                    case "tap" when w.Length == 2:
-                        return Tap(w[1]);
-                    case "hold" when w.Length == 2:
-                        return Hold(w[1]);
+                    case "tap" when w.Length == 2 || w.Length == 3:
+                        return Tap(Find(w));
+                    case "hold" when w.Length == 2 || w.Length == 3:
+                        return Hold(Find(w));
                     case "release" when w.Length == 1:
                         return Release();
                     case "key" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode k):
+                        // Down for one frame, up in the next (GetKeyDown, then GetKeyUp).
                         EngineHost.Key(k);
+                        Frame();
                         Frame();
                         return "";
                     case "trigger" when w.Length == 3:
@@ -60,8 +62,6 @@ namespace Host
                         return Meet(w[1], w[2], "OnCollisionEnter", true);
                     case "screen" when w.Length == 1:
                         return EngineHost.Screen().TrimEnd('\n');
-                    case "dbg":
-                        return string.Join("\n", EngineHost.AllObjects().Select(g => EngineHost.Path(g) + (g.activeInHierarchy ? "" : " (inactive)") + " : " + string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name))));
                     case "quit":
                         return "";
                 }
@@ -84,10 +84,17 @@ namespace Host
             EngineHost.Frame();
         }
 
-        static string Tap(string name)
+        // NAME, or NAME N: the N-th (from 1) active object of that name, for screens that list copies.
+        static GameObject Find(string[] w)
         {
-            GameObject go = EngineHost.FindActive(name);
-            if (go == null) return "no active object " + name;
+            int n = 1;
+            if (w.Length == 3 && !int.TryParse(w[2], out n)) return null;
+            return EngineHost.AllObjects().Where(g => g.name == w[1] && g.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+        }
+
+        static string Tap(GameObject go)
+        {
+            if (go == null) return "no such active object";
             EngineHost.PointerTarget = go;
             EngineHost.Touch(TouchPhase.Began, Pointer);
             EngineHost.Frame();
@@ -98,10 +105,9 @@ namespace Host
             return "";
         }
 
-        static string Hold(string name)
+        static string Hold(GameObject go)
         {
-            GameObject go = EngineHost.FindActive(name);
-            if (go == null) return "no active object " + name;
+            if (go == null) return "no such active object";
             _held = go;
             EngineHost.PointerTarget = go;
             EngineHost.Touch(TouchPhase.Began, Pointer);
@@ -158,7 +164,7 @@ namespace Host
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>().ToList())
             {
                 MethodInfo m = mb.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (m == null || !mb.enabled) continue;
+                if (m == null) continue;
                 m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
             }
         }

@@ -29,7 +29,7 @@ namespace Host
             return Prefabs.Part(parent != null ? parent.gameObject : null, name);
         }
 
-        static GameObject Camera(string name, Transform parent, string tag = "Untagged")
+        static GameObject MakeCamera(string name, Transform parent, string tag = "Untagged")
         {
             GameObject cam = new GameObject(name, typeof(Camera));
             cam.tag = tag;
@@ -44,9 +44,8 @@ namespace Host
             Prefabs.FillList(Place("PrefabsList").GetComponent<PrefabsList>());
             Place("GooglePlayServicesHandler");
             Place("FirebaseRemoteConfigManager");
-            Place("FirebaseAnalyticsManager");
             Place("NotificationsAdapter");
-            Camera("GuiCamera", Place("GuiManager").transform);
+            Place("GuiManager");
 
             GameObject server = Place("BxServerStandalone");
             Prefabs.Set(server.GetComponent<BxServerStandalone>(), "_url", ConfigUrl);
@@ -57,9 +56,17 @@ namespace Host
         static void BuildLoadResources()
         {
             GameObject main = Place("Main");
-            main.AddComponent<MissionManager>();
+            Missions.Fill(main.AddComponent<MissionManager>());
             Place("SoundManager", main.transform);
             new GameObject("WeekendPackManager", typeof(Newtonsoft.Json.Linq.WeekendPackManager)).transform.SetParent(main.transform, false);
+            GameObject gifts = Place("SecretsGiftsManager", main.transform);
+            foreach (eZone zone in System.Enum.GetValues(typeof(eZone)))
+            {
+                GameObject gift = Place("SecretGift", gifts.transform);
+                gift.name = "SecretGift_" + zone;
+                gift.transform.position = new Vector3(100f * (int)zone - 500f, 0f, 40f * ((int)zone % 3) - 40f);
+                Prefabs.Set(gift.GetComponent<SecretGift>(), "zone", zone);
+            }
             Place("ResourcesLoader");
         }
 
@@ -67,9 +74,8 @@ namespace Host
         static void BuildMenu()
         {
             GameObject stand = Place("GuiCarPosition");
-            Camera("CarCamera", stand.transform).AddComponent<DragMouseOrbit>();
+            MakeCamera("CarCamera", stand.transform).AddComponent<DragMouseOrbit>();
             Place("FadeScreen");
-            Place("SecretsGiftsManager");
         }
 
         // The mission selection: the fade; GuiManager opens GuiMissionSelection.
@@ -78,10 +84,32 @@ namespace Host
             Place("FadeScreen");
         }
 
+        // The city: the game, the player's spawn point, the chase camera, the traffic, the mission
+        // accesses, the free-ride challenges, the quests and a speed camera.
         static void BuildInGame()
         {
+            Place("Game");
+            Place("PlayerSpawnPoint");
+            MakeCamera("Main Camera", null, "MainCamera").AddComponent<CarCamerasController>();
             Place("FadeScreen");
-            Camera("Main Camera", null, "MainCamera");
+            Place("SpawnPointHandler");
+            Place("IaCarList");
+            Place("GPSWaypointsController");
+            Place("QuestManager");
+            GameObject access = Place("MissionsAccessController");
+            int n = 0;
+            foreach (Transform point in access.transform) point.position = new Vector3(60f * ++n, 0f, 120f);
+            GameObject challenges = Place("MissionsFreeRideManager");
+            n = 0;
+            foreach (string challenge in new[] { "AccessMissionDrift", "AccessMissionVelocity", "AccessMissionBills", "AccessMissionFootball" })
+            {
+                GameObject point = Place(challenge, challenges.transform);
+                point.transform.position = new Vector3(-60f * ++n, 0f, 120f);
+                point.AddComponent<BoxCollider>().isTrigger = true;
+            }
+            GameObject radar = Place("RadarController", Place("SpeedRadarController").transform);
+            radar.transform.position = new Vector3(1.3f, 0f, 300f);
+            radar.AddComponent<BoxCollider>().isTrigger = true;
         }
     }
 }

@@ -51,12 +51,12 @@ public class CarController : MonoBehaviour
 	private float _groundHeight;
 	private Rigidbody _rigidbody;
 
+	private float _throttle;
+	private float _steer;
 	/// <summary>
-	/// Inputs applied in the last step.
+	/// Brake applied in the last step (the brake lights follow it).
 	/// </summary>
-	public float throttle;
 	public float brake;
-	public float steer;
 
 	public eCar CarType { get { return _carType; } }
 	public eCarClass CarClass { get { return _carClass; } }
@@ -75,14 +75,9 @@ public class CarController : MonoBehaviour
 		get { return Mathf.Abs(_speed); }
 	}
 
-	public string Gear
-	{
-		get { return Controls != null ? Controls.gearInput : "N"; }
-	}
-
 	public bool IsDrifting
 	{
-		get { return VeloKmh >= _driftMinSpeed && Mathf.Abs(steer) >= 0.8f && IsGrounded; }
+		get { return VeloKmh >= _driftMinSpeed && Mathf.Abs(_steer) >= 0.8f && IsGrounded; }
 	}
 
 	public bool IsGrounded
@@ -125,26 +120,26 @@ public class CarController : MonoBehaviour
 	{
 		float dt = Time.deltaTime;
 		ControlsManager.CarControls controls = Controls;
-		throttle = controls != null ? Mathf.Clamp01(controls.throttleInput) : 0;
+		_throttle = controls != null ? Mathf.Clamp01(controls.throttleInput) : 0;
 		brake = controls != null ? Mathf.Clamp01(controls.brakeInput) : 0;
-		steer = controls != null ? Mathf.Clamp(controls.steerInput, -1, 1) : 0;
+		_steer = controls != null ? Mathf.Clamp(controls.steerInput, -1, 1) : 0;
 
 		if (controls != null && _canShift && Mathf.Abs(_speed) < 1f)
 		{
-			if (brake > 0 && throttle == 0)
+			if (brake > 0 && _throttle == 0)
 			{
 				controls.gearInput = "R";
 			}
-			else if (throttle > 0)
+			else if (_throttle > 0)
 			{
 				controls.gearInput = "D";
 			}
 		}
 
-		string gear = Gear;
+		string gear = controls != null ? controls.gearInput : "N";
 		// In reverse the brake pedal drives backwards and the throttle brakes.
-		float drive = gear == "D" ? throttle : gear == "R" ? -brake : 0;
-		float slow = gear == "R" ? throttle : brake;
+		float drive = gear == "D" ? _throttle : gear == "R" ? -brake : 0;
+		float slow = gear == "R" ? _throttle : brake;
 		if (gear == "P")
 		{
 			_speed = 0;
@@ -154,7 +149,7 @@ public class CarController : MonoBehaviour
 		_speed = Mathf.MoveTowards(_speed, 0, deceleration * dt);
 		_speed = Mathf.Clamp(_speed, -_maxReverseSpeed, _maxSpeed);
 
-		float yawRate = steer * _steerSpeed * Mathf.Clamp01(Mathf.Abs(_speed) / 30f) * Mathf.Sign(_speed);
+		float yawRate = _steer * _steerSpeed * Mathf.Clamp01(Mathf.Abs(_speed) / 30f) * Mathf.Sign(_speed);
 
 		if (IsGrounded && _verticalSpeed <= 0)
 		{

@@ -8,9 +8,9 @@ using Firebase.Analytics;
 
 /// <summary>
 /// The player's settings and progress kept in PlayerPrefs, the texts of the chosen language, and the
-/// state that lasts one session.
+/// state that lasts one session (this object's life: it is kept across scene loads).
 /// </summary>
-public class Configuration
+public class Configuration : MonoBehaviour
 {
 	private const string cDateFormat = "yyyy-MM-dd HH:mm:ss";
 	private const string cLanguagesFile = "Data/languages.tsv";
@@ -44,15 +44,35 @@ public class Configuration
 	private DateTime _lastPlayedTimeUpdate = DateTime.Now;
 	private bool _googlePlusButtonShown;
 
+	/// <summary>
+	/// The one in the scene, or a new one when there is none.
+	/// </summary>
 	public static Configuration Instance
 	{
 		get
 		{
 			if (s_instance == null)
 			{
-				s_instance = new Configuration();
+				s_instance = FindObjectOfType<Configuration>();
+				if (s_instance == null)
+				{
+					s_instance = new GameObject("Configuration").AddComponent<Configuration>();
+				}
 			}
 			return s_instance;
+		}
+	}
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	void OnDestroy()
+	{
+		if (s_instance == this)
+		{
+			s_instance = null;
 		}
 	}
 

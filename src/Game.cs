@@ -75,12 +75,12 @@ public class Game : MonoBehaviour
 		MissionManager.CreateMissionInstance();
 	}
 
+	/// <summary>
+	/// Instance keeps the destroyed game until the next one wakes, so the screens closing with the
+	/// scene can still call it (it compares equal to null).
+	/// </summary>
 	void OnDestroy()
 	{
-		if (s_instance == this)
-		{
-			s_instance = null;
-		}
 		new Scores().reportDistance((int)_distance);
 	}
 

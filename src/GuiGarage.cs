@@ -133,6 +133,7 @@ public class GuiGarage : Gui
 		_category = pCategory;
 		_selected = null;
 		_btnBuy.SetActive(false);
+		_buyPrice.SetInactive();
 		foreach (AccesoryItem old in _items)
 		{
 			Destroy(old.gameObject);
@@ -197,6 +198,7 @@ public class GuiGarage : Gui
 		if (isOwned(_category, pItem.Index))
 		{
 			_btnBuy.SetActive(false);
+			_buyPrice.SetInactive();
 			fit(pItem.Index);
 		}
 		else

@@ -33,7 +33,7 @@ public class IdentificatorTextStore : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		WeekendPack weekendPack = WeekendPackManager.Instance.getCurrentPack();
+		WeekendPack weekendPack = Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
 		if(weekendPack != null && ID.StartsWith("WeekendOffer"))
 		{
 			switch(weekendPack.PackPrice)

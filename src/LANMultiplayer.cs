@@ -266,7 +266,7 @@ public class LANMultiplayer : MonoBehaviour
 			}
 			break;
 		case NetworkEventType.DataEvent:
-			m_RecString = BytesToString(recBuffer);
+			m_RecString = BytesToString(recBuffer).TrimEnd((char)0);
 			// Batches are joined with '#'. Segments of length 0 or 1, such as the empty one before
 			// a leading '#', are dropped.
 			string[] messages = m_RecString.Split('#');

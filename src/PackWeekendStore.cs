@@ -56,7 +56,7 @@ public class PackWeekendStore : MonoBehaviour
 
 	private void Start()
 	{
-		_wp = WeekendPackManager.Instance.getCurrentPack();
+		_wp = Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
 		if(!_wp.IsNull)
 		{
 			// WeekendPackType is zero-based; adding 1 gives 1 for a single-car pack and 2 for a

@@ -33,12 +33,12 @@ static class Program
         while (true)
         {
             var context = listener.GetContext();
+            Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl);
             byte[] body = Encoding.UTF8.GetBytes(Render(file));
             context.Response.ContentType = "text/plain; charset=utf-8";
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
-            Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl);
         }
     }
 

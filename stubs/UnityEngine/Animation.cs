@@ -51,6 +51,7 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
+        public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
         public int length => keys.Length;
         public Keyframe this[int i] => keys[i];

@@ -12,7 +12,8 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        public static string DataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
+        static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
+        public static string DataPath { get => dataPath; set { dataPath = value; Random.Reset(); } }
         public static GameObject PointerTarget { get; set; }
         // Exceptions thrown by the game's callbacks in the loop (logged and survived, as the engine does).
         public static IReadOnlyList<Exception> Errors => Engine.errors;

@@ -39,6 +39,7 @@ namespace UnityEngine
         {
             var last = frameTouches.Count > 0 ? frameTouches[^1].position : (Vector2)mouse;
             mouse = pos;
+            frameTouches.Add(new Touch { position = pos, deltaPosition = pos - last, phase = phase });
             if (phase == TouchPhase.Began) { mDown = true; mHeld = true; }
             else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) { mUp = true; mHeld = false; }
             else mHeld = true;

@@ -271,8 +271,14 @@ namespace UnityEngine
 
     public static class Random
     {
+        // Seeded from the data folder: runs repeat, and two hosts with their own folders draw apart.
         static System.Random rng = new System.Random(12345);
-        internal static void Reset() => rng = new System.Random(12345);
+        internal static void Reset()
+        {
+            int seed = 12345;
+            foreach (char c in EngineHost.DataPath ?? "") seed = seed * 31 + c;
+            rng = new System.Random(seed);
+        }
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float value => (float)rng.NextDouble();

@@ -97,6 +97,7 @@ namespace UnityEngine
                 var nc = Engine.NewComponent(c.GetType());
                 map[c] = nc;
                 d.Attach(nc);
+                if (nc is MonoBehaviour m) Engine.behaviours.Add(m);
                 if (c is Behaviour b) ((Behaviour)nc).enabledF = b.enabledF;
             }
             foreach (var ch in st.children.ToList())
