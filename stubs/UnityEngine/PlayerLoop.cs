@@ -302,7 +302,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var g in Live().Where(g => g.transform.parentT == null).ToList()) DestroyNow(g);
+            // OnDestroy may make new objects (a service's helper); they go too.
+            while (Live().Any()) foreach (var g in Live().Where(g => g.transform.parentT == null).ToList()) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); bodies.Clear(); errors.Clear();
             loading = false;
             Time.Reset();
