@@ -50,7 +50,7 @@ namespace Host
                 if (type == eMission.race)
                 {
                     goals.AddComponent<RaceCarWayPoints>();
-                    m.AddComponent<CarsPositionWayPoints>();
+                    goals.AddComponent<CarsPositionWayPoints>();  // the checkpoints rank the cars too
                     GameObject places = (GameObject)Get(mission, "_opponents");
                     for (int p = 1; p <= 3; p++)
                     {

@@ -67,6 +67,7 @@ namespace Host
                 gift.transform.position = new Vector3(100f * (int)zone - 500f, 0f, 40f * ((int)zone % 3) - 40f);
                 Prefabs.Set(gift.GetComponent<SecretGift>(), "zone", zone);
             }
+            Place("AchievementsManager", main.transform);
             Place("ResourcesLoader");
         }
 
@@ -85,17 +86,20 @@ namespace Host
         }
 
         // The city: the game, the player's spawn point, the chase camera, the traffic, the mission
-        // accesses, the free-ride challenges, the quests and a speed camera.
+        // accesses, the free-ride challenges, the quests, the billboards' cross-promotion, the free ride's
+        // rewarded-ad countdown and a speed camera.
         static void BuildInGame()
         {
             Place("Game");
             Place("PlayerSpawnPoint");
             MakeCamera("Main Camera", null, "MainCamera").AddComponent<CarCamerasController>();
             Place("FadeScreen");
-            Place("SpawnPointHandler");
+            City(Place("SpawnPointHandler").GetComponent<SpawnPointHandler>());
             Place("IaCarList");
             Place("GPSWaypointsController");
             Place("QuestManager");
+            Place("CartelerasManager");
+            Place("GuiShowAds");
             GameObject access = Place("MissionsAccessController");
             int n = 0;
             foreach (Transform point in access.transform) point.position = new Vector3(60f * ++n, 0f, 120f);
@@ -109,7 +113,52 @@ namespace Host
             }
             GameObject radar = Place("RadarController", Place("SpeedRadarController").transform);
             radar.transform.position = new Vector3(1.3f, 0f, 300f);
+            Prefabs.Set(radar.GetComponent<RadarController>(), "_reward", 1000);
             radar.AddComponent<BoxCollider>().isTrigger = true;
+        }
+
+        static T Make<T>(string name, Vector3 position, Transform parent = null) where T : Component
+        {
+            GameObject go = new GameObject(name, typeof(T));
+            go.transform.SetParent(parent, false);
+            go.transform.position = position;
+            return go.GetComponent<T>();
+        }
+
+        // What lives in the city: a traffic route up the east lane and down the west lane of the road
+        // (a spawn point at each end), a pedestrian walking the pavement ahead of the start, a ship
+        // sailing round three buoys off the coast, the sun.
+        static void City(SpawnPointHandler spawns)
+        {
+            Transform route = new GameObject("TrafficRoute").transform;
+            Vector3[] corners = { new Vector3(5f, 0f, 0f), new Vector3(5f, 0f, 600f), new Vector3(-5f, 0f, 600f), new Vector3(-5f, 0f, 0f) };
+            for (int i = 0; i < corners.Length; i++) Make<WayPoint>("WayPoint" + i, corners[i], route);
+            SpawnPoint north = Make<SpawnPoint>("SpawnPointNorth", corners[0]), south = Make<SpawnPoint>("SpawnPointSouth", corners[2]);
+            Prefabs.Set(north, "_StartFromThis", route.GetChild(0).GetComponent<WayPoint>());
+            Prefabs.Set(south, "_StartFromThis", route.GetChild(2).GetComponent<WayPoint>());
+            Prefabs.Set(south, "_Direction", CardinalDirection.South);
+            Prefabs.Set(spawns, "_SpawnPoints", new[] { north, south });
+
+            GameObject walker = Place("People", Place("PeopleSpawner", Place("PeopleController").transform).transform);
+            walker.transform.position = new Vector3(9f, 0f, 110f);
+            walker.transform.Find("_limitLeft").position = new Vector3(9f, 0f, 100f);
+            walker.transform.Find("_limitRight").position = new Vector3(9f, 0f, 125f);
+
+            ShipsController ships = Make<ShipsController>("ShipsController", Vector3.zero);
+            Transform buoys = new GameObject("ShipsWaypoints").transform;
+            Vector3[] sea = { new Vector3(-400f, 0f, 0f), new Vector3(-400f, 0f, 600f), new Vector3(-700f, 0f, 300f) };
+            ShipsWaypoints[] w = new ShipsWaypoints[sea.Length];
+            for (int i = 0; i < sea.Length; i++) w[i] = Make<ShipsWaypoints>("Buoy" + i, sea[i], buoys);
+            for (int i = 0; i < sea.Length; i++) Prefabs.Set(w[i], "_nextWaypoint", w[(i + 1) % sea.Length]);
+            Ships ship = Make<Ships>("Ship", sea[0]);
+            ship.gameObject.AddComponent<MeshRenderer>();
+            Prefabs.Set(ship, "_velocity", 10f);
+            Prefabs.Set(ships, "_ships", new[] { ship });
+            Prefabs.Set(ships, "_waypointsContainer", buoys.gameObject);
+
+            DayTime sun = Make<DayTime>("Sun", Vector3.zero);
+            Prefabs.Set(sun, "_TimeToAdvance", 1f);
+            Prefabs.Set(sun, "_AdvanceFactor", 1f);
         }
     }
 }

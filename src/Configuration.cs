@@ -41,7 +41,10 @@ public class Configuration : MonoBehaviour
 	private CarConfigurations _car = new CarConfigurations();
 	private Dictionary<string, string[]> _texts;
 	private Dictionary<eMission, int> _randomMissionNumbers = new Dictionary<eMission, int>();
-	private DateTime _lastPlayedTimeUpdate = DateTime.Now;
+	/// <summary>
+	/// Time.realtimeSinceStartup of the last update of the played time (0: the start of the game).
+	/// </summary>
+	private float _lastPlayedTimeUpdate;
 	private bool _googlePlusButtonShown;
 
 	/// <summary>
@@ -285,7 +288,7 @@ public class Configuration : MonoBehaviour
 	public void setTotalPlayedTime(TimeSpan pTime)
 	{
 		PlayerPrefs.SetString(Common.keyGPSPlayedTime, pTime.Ticks.ToString());
-		_lastPlayedTimeUpdate = DateTime.Now;
+		_lastPlayedTimeUpdate = Time.realtimeSinceStartup;
 	}
 
 	/// <summary>
@@ -293,8 +296,7 @@ public class Configuration : MonoBehaviour
 	/// </summary>
 	public void UpdateTotalPlayedTime()
 	{
-		DateTime now = DateTime.Now;
-		TimeSpan total = getTotalPlayedTime() + (now - _lastPlayedTimeUpdate);
+		TimeSpan total = getTotalPlayedTime() + TimeSpan.FromSeconds(Time.realtimeSinceStartup - _lastPlayedTimeUpdate);
 		setTotalPlayedTime(total);
 	}
 

@@ -466,11 +466,11 @@ public class GooglePlayServicesHandler : MonoBehaviour
         // the calling thread.
         try
         {
-            using (WebClient client = new WebClient())
+            using (WWW client = new WWW("http://www.google.com"))
             {
-                using (client.OpenRead("http://www.google.com"))
+                while (!client.isDone) { }
                 {
-                    return true;
+                    return string.IsNullOrEmpty(client.error);
                 }
             }
         }

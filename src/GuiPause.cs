@@ -951,6 +951,7 @@ public class GuiPause : MonoBehaviour
 
 	private void ShowGuiQuests()
 	{
+		ShowGuiQuestsCallback(true);
 	}
 
 	private void ShowGuiQuestsCallback(bool pValue)

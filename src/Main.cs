@@ -153,6 +153,7 @@ public class Main : MonoBehaviour, IBXListener
         // Registered before OnLoaded below, so the load-ad close callback can reach
         // onAdLoadClosed.
         BxAds.GetInstance().AddListener(this);
+        StartCoroutine(LoadPlayerStatSafe());
         Configuration.Instance.InitGameTime = System.DateTime.Now;
         QualitySettings.SetQualityLevel(0);
 

@@ -23,7 +23,8 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
         public static bool DebugLogEnabled { get; set; }
 
-        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => instance ??= new PlayGamesPlatform();
+        // A start of the game makes its platform anew: nobody is signed in yet.
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => instance = new PlayGamesPlatform();
 
         // Makes this the platform behind UnityEngine.Social.
         public static PlayGamesPlatform Activate()

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Android bridge (AndroidJavaObject, AndroidJavaClass): no Java here. Every call is
-// recorded in AndroidJavaObject.Calls (class, method, arguments) and answers a default value or a fresh object.
+// recorded in AndroidJavaObject.Calls (class, method, arguments), static calls also written to standard output,
+// and answers a default value or a fresh object.
 using System;
 using System.Collections.Generic;
 
@@ -18,7 +19,11 @@ namespace UnityEngine
         }
         public void Call(string method, params object[] args) => Answer<object>(method, args);
         public T Call<T>(string method, params object[] args) => Answer<T>(method, args);
-        public void CallStatic(string method, params object[] args) => Answer<object>(method, args);
+        public void CallStatic(string method, params object[] args)
+        {
+            Debug.Log("[Android] " + className + "." + method + "(" + string.Join(", ", Array.ConvertAll(args, a => a ?? "null")) + ")");
+            Answer<object>(method, args);
+        }
         public T CallStatic<T>(string method, params object[] args) => Answer<T>(method, args);
         public T GetStatic<T>(string field) => Answer<T>(field, new object[0]);
     }

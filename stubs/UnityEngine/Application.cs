@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Application, Debug (writes to standard output), Resources (blank placeholders)
-// and WWW (no network: a blank texture).
+// and WWW (no network: a request is done at once, without error, with a blank texture).
 using System;
 using System.Collections.Generic;
 
@@ -53,11 +53,15 @@ namespace UnityEngine
         internal static void Reset() => loaded.Clear();
     }
 
-    public class WWW
+    // A request is done at once and answers without error.
+    public class WWW : IDisposable
     {
         public WWW(string url) { this.url = url; }
         public string url { get; }
         public Texture2D texture => new Texture2D(8, 8) { name = url };
+        public bool isDone => true;
+        public string error => null;
+        public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -36,7 +36,8 @@ namespace UnityEngine
         public static GameObject FindActive(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
         public static string Path(GameObject g) => g.transform.parentT == null ? g.name : Path(g.transform.parentT.gameObject) + "/" + g.name;
-        // The renderer's stand-in: every active text, one per line, "path = text".
+        // The renderer's stand-in: every active text, one per line, "path = text"; a drawn sprite or mesh
+        // without text, "path @ (x, y, z)" where it is drawn.
         public static string Screen()
         {
             var b = new StringBuilder();
@@ -44,14 +45,18 @@ namespace UnityEngine
             {
                 var r = g.GetComponent<Renderer>();
                 if (r != null && !r.enabled) continue;
+                int length = b.Length;
                 foreach (var c in g.comps)
                 {
                     string t = c is TextMesh tm ? tm.text : c is UI.Text ut && ut.enabled ? ut.text : null;
                     if (t != null) b.Append(Path(g)).Append(" = ").Append(t.Replace("\n", "\\n")).Append('\n');
                 }
+                if (b.Length == length && (r is SpriteRenderer || r is MeshRenderer)) b.Append(Path(g)).Append(" @ ").Append(Where(g.transform.position)).Append('\n');
             }
             return b.ToString();
         }
+
+        static string Where(Vector3 p) => $"({p.x:F2}, {p.y:F2}, {p.z:F2})";
 
         static readonly Dictionary<string, Type> behaviourTypes = new Dictionary<string, Type>();
         static Type BehaviourType(string name)

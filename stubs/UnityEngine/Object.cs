@@ -39,7 +39,8 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type t) => Engine.FindObjects(t).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type t) => Engine.FindObjects(t).ToArray();
+        // An array of the asked type, as the engine's is (callers cast it to T[]).
+        public static Object[] FindObjectsOfType(Type t) { Object[] a = Engine.FindObjects(t).ToArray(); Object[] r = (Object[])Array.CreateInstance(t, a.Length); a.CopyTo(r, 0); return r; }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone.Copy(original, null, null, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Copy(original, null, null, parent, false);

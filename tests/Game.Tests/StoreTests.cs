@@ -1,0 +1,148 @@
+using System;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class StoreTests
+{
+    static int Silver => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
+    static int Gold => MyStore.Instance.FindCurrency(eCurrency.coin2).stock;
+
+    // A first start, past the tutorial (skipped), into the store; the starter pack pops up over it.
+    static string OpenStore()
+    {
+        GameRun.Start();
+        GameRun.Run("tap _btnSkip");
+        GameRun.Run("frames 120");
+        GameRun.Run("tap _btnStore");
+        GameRun.Run("frames 300");
+        return GameRun.Screen();
+    }
+
+    static DateTime Pref(string key) => Configuration.Instance.DateTimeParse(PlayerPrefs.GetString(key, ""));
+
+    static void AssertHoursAhead(double hours, DateTime date) =>
+        Assert.InRange((date - DateTime.Now).TotalHours, hours - 0.02, hours);
+
+    [Fact]
+    public void StoreListsPacksRefusesUnpaidBuyAndRewardsVideo()
+    {
+        string screen = OpenStore();
+        Assert.Contains("_scroll_plata/SilverPack1/Coins = 20,000", screen);
+        Assert.Contains("_scroll_plata/PackrewardedSilver/Coins = 2,000", screen);
+        Assert.Contains("_scroll/StarterPack/Coins = 23:59:", screen);
+        Assert.Contains("GuiStarterPack/_textSilverCoins = + 30000", screen);
+        GameRun.Run("tap _btnClose");
+        GameRun.Run("frames 5");
+        Assert.DoesNotContain("GuiStarterPack", GameRun.Screen());
+
+        int silver = Silver;
+        GameRun.Run("tap BuySilverPack1");
+        GameRun.Run("frames 5");
+        Assert.Contains("GuiConfirm/_text = " + Configuration.Instance.GetLanguageValue("buy_not_ok"), GameRun.Screen());
+        Assert.Equal(silver, Silver);
+
+        GameRun.Run("tap _btnOk");
+        GameRun.Run("tap BuyPackrewardedSilver");
+        GameRun.Run("frames 5");
+        Assert.Equal(silver + 2000, Silver);
+        Assert.Contains("VideoOkPlata/txtCantCoinsPlata = 2,000", GameRun.Screen());
+
+        GameRun.Run("tap btnClosePlata");
+        GameRun.Run("tap _btnExit");
+        GameRun.Run("frames 100");
+        Assert.Contains("GuiCarSelection", GameRun.Screen());
+        Assert.DoesNotContain("GuiStoreIAP", GameRun.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void PaidPurchaseGivesThePackOnce()
+    {
+        OpenStore();
+        int silver = Silver, gold = Gold;
+        StandInBilling.SetPaid("StarterPack");
+        GameRun.Run("tap _btnBuy");
+        GameRun.Run("frames 5");
+        Assert.True(MyStore.Instance.FindCar(eCar.carSubaru).IsBought());
+        Assert.True(MyStore.Instance.FindProduct("StarterPack").IsBought());
+        Assert.Equal((silver + 30000, gold + 10), (Silver, Gold));
+        Assert.DoesNotContain("_scroll/StarterPack/", GameRun.Screen());   // the store, reopened, no longer offers it
+
+        StandInBilling.SetPaid("SilverPack1");
+        GameRun.Run("tap BuySilverPack1");
+        GameRun.Run("frames 5");
+        Assert.Equal(silver + 50000, Silver);
+        Assert.Contains("GuiConfirm/_text = " + Configuration.Instance.GetLanguageValue("buy_ok"), GameRun.Screen());
+        GameRun.Run("tap _btnOk");
+        GameRun.Run("tap BuySilverPack1");   // paid once only: now unpaid again
+        GameRun.Run("frames 5");
+        Assert.Equal((silver + 50000, gold + 10), (Silver, Gold));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void StarterPackOfferTiming()
+    {
+        GameRun.Start();
+        StarterPackShow show = new StarterPackShow();
+        // The first start opens a 24 h window, with the next push 48 h away; only once.
+        DateTime finish = show.getFinishTime();
+        AssertHoursAhead(24, finish);
+        AssertHoursAhead(48, Pref("NextTimePush"));
+        show.SetFinishTime();
+        Assert.Equal(finish, show.getFinishTime());
+
+        // The push flag counts only while the window is open.
+        show.setIsPush(true);
+        Assert.True(show.getInPush());
+        PlayerPrefs.SetString("FinishStarterPackTime", Configuration.Instance.DateTimeUnParse(DateTime.Now.AddHours(-1)));
+        Assert.False(show.getInPush());
+
+        // A push time not yet come leaves the window closed; a passed one reopens it for 24 h.
+        show.getNextTimePush();
+        Assert.True(show.getFinishTime() < DateTime.Now);
+        show.setNextTimePush(-1);
+        show.getNextTimePush();
+        AssertHoursAhead(24, show.getFinishTime());
+
+        // The pack pushed switches to the other once it is bought.
+        PlayerPrefs.SetInt("ActualStarterPackPushed", (int)eStorePack.StarterPack);
+        StandInBilling.SetPaid("StarterPack");
+        MyStore.Instance.BuyIAPProduct("StarterPack", paid => { }, true);
+        GameRun.Run("frames 2");
+        eStorePack pushed = eStorePack.StarterPack;
+        show.getStarterPackTypePush(p => pushed = p);
+        Assert.Equal(eStorePack.StarterPack2, pushed);
+    }
+
+    [Fact]
+    public void WeekendPackOnlyOnWeekendsAndRotatesToPacksNotBought()
+    {
+        GameRun.Start();
+        var manager = Newtonsoft.Json.Linq.WeekendPackManager.Instance;
+        PlayerPrefs.DeleteKey("NextWeekendOfferRotate");
+        DayOfWeek day = DateTime.Now.DayOfWeek;
+        WeekendPack pack = manager.getCurrentPack();
+        if (day != DayOfWeek.Saturday && day != DayOfWeek.Sunday)
+        {
+            Assert.True(pack.IsNull);
+            Assert.Equal("", PlayerPrefs.GetString("NextWeekendOfferRotate", ""));
+            return;
+        }
+        // The first weekend shows pack one until the rotation: 48 h from a Saturday, 24 h from a Sunday.
+        Assert.False(pack.IsNull);
+        Assert.Equal(new[] { eCar.carBmw320 }, pack.CarList);
+        Assert.Equal((50000, 20, 1), (pack.SilverCoins, pack.GoldCoins, pack.PackPrice));
+        AssertHoursAhead(day == DayOfWeek.Saturday ? 48 : 24, Pref("NextWeekendOfferRotate"));
+        Assert.Same(pack, manager.getCurrentPack());
+
+        // Past the rotation: the next pack not bought (two is, so three), and the offer's flags cleared.
+        PlayerPrefs.SetInt("BuyPackTwo", 1);
+        PlayerPrefs.SetInt("BuyActualWeekendOffer", 1);
+        PlayerPrefs.SetString("NextWeekendOfferRotate", Configuration.Instance.DateTimeUnParse(DateTime.Now.AddMinutes(-1)));
+        pack = manager.getCurrentPack();
+        Assert.Equal(new[] { eCar.carScud, eCar.carRatRoad }, pack.CarList);
+        Assert.Equal((3, 0), (PlayerPrefs.GetInt("WeekendOfferType", 0), PlayerPrefs.GetInt("BuyActualWeekendOffer", 1)));
+    }
+}
