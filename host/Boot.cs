@@ -17,14 +17,14 @@ namespace Host
         public const string Help = "commands: frames N | tap NAME [N] | hold NAME [N] | release | key KEY | trigger NAME OTHER | collide NAME OTHER | screen | quit";
 
         static readonly Vector2 Pointer = new Vector2(400, 240);
-        static GameObject _held;
+        static readonly List<GameObject> _held = new List<GameObject>();
 
         /// <summary>Starts the game as the player's phone would: data folder, scenes, prefabs, first scene.</summary>
         public static void Start(string dataDir, string configUrl)
         {
             Directory.CreateDirectory(dataDir);
             EngineHost.DataPath = dataDir;
-            _held = null;
+            _held.Clear();
             Scenes.ConfigUrl = configUrl;
             Scenes.Register();
             EngineHost.LoadFirstScene(Scenes.First);
@@ -76,13 +76,11 @@ namespace Host
         // One frame; a held touch stays down across it.
         static void Frame()
         {
-            if (_held != null)
-            {
-                EngineHost.PointerTarget = _held;
-                EngineHost.Touch(TouchPhase.Stationary, Pointer);
-            }
+            for (int i = 0; i < _held.Count; i++) EngineHost.Touch(TouchPhase.Stationary, HeldAt(i));
             EngineHost.Frame();
         }
+
+        static Vector2 HeldAt(int i) => new Vector2(100 + 120 * i, 60);
 
         // NAME, or NAME N: the N-th (from 1) active object of that name, for screens that list copies.
         static GameObject Find(string[] w)
@@ -101,28 +99,30 @@ namespace Host
             EngineHost.PointerTarget = go;
             EngineHost.Touch(TouchPhase.Ended, Pointer);
             EngineHost.Frame();
-            EngineHost.PointerTarget = _held;
+            EngineHost.PointerTarget = null;
             return "";
         }
 
         static string Hold(GameObject go)
         {
             if (go == null) return "no such active object";
-            _held = go;
-            EngineHost.PointerTarget = go;
-            EngineHost.Touch(TouchPhase.Began, Pointer);
+            // Each held object is a finger of its own: the pedal and the wheel can be down together.
+            Vector2 at = HeldAt(_held.Count);
+            _held.Add(go);
+            EngineHost.PointerTargets[at] = go;
+            for (int i = 0; i < _held.Count - 1; i++) EngineHost.Touch(TouchPhase.Stationary, HeldAt(i));
+            EngineHost.Touch(TouchPhase.Began, at);
             EngineHost.Frame();
             return "";
         }
 
         static string Release()
         {
-            if (_held == null) return "nothing held";
-            EngineHost.PointerTarget = _held;
-            EngineHost.Touch(TouchPhase.Ended, Pointer);
-            _held = null;
+            if (_held.Count == 0) return "nothing held";
+            for (int i = 0; i < _held.Count; i++) EngineHost.Touch(TouchPhase.Ended, HeldAt(i));
+            _held.Clear();
             EngineHost.Frame();
-            EngineHost.PointerTarget = null;
+            EngineHost.PointerTargets.Clear();
             return "";
         }
 

@@ -15,6 +15,8 @@ namespace UnityEngine
         static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
         public static string DataPath { get => dataPath; set { dataPath = value; Random.Reset(); } }
         public static GameObject PointerTarget { get; set; }
+        // Where more than one finger is down: the object under the touch at each screen point.
+        public static readonly System.Collections.Generic.Dictionary<Vector2, GameObject> PointerTargets = new System.Collections.Generic.Dictionary<Vector2, GameObject>();
         // Exceptions thrown by the game's callbacks in the loop (logged and survived, as the engine does).
         public static IReadOnlyList<Exception> Errors => Engine.errors;
 
@@ -120,6 +122,7 @@ namespace UnityEngine
             AndroidJavaObject.Calls.Clear();
             Social.Active = null;
             PointerTarget = null;
+            PointerTargets.Clear();
         }
     }
 }

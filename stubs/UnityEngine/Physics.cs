@@ -15,6 +15,7 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin, direction;
+        internal Vector2? screen;   // the screen point a camera's ray comes from: the touch it belongs to
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 
@@ -32,15 +33,15 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float dist) => Raycast(ray.origin, ray.direction, out hit, dist, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float dist, int mask) => Raycast(ray.origin, ray.direction, out hit, dist, mask);
+        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float dist) => Raycast(ray, out hit, dist, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float dist, int mask) => Hit(ray.screen is Vector2 s && EngineHost.PointerTargets.TryGetValue(s, out var g) ? g : EngineHost.PointerTarget, ray.origin, ray.direction, out hit, mask);
         public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit) => Raycast(origin, dir, out hit, float.PositiveInfinity, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float dist) => Raycast(origin, dir, out hit, dist, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float dist, int mask)
+        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float dist, int mask) => Hit(EngineHost.PointerTarget, origin, dir, out hit, mask);
+        static bool Hit(GameObject t, Vector3 origin, Vector3 dir, out RaycastHit hit, int mask)
         {
             hit = default;
-            var t = EngineHost.PointerTarget;
             if (t == null || !t.activeInHierarchy || (mask & (1 << t.layer)) == 0) return false;
             hit = new RaycastHit { go = t, point = t.transform.position, normal = -dir.normalized, distance = Vector3.Distance(origin, t.transform.position) };
             return true;

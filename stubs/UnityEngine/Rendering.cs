@@ -14,7 +14,7 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float[] layerCullDistances { get; set; } = new float[32];
         // Plain linear maps: the screen's centre is the camera's position, one world unit per 100 pixels.
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.forward);
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.forward) { screen = new Vector2(p.x, p.y) };
         public Vector3 ScreenToWorldPoint(Vector3 p) => transform.TransformPoint(new Vector3((p.x - Screen.width / 2f) / 100f, (p.y - Screen.height / 2f) / 100f, p.z));
         public Vector3 WorldToScreenPoint(Vector3 w) { var l = transform.InverseTransformPoint(w); return new Vector3(l.x * 100f + Screen.width / 2f, l.y * 100f + Screen.height / 2f, l.z); }
     }

@@ -57,8 +57,8 @@ public class FreeRideTests
         Assert.Equal(0, Game.Instance.getMissionDriftTotalScore());   // straight at 80 km/h: no drift
         GameRun.Run("hold _btnLeft");
         GameRun.Run("frames 60");
-        // One second sliding, rolling down from 80 to 72 km/h: about 76 points.
-        Assert.InRange(Game.Instance.getMissionDriftTotalScore(), 73, 79);
+        // One second sliding with the throttle down, 80 up to 120 km/h: about 100 points.
+        Assert.InRange(Game.Instance.getMissionDriftTotalScore(), 97, 103);
     }
 
     [Fact]

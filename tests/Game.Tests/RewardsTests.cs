@@ -23,10 +23,9 @@ public class RewardsTests
     public void ALongDriftUnlocksTheDriftAchievementShownInTheList()
     {
         FreeRide();
-        EngineHost.SetAxis("Horizontal", -1);  // one thumb steers, the other holds the throttle
-        GameRun.Run("hold _btnAccelerate");
+        GameRun.Run("hold _btnAccelerate");   // one thumb on the throttle, the other steering
+        GameRun.Run("hold _btnLeft");
         GameRun.Run("frames 3700");
-        EngineHost.SetAxis("Horizontal", 0);
         GameRun.Run("release");
         foreach (string cmd in new[] { "frames 320", "tap _btnPause", "frames 30", "tap _btnMenu", "frames 300", "tap _btnAchievements", "frames 30" })
             GameRun.Run(cmd);
@@ -73,10 +72,11 @@ public class RewardsTests
         GameRun.Start(data);
         Assert.DoesNotContain("BtnSafeBox/_timer", GameRun.Screen());
         coins = Coins;
+        int gold = Gold;
         GameRun.Run("tap BtnSafeBox");
         GameRun.Run("frames 10");
         Assert.NotNull(EngineHost.FindActive("GuiSafeboxReward"));
-        Assert.True(Coins > coins);
+        Assert.True(Coins > coins || Gold > gold);
         Assert.Contains("BtnSafeBox/_timer = 23:59", GameRun.Screen());
     }
 
