@@ -127,7 +127,7 @@ namespace Host
 
         // What lives in the city: a traffic route up the east lane and down the west lane of the road
         // (a spawn point at each end), a pedestrian walking the pavement ahead of the start, a ship
-        // sailing round three buoys off the coast, the sun.
+        // sailing round three buoys off the coast, a football pitch, the sun.
         static void City(SpawnPointHandler spawns)
         {
             Transform route = new GameObject("TrafficRoute").transform;
@@ -155,6 +155,15 @@ namespace Host
             Prefabs.Set(ship, "_velocity", 10f);
             Prefabs.Set(ships, "_ships", new[] { ship });
             Prefabs.Set(ships, "_waypointsContainer", buoys.gameObject);
+
+            // The football pitch beside the football access point: two goals, the side lines and the ball.
+            Football pitch = Make<Football>("Football", new Vector3(-240f, 0f, 200f));
+            Prefabs.Set(pitch, "_explosionPrefab", EngineHost.MakePrefab("Explosion"));
+            Prefabs.Set(Make<Goals>("GoalTwo", new Vector3(-240f, 0f, 240f), pitch.transform), "_goal", Goals.eGoal.Two);
+            Make<Goals>("GoalOne", new Vector3(-240f, 0f, 160f), pitch.transform);
+            Make<FootballLateral>("SideLines", new Vector3(-240f, 0f, 200f), pitch.transform);
+            Rigidbody ball = Make<Rigidbody>("Ball", new Vector3(-240f, 0f, 200f), pitch.transform);
+            ball.gameObject.tag = "Ball";
 
             DayTime sun = Make<DayTime>("Sun", Vector3.zero);
             Prefabs.Set(sun, "_TimeToAdvance", 1f);

@@ -48,6 +48,19 @@ public class FreeRideTests
     }
 
     [Fact]
+    public void FootballGoalPutsTheBallBackOnTheSpot()
+    {
+        FreeRide();
+        GameRun.Run("trigger carGolf(Clone) AccessMissionFootball");
+        Assert.NotNull(EngineHost.FindActive("GuiAccessFootball"));
+        GameObject ball = EngineHost.FindActive("Ball");
+        ball.transform.position += new Vector3(0f, 0f, 35f);
+        GameRun.Run("trigger GoalTwo Ball");
+        Assert.NotNull(EngineHost.FindActive("Explosion(Clone)"));
+        Assert.Equal(Vector3.zero, ball.transform.localPosition);
+    }
+
+    [Fact]
     public void DriftCountsSpeedPerSecondOnlyWhileSliding()
     {
         FreeRide();
