@@ -14,7 +14,7 @@ namespace Host
     public static class Boot
     {
         public const string DefaultConfigUrl = "http://127.0.0.1:8642/";
-        public const string Help = "commands: frames N | tap NAME [N] | hold NAME [N] | release | key KEY | trigger NAME OTHER | collide NAME OTHER | screen | quit";
+        public const string Help = "commands: frames N | tap NAME [N] | hold NAME [N] | release | drag NAME DX DY | key KEY | trigger NAME OTHER | collide NAME OTHER | screen | quit";
 
         static readonly Vector2 Pointer = new Vector2(400, 240);
         static readonly List<GameObject> _held = new List<GameObject>();
@@ -48,6 +48,8 @@ namespace Host
                         return Tap(Find(w));
                     case "hold" when w.Length == 2 || w.Length == 3:
                         return Hold(Find(w));
+                    case "drag" when w.Length == 4 && float.TryParse(w[2], out float dx) && float.TryParse(w[3], out float dy):
+                        return Drag(EngineHost.FindActive(w[1]), new Vector2(dx, dy));
                     case "release" when w.Length == 1:
                         return Release();
                     case "key" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode k):
@@ -113,6 +115,21 @@ namespace Host
             for (int i = 0; i < _held.Count - 1; i++) EngineHost.Touch(TouchPhase.Stationary, HeldAt(i));
             EngineHost.Touch(TouchPhase.Began, at);
             EngineHost.Frame();
+            return "";
+        }
+
+        // A finger put down on the object, moved by so many pixels, then lifted.
+        static string Drag(GameObject go, Vector2 by)
+        {
+            if (go == null) return "no such active object";
+            EngineHost.PointerTarget = go;
+            EngineHost.Touch(TouchPhase.Began, Pointer);
+            EngineHost.Frame();
+            EngineHost.Touch(TouchPhase.Moved, Pointer + by);
+            EngineHost.Frame();
+            EngineHost.Touch(TouchPhase.Ended, Pointer + by);
+            EngineHost.Frame();
+            EngineHost.PointerTarget = null;
             return "";
         }
 

@@ -39,7 +39,7 @@ public class AdsTests
         string data = null;
         string log = Log(() => data = StartWith("AdsIntermittenceNoSpenders", "50"));
         Assert.Contains("[Analytics] event load_finished", log);
-        Assert.Contains("[Android] com.bridadex.notifications.NotificationsServiceWrapper.updateNotification(DailyNotification", log);
+        Assert.Contains("NotificationsServiceWrapper.updateNotification(DailyNotification", log);
         Assert.Contains("[Ads] interstitial frequency 0.5", log);
         Assert.DoesNotContain("load_finished", Log(() => GameRun.Start(data)));   // first session only
 

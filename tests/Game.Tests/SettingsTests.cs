@@ -53,6 +53,10 @@ public class SettingsTests
         Assert.False(Shown("GuiPause") || Shown("_arrows"));
 
         GameRun.Run("tap _btnPause");
+        Transform minimap = EngineHost.FindActive("_minimap").transform;
+        Vector3 before = minimap.localPosition;
+        GameRun.Run("drag _minimap 0 40");
+        Assert.True(minimap.localPosition.y > before.y);
         GameRun.Run("tap _btnQuests");
         Assert.True(Shown("GuiQuests"));
         Assert.Empty(EngineHost.Errors);
