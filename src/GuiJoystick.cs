@@ -29,6 +29,14 @@ public class GuiJoystick : Gui
 	[SerializeField]
 	private GameObject _pedals;
 
+	// The Escape that resumed the game from the pause menu made this screen: it must not pause again.
+	private int _madeInFrame;
+
+	void Awake()
+	{
+		_madeInFrame = Time.frameCount;
+	}
+
 	void Start()
 	{
 		Activate();
@@ -54,7 +62,7 @@ public class GuiJoystick : Gui
 
 	void LateUpdate()
 	{
-		if (Input.GetKeyDown(KeyCode.Escape) && Game.Instance != null)
+		if (Input.GetKeyDown(KeyCode.Escape) && Time.frameCount != _madeInFrame && Game.Instance != null)
 		{
 			Game.Instance.Pause();
 		}

@@ -81,6 +81,10 @@ public class MissionTests
         GameRun.Run("frames 60");
         Assert.DoesNotContain("GuiPause", GameRun.Screen());
         Assert.True(Current.Timer < timer - 0.9f);
+        GameRun.Run("key Escape");   // the phone's back button pauses, and resumes again
+        Assert.Contains("GuiPause", GameRun.Screen());
+        GameRun.Run("key Escape");
+        Assert.DoesNotContain("GuiPause", GameRun.Screen());
 
         // Restart: the same mission again from its card; then back to the garage from the pause.
         GameRun.Run("tap _btnPause");

@@ -57,6 +57,22 @@ public class StoreTests
     }
 
     [Fact]
+    public void IapOfferPushOpensFromTheGarageAndCloses()
+    {
+        GameRun.Start();
+        GameRun.Run("tap _btnSkip");
+        PlayerPrefs.SetInt("IapPushMissionFinished", 4);   // four missions finished since the last push
+        // Pushes wait for the second return to the garage in a session.
+        for (int i = 0; i < 2; i++)
+            foreach (string cmd in new[] { "frames 60", "tap _btnSelectMissions", "frames 200", "tap _btnFreeRide", "frames 30", "tap _btnPlay", "frames 300", "tap _btnPause", "frames 30", "tap _btnMenu", "frames 400" })
+                GameRun.Run(cmd);
+        Assert.NotNull(EngineHost.FindActive("GuiPushBundle"));
+        GameRun.Run("key Escape");
+        Assert.Null(EngineHost.FindActive("GuiPushBundle"));
+        Assert.NotNull(EngineHost.FindActive("GuiCarSelection"));
+    }
+
+    [Fact]
     public void PaidPurchaseGivesThePackOnce()
     {
         OpenStore();
