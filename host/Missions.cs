@@ -33,9 +33,9 @@ namespace Host
                 GameObject m = EngineHost.MakePrefab("Mission");
                 m.name = "Mission_" + type + (i + 1);
                 Mission mission = m.GetComponent<Mission>();
-                Transform start = (Transform)Get(mission, "_startPoint");
+                Transform start = (Transform)Prefabs.Field(mission, "_startPoint");
                 start.position = Start;
-                GameObject goals = (GameObject)Get(mission, "_checkpoints");
+                GameObject goals = (GameObject)Prefabs.Field(mission, "_checkpoints");
                 float length = 150f + 50f * i;
                 goals.name = type == eMission.park ? "ParkingPlace" : "Goal";
                 goals.transform.position = Start + Vector3.forward * length;
@@ -51,7 +51,7 @@ namespace Host
                 {
                     goals.AddComponent<RaceCarWayPoints>();
                     goals.AddComponent<CarsPositionWayPoints>();  // the checkpoints rank the cars too
-                    GameObject places = (GameObject)Get(mission, "_opponents");
+                    GameObject places = (GameObject)Prefabs.Field(mission, "_opponents");
                     for (int p = 1; p <= 3; p++)
                     {
                         GameObject place = new GameObject("Place" + p);
@@ -61,7 +61,7 @@ namespace Host
                 }
                 else
                 {
-                    Object.DestroyImmediate((GameObject)Get(mission, "_opponents"));
+                    Object.DestroyImmediate((GameObject)Prefabs.Field(mission, "_opponents"));
                     Prefabs.Set(mission, "_opponents", null);
                 }
                 if (type == eMission.velocity) m.AddComponent<MissionVelocity>();
@@ -74,11 +74,6 @@ namespace Host
         static void Trigger(GameObject go)
         {
             go.AddComponent<BoxCollider>().isTrigger = true;
-        }
-
-        static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
         }
     }
 }

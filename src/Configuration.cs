@@ -45,7 +45,6 @@ public class Configuration : MonoBehaviour
 	/// Time.realtimeSinceStartup of the last update of the played time (0: the start of the game).
 	/// </summary>
 	private float _lastPlayedTimeUpdate;
-	private bool _googlePlusButtonShown;
 
 	/// <summary>
 	/// The one in the scene, or a new one when there is none.
@@ -101,14 +100,15 @@ public class Configuration : MonoBehaviour
 		get { return (float)(DateTime.Now - InitGameTime).TotalSeconds; }
 	}
 
+	/// <summary>
+	/// No screen of this version has a Google+ button: there is nothing to show or hide.
+	/// </summary>
 	public void ShowGooglePlusButton()
 	{
-		_googlePlusButtonShown = true;
 	}
 
 	public void HideGooglePlusButton()
 	{
-		_googlePlusButtonShown = false;
 	}
 
 	#endregion

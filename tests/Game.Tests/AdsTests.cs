@@ -44,10 +44,10 @@ public class AdsTests
         Assert.DoesNotContain("load_finished", Log(() => GameRun.Start(data)));   // first session only
 
         // The menu's rewarded video gives its coins; the cross-promotion bubble counts the click.
-        int silver = MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
+        int silver = GameRun.Silver;
         GameRun.Run("tap _buttonSilver");
         GameRun.Run("frames 5");
-        Assert.Equal(silver + 2000, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
+        Assert.Equal(silver + 2000, GameRun.Silver);
         int clicks = CrossPromotionManager.GetInstance().BubbleClicks;
         GameRun.Run("tap _button");
         Assert.Equal(clicks + 1, CrossPromotionManager.GetInstance().BubbleClicks);

@@ -22,8 +22,6 @@ public class FreeRideTests
         return mission;
     }
 
-    static int Coins() => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
-
     [Fact]
     public void DriftChallengePaysTheDriftAndFreeRideGoesOn()
     {
@@ -32,12 +30,12 @@ public class FreeRideTests
         Assert.Contains("GuiAccessMissionFreeride/_missionTitulo = Drift challenge", GameRun.Screen());
         Challenge("AccessMissionDrift");
         Assert.NotNull(EngineHost.FindActive("GuiMissionDrift"));
-        int coins = Coins();
+        int coins = GameRun.Silver;
         foreach (string cmd in new[] { "hold _btnAccelerate", "frames 120", "hold _btnLeft", "frames 120", "release", "frames 5400" })
             GameRun.Run(cmd);
         int drift = Game.Instance.getMissionDriftTotalScore();
         Assert.True(drift > 100);
-        Assert.Equal(coins + drift, Coins());
+        Assert.Equal(coins + drift, GameRun.Silver);
         Assert.Contains("GuiGameOverFreeride/_cant_coins = Well done! You earned " + drift.ToString("N0") + " coins!", GameRun.Screen());
 
         GameRun.Run("tap _btnNext");
@@ -84,11 +82,11 @@ public class FreeRideTests
         Assert.Equal(0f, velocity.getTimeOverMinSpeed());   // 80 km/h is under the limit
         GameRun.Run("frames 180");
         GameRun.Run("release");
-        int coins = Coins();
+        int coins = GameRun.Silver;
         GameRun.Run("frames 5400");
         float seconds = velocity.getTimeOverMinSpeed();
         Assert.InRange(seconds, 14f, 16f);   // 2.5 s accelerating past 100, then 12.5 s rolling from 200 back to 100
-        Assert.Equal(coins + (int)seconds * 150, Coins());
+        Assert.Equal(coins + (int)seconds * 150, GameRun.Silver);
         Assert.Contains("_seconds = You stayed over the speed limit for\\n" + seconds.ToString("0") + " seconds!", GameRun.Screen());
     }
 
@@ -97,11 +95,11 @@ public class FreeRideTests
     {
         FreeRide();
         Mission mission = Challenge("AccessMissionVelocity");
-        int coins = Coins();
+        int coins = GameRun.Silver;
         GameRun.Run("frames 5400");
         Assert.True(mission.Finished);
         Assert.True(mission.Lost);
-        Assert.Equal(coins, Coins());
+        Assert.Equal(coins, GameRun.Silver);
         Assert.Contains("GuiGameOverFreeride/_cant_coins = Well done! You earned 0 coins!", GameRun.Screen());
     }
 
@@ -112,7 +110,7 @@ public class FreeRideTests
         // The quests screen that accepts the radars is not in this version: its message is sent here.
         GameMessenger.Broadcast(GameMessageType.acceptradar);
         RadarController radar = Object.FindObjectOfType<RadarController>();
-        int coins = Coins();
+        int coins = GameRun.Silver;
         GameRun.Run("hold _btnAccelerate");
         GameRun.Run("frames 120");
         GameRun.Run("trigger carGolf(Clone) RadarController");
@@ -122,7 +120,7 @@ public class FreeRideTests
         GameRun.Run("frames 300");
         GameRun.Run("trigger carGolf(Clone) RadarController");
         Assert.Contains("GuiSpeedRadar/_textReward = +1000", GameRun.Screen());
-        Assert.Equal(coins + 1000, Coins());
+        Assert.Equal(coins + 1000, GameRun.Silver);
         Assert.False(radar.isActive());
     }
 }

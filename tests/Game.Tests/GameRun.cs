@@ -36,4 +36,7 @@ public static class GameRun
     }
 
     public static string Screen() => Run("screen");
+
+    public static int Silver => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
+    public static int Gold => MyStore.Instance.FindCurrency(eCurrency.coin2).stock;
 }

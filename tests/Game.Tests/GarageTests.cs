@@ -4,7 +4,6 @@ using Xunit;
 
 public class GarageTests
 {
-    static int Silver() => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
 
     [Fact]
     public void BuysTheNextCarIsStoppedWhenShortAndFitsAPaint()
@@ -13,13 +12,13 @@ public class GarageTests
         string data = GameRun.Start(null, 430);
         GameRun.Run("tap _btnSkip");
         Assert.DoesNotContain("GuiTutorial", GameRun.Screen());
-        int coins = Silver();
+        int coins = GameRun.Silver;
 
         // The last car (paging back from the first) costs more than the coins.
         GameRun.Run("tap _btnPrevCar");
         GameRun.Run("tap _btnBuyCar");
         Assert.Contains("GuiInsufficientCoins", GameRun.Screen());
-        Assert.Equal(coins, Silver());
+        Assert.Equal(coins, GameRun.Silver);
         Assert.False(MyStore.Instance.FindCar(eCar.carPorsche918).IsBought());
         GameRun.Run("tap _btnBack");
         Assert.DoesNotContain("GuiInsufficientCoins", GameRun.Screen());
@@ -30,7 +29,7 @@ public class GarageTests
         GameRun.Run("tap _btnBuyCar");
         Assert.Contains("GuiBuyConfirm/_price/_price = 5,000", GameRun.Screen());
         GameRun.Run("tap _btnYes");
-        Assert.Equal(coins - 5000, Silver());
+        Assert.Equal(coins - 5000, GameRun.Silver);
 
         // Next start: the bought car is owned and selected; the garage fits it a paint.
         GameRun.Start(data);
@@ -40,12 +39,12 @@ public class GarageTests
         GameRun.Run("frames 120");
         GameRun.Run("tap _item(Clone) 2");
         GameRun.Run("tap _btnBuy");
-        Assert.Equal(coins - 6000, Silver());
+        Assert.Equal(coins - 6000, GameRun.Silver);
         Assert.Equal(1, Configuration.Instance.Car.getPaint(eCar.carFiat500));
         Assert.Equal(Color.red, Object.FindObjectOfType<CarAccesories>().PaintMaterial.color);
 
         GameRun.Start(data);
-        Assert.Equal(coins - 6000, Silver());
+        Assert.Equal(coins - 6000, GameRun.Silver);
         Assert.Equal(1, Configuration.Instance.Car.getPaint(eCar.carFiat500));
         Assert.True(MyStore.Instance.FindAccesory(eCar.carFiat500, eAccesory.paint, 1).IsBought());
         Assert.Empty(EngineHost.Errors);
@@ -61,18 +60,18 @@ public class GarageTests
         List<bool> answers = new List<bool>();
 
         store.BuyCar(eCar.carCivic, 4000, eCurrency.coin1, (t, bought) => answers.Add(bought));
-        Assert.Equal(6000, Silver());
+        Assert.Equal(6000, GameRun.Silver);
         store.BuyCar(eCar.carCivic, 4000, eCurrency.coin1, (t, bought) => answers.Add(bought));
-        Assert.Equal(6000, Silver());
+        Assert.Equal(6000, GameRun.Silver);
         store.BuyCar(eCar.carTesla, 7000, eCurrency.coin1, (t, bought) => answers.Add(bought));
-        Assert.Equal(6000, Silver());
+        Assert.Equal(6000, GameRun.Silver);
         Assert.Equal(new[] { true, false, false }, answers);
         Assert.False(store.FindCar(eCar.carTesla).IsBought());
 
         store.BuyAccesory(eCar.carCivic, eAccesory.paint, 2, new StorePrice(eCurrency.coin1, 6000), null);
-        Assert.Equal(0, Silver());
+        Assert.Equal(0, GameRun.Silver);
         store.GiveCoins(-500, eCurrency.coin1);
-        Assert.Equal(0, Silver());
+        Assert.Equal(0, GameRun.Silver);
 
         // What was bought is kept for the next start.
         EngineHost.Reset();

@@ -84,18 +84,18 @@ public class GooglePlayTests
     {
         string first = Garage(frames: 900);
         SignIn();
-        Assert.Equal(22000, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
+        Assert.Equal(22000, GameRun.Silver);
 
         string second = GameRun.NewDataFolder();
         Directory.CreateDirectory(second + "/SavedGames");
         foreach (string f in Directory.GetFiles(first + "/SavedGames")) File.Copy(f, second + "/SavedGames/" + Path.GetFileName(f));
         GameRun.Start(second);
         Configuration.Instance.setMusic(false);
-        Assert.Equal(0, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
+        Assert.Equal(0, GameRun.Silver);
         Assert.NotEqual(eTutorialState.tutorialFinished, Configuration.Instance.GetTutorialState());
         SignIn();
 
-        Assert.Equal(22000, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
+        Assert.Equal(22000, GameRun.Silver);
         Assert.True(MyStore.Instance.FindCar(eCar.carGolf).IsBought());
         Assert.Equal(eTutorialState.tutorialFinished, Configuration.Instance.GetTutorialState());
         Assert.False(Configuration.Instance.getMusic());

@@ -6,7 +6,6 @@ public class MissionTests
 {
     static MissionManager Missions => Game.Instance.MissionManager;
     static Mission Current => Missions.MissionInstance;
-    static int Coins => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
 
     // Garage -> mission selection -> the arrive series.
     static string ToArriveMissions(string data = null)
@@ -50,7 +49,7 @@ public class MissionTests
         string list = GameRun.Screen();
         Assert.Contains("_btnMission(Clone)/_textNumber = 2", list);
         Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(list, "_locked = locked").Count);
-        int coins = Coins;
+        int coins = GameRun.Silver;
 
         Play(1);
         DriveToGoal();
@@ -59,7 +58,7 @@ public class MissionTests
         Assert.Contains("GuiGameOver/_starGold = starGold", over);
         Assert.Contains("GuiGameOver/_textTimer = 00:0", over);
         Assert.Contains("GuiGameOver/_textPartialScore = Mission: 1,000", over);
-        int won = Coins - coins;
+        int won = GameRun.Silver - coins;
         Assert.Equal(1000 + Game.Instance.getOvertakesScore(), won);
         Assert.Matches(@"GuiGameOver/_textTotalScore = \$ ?" + won.ToString("N0") + "\n", over);
 
@@ -108,15 +107,15 @@ public class MissionTests
     public void PrizeFollowsTheTimeLeftAndTheBestOneOpensTheNext()
     {
         string data = ToArriveMissions();
-        int coins = Coins;
+        int coins = GameRun.Silver;
         Play(1);
         GameRun.Run("frames 3000");
         DriveToGoal();
         Assert.Equal(ePrize.silver, Current.Prize);
         Assert.Contains("GuiGameOver/_starSilver = starSilver", GameRun.Screen());
         Assert.Contains("GuiGameOver/_textPartialScore = Mission: 750", GameRun.Screen());
-        Assert.Equal(coins + 750 + Game.Instance.getOvertakesScore(), Coins);
-        coins = Coins;
+        Assert.Equal(coins + 750 + Game.Instance.getOvertakesScore(), GameRun.Silver);
+        coins = GameRun.Silver;
 
         GameRun.Run("tap _btnRestart");
         GameRun.Run("frames 60");
@@ -124,7 +123,7 @@ public class MissionTests
         GameRun.Run("frames 4200");
         DriveToGoal();
         Assert.Equal(ePrize.bronze, Current.Prize);
-        Assert.Equal(coins + 500 + Game.Instance.getOvertakesScore(), Coins);
+        Assert.Equal(coins + 500 + Game.Instance.getOvertakesScore(), GameRun.Silver);
         Assert.Equal(ePrize.silver, Configuration.Instance.getMissionPrize(eMission.arrive, 0));
 
         ToArriveMissions(data);
@@ -140,7 +139,7 @@ public class MissionTests
     public void MissionOutOfTimeIsLostWithoutPrizeOrCoins()
     {
         ToArriveMissions();
-        int coins = Coins;
+        int coins = GameRun.Silver;
         Play(1);
         GameRun.Run("frames 5500");
         Assert.True(Current.Lost);
@@ -148,7 +147,7 @@ public class MissionTests
         Assert.Contains("GuiGameOver/_textMission = Mission failed", over);
         Assert.Contains("GuiGameOver/_timeLose = timeLose", over);
         Assert.DoesNotContain("_star", over);
-        Assert.Equal(coins, Coins);
+        Assert.Equal(coins, GameRun.Silver);
         Assert.Equal(ePrize.unranked, Configuration.Instance.getMissionPrize(eMission.arrive, 0));
         Assert.Equal(eMissionState.locked, Missions.GetMission(eMission.arrive, 1).State);
         Assert.Equal(0, Configuration.Instance.getMissionsFinished());

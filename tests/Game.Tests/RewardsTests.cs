@@ -5,8 +5,6 @@ using Xunit;
 
 public class RewardsTests
 {
-    static int Coins => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
-    static int Gold => MyStore.Instance.FindCurrency(eCurrency.coin2).stock;
 
     // A new install past the tutorial, signed in, driving in free ride.
     static string FreeRide(string data = null)
@@ -39,20 +37,20 @@ public class RewardsTests
     {
         FreeRide();
         Quest quest = BxQuestManager.Instance.getQuest("Carmageddon");
-        int coins = Coins;
+        int coins = GameRun.Silver;
         for (int i = 0; i < 19; i++) GameRun.Run("collide carGolf(Clone) People");
         GameRun.Run("frames 310");
         Assert.Equal(19, quest.Events[0].getActualPoints());
         Assert.Equal(Quest.QuestState.Actived, quest.State);
-        Assert.Equal(coins, Coins);
+        Assert.Equal(coins, GameRun.Silver);
 
         for (int i = 0; i < 3; i++) GameRun.Run("collide carGolf(Clone) People");
         GameRun.Run("frames 310");
         Assert.Equal(Quest.QuestState.Completed, quest.State);
-        Assert.Equal(coins + 5000, Coins);
+        Assert.Equal(coins + 5000, GameRun.Silver);
         GameRun.Run("collide carGolf(Clone) People");
         GameRun.Run("frames 310");
-        Assert.Equal(coins + 5000, Coins);
+        Assert.Equal(coins + 5000, GameRun.Silver);
     }
 
     [Fact]
@@ -62,21 +60,21 @@ public class RewardsTests
         GameRun.Run("tap _btnSkip");
         GameRun.Run("frames 60");
         Assert.Contains("BtnSafeBox/_timer = 23:59", GameRun.Screen());
-        int coins = Coins;
+        int coins = GameRun.Silver;
         GameRun.Run("tap BtnSafeBox");
         Assert.Null(EngineHost.FindActive("GuiSafeboxReward"));
-        Assert.Equal(coins, Coins);
+        Assert.Equal(coins, GameRun.Silver);
 
         PlayerPrefs.SetString("lastTimeSafeboxActive", DateTime.Now.AddHours(-25).ToString());
         PlayerPrefs.Save();
         GameRun.Start(data);
         Assert.DoesNotContain("BtnSafeBox/_timer", GameRun.Screen());
-        coins = Coins;
-        int gold = Gold;
+        coins = GameRun.Silver;
+        int gold = GameRun.Gold;
         GameRun.Run("tap BtnSafeBox");
         GameRun.Run("frames 10");
         Assert.NotNull(EngineHost.FindActive("GuiSafeboxReward"));
-        Assert.True(Coins > coins || Gold > gold);
+        Assert.True(GameRun.Silver > coins || GameRun.Gold > gold);
         Assert.Contains("BtnSafeBox/_timer = 23:59", GameRun.Screen());
     }
 
@@ -87,17 +85,17 @@ public class RewardsTests
         SecretsGiftsManager gifts = UnityEngine.Object.FindObjectOfType<SecretsGiftsManager>();
         int active = gifts.getSecretGiftsActives().Count;
         string gift = gifts.getSecretGiftsActives()[0].name;
-        int coins = Coins, gold = Gold;
+        int coins = GameRun.Silver, gold = GameRun.Gold;
         GameRun.Run("trigger " + gift + " carGolf(Clone)");
         Assert.NotNull(EngineHost.FindActive("GuiSecretObject"));
-        Assert.True(Coins > coins || Gold > gold);
+        Assert.True(GameRun.Silver > coins || GameRun.Gold > gold);
         Assert.Equal(active - 1, gifts.getSecretGiftsActives().Count);
 
-        coins = Coins;
-        gold = Gold;
+        coins = GameRun.Silver;
+        gold = GameRun.Gold;
         FreeRide(data);
         Assert.Null(EngineHost.FindActive(gift));
-        Assert.Equal((coins, gold), (Coins, Gold));
+        Assert.Equal((coins, gold), (GameRun.Silver, GameRun.Gold));
         Assert.Equal(active - 1, UnityEngine.Object.FindObjectOfType<SecretsGiftsManager>().getSecretGiftsActives().Count);
     }
 }

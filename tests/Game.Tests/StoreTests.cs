@@ -5,8 +5,6 @@ using Xunit;
 
 public class StoreTests
 {
-    static int Silver => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
-    static int Gold => MyStore.Instance.FindCurrency(eCurrency.coin2).stock;
 
     // A first start, past the tutorial (skipped), into the store; the starter pack pops up over it.
     static string OpenStore()
@@ -36,16 +34,16 @@ public class StoreTests
         GameRun.Run("frames 5");
         Assert.DoesNotContain("GuiStarterPack", GameRun.Screen());
 
-        int silver = Silver;
+        int silver = GameRun.Silver;
         GameRun.Run("tap BuySilverPack1");
         GameRun.Run("frames 5");
         Assert.Contains("GuiConfirm/_text = " + Configuration.Instance.GetLanguageValue("buy_not_ok"), GameRun.Screen());
-        Assert.Equal(silver, Silver);
+        Assert.Equal(silver, GameRun.Silver);
 
         GameRun.Run("tap _btnOk");
         GameRun.Run("tap BuyPackrewardedSilver");
         GameRun.Run("frames 5");
-        Assert.Equal(silver + 2000, Silver);
+        Assert.Equal(silver + 2000, GameRun.Silver);
         Assert.Contains("VideoOkPlata/txtCantCoinsPlata = 2,000", GameRun.Screen());
 
         GameRun.Run("tap btnClosePlata");
@@ -76,24 +74,24 @@ public class StoreTests
     public void PaidPurchaseGivesThePackOnce()
     {
         OpenStore();
-        int silver = Silver, gold = Gold;
+        int silver = GameRun.Silver, gold = GameRun.Gold;
         StandInBilling.SetPaid("StarterPack");
         GameRun.Run("tap _btnBuy");
         GameRun.Run("frames 5");
         Assert.True(MyStore.Instance.FindCar(eCar.carSubaru).IsBought());
         Assert.True(MyStore.Instance.FindProduct("StarterPack").IsBought());
-        Assert.Equal((silver + 30000, gold + 10), (Silver, Gold));
+        Assert.Equal((silver + 30000, gold + 10), (GameRun.Silver, GameRun.Gold));
         Assert.DoesNotContain("_scroll/StarterPack/", GameRun.Screen());   // the store, reopened, no longer offers it
 
         StandInBilling.SetPaid("SilverPack1");
         GameRun.Run("tap BuySilverPack1");
         GameRun.Run("frames 5");
-        Assert.Equal(silver + 50000, Silver);
+        Assert.Equal(silver + 50000, GameRun.Silver);
         Assert.Contains("GuiConfirm/_text = " + Configuration.Instance.GetLanguageValue("buy_ok"), GameRun.Screen());
         GameRun.Run("tap _btnOk");
         GameRun.Run("tap BuySilverPack1");   // paid once only: now unpaid again
         GameRun.Run("frames 5");
-        Assert.Equal((silver + 50000, gold + 10), (Silver, Gold));
+        Assert.Equal((silver + 50000, gold + 10), (GameRun.Silver, GameRun.Gold));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -3,7 +3,6 @@ using Xunit;
 
 public class TutorialTests
 {
-    static int Silver() => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
 
     // Waits for the step's button (it shows after the step's delay), taps it, and lets the next step come.
     static void Press(string button, int frames = 150)
@@ -64,7 +63,7 @@ public class TutorialTests
         string data = GameRun.Start();
         ToTheFirstMission();
         // The guide's 17000 coins and the first 5000, whatever steps went by.
-        Assert.Equal(22000, Silver());
+        Assert.Equal(22000, GameRun.Silver);
         GameRun.Run("frames 30");
         GameRun.Run("tap _btnPause");
         GameRun.Run("tap _btnSkipTutorial");
@@ -74,6 +73,6 @@ public class TutorialTests
 
         GameRun.Start(data);
         Assert.DoesNotContain("GuiTutorial", GameRun.Screen());
-        Assert.Equal(22000, Silver());
+        Assert.Equal(22000, GameRun.Silver);
     }
 }
