@@ -6,7 +6,7 @@ using Xunit;
 public class CityTests
 {
     // Where the screen shows the first drawn object whose path ends so: its (x, y, z).
-    static Vector3 Drawn(string screen, string pathEnd)
+    public static Vector3 Drawn(string screen, string pathEnd)
     {
         Match m = Regex.Match(screen, Regex.Escape(pathEnd) + @" @ \((\S+), (\S+), (\S+)\)");
         Assert.True(m.Success, pathEnd + " is not drawn");

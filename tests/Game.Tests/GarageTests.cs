@@ -6,7 +6,7 @@ public class GarageTests
 {
 
     [Fact]
-    public void BuysTheNextCarIsStoppedWhenShortAndFitsAPaint()
+    public void BuysTheNextCarIsStoppedWhenShortAndFitsParts()
     {
         // A first run: the player takes the guide's coins, then skips it from its own button.
         string data = GameRun.Start(null, 430);
@@ -43,9 +43,23 @@ public class GarageTests
         Assert.Equal(1, Configuration.Instance.Car.getPaint(eCar.carFiat500));
         Assert.Equal(Color.red, Object.FindObjectOfType<CarAccesories>().PaintMaterial.color);
 
+        // A spoiler too; the last exhaust costs more than the coins left.
+        GameRun.Run("tap _btnSpoiler");
+        GameRun.Run("tap _item(Clone) 2");
+        GameRun.Run("tap _btnBuy");
+        Assert.Equal(coins - 8000, GameRun.Silver);
+        GameRun.Run("tap _btnExhaust");
+        GameRun.Run("tap _item(Clone) 8");
+        GameRun.Run("tap _btnBuy");
+        Assert.Contains("GuiInsufficientCoins", GameRun.Screen());
+        Assert.Equal(coins - 8000, GameRun.Silver);
+
         GameRun.Start(data);
-        Assert.Equal(coins - 6000, GameRun.Silver);
+        Assert.Equal(coins - 8000, GameRun.Silver);
         Assert.Equal(1, Configuration.Instance.Car.getPaint(eCar.carFiat500));
+        Assert.Equal(1, Configuration.Instance.Car.getSpoiler(eCar.carFiat500));
+        Assert.Contains("carFiat500(Clone)/Spoiler1 @", GameRun.Screen());
+        Assert.False(MyStore.Instance.FindAccesory(eCar.carFiat500, eAccesory.exhaust, 7).IsBought());
         Assert.True(MyStore.Instance.FindAccesory(eCar.carFiat500, eAccesory.paint, 1).IsBought());
         Assert.Empty(EngineHost.Errors);
     }

@@ -53,10 +53,12 @@ public class SettingsTests
         Assert.False(Shown("GuiPause") || Shown("_arrows"));
 
         GameRun.Run("tap _btnPause");
-        Transform minimap = EngineHost.FindActive("_minimap").transform;
-        Vector3 before = minimap.localPosition;
+        // The map shows the car where it is (1 unit is 100 m) and a drag carries the car's marker with it.
+        string before = GameRun.Screen();
+        Vector3 car = Game.Instance.CarGameObject.transform.position;
+        Assert.Equal(car.z * 0.01f, CityTests.Drawn(before, "_minimap/_carPointer").y - CityTests.Drawn(before, "GuiPause/_minimap").y, 2);
         GameRun.Run("drag _minimap 0 40");
-        Assert.True(minimap.localPosition.y > before.y);
+        Assert.Equal(0.4f, CityTests.Drawn(GameRun.Screen(), "_minimap/_carPointer").y - CityTests.Drawn(before, "_minimap/_carPointer").y, 2);
         GameRun.Run("tap _btnQuests");
         Assert.True(Shown("GuiQuests"));
         Assert.Empty(EngineHost.Errors);
