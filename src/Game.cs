@@ -44,6 +44,7 @@ public class Game : MonoBehaviour
 	private Dictionary<Transform, float> _carsAhead = new Dictionary<Transform, float>();
 	private float _distance;
 	private float _distanceReported;
+	private float _startTime;
 	private bool _over180;
 
 	public static Game Instance
@@ -81,12 +82,22 @@ public class Game : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
+		reportDistance();
+	}
+
+	/// <summary>
+	/// Adds the distance driven since the last report to the saved distance.
+	/// </summary>
+	private void reportDistance()
+	{
 		new Scores().reportDistance((int)_distance);
+		_distance = 0;
 	}
 
 	void Start()
 	{
 		Time.timeScale = 1;
+		_startTime = Time.time;
 		Mission mission = MissionManager.MissionInstance;
 		spawnCar(mission);
 		if (mission != null && mission.MissionType == eMission.race)
@@ -374,6 +385,8 @@ public class Game : MonoBehaviour
 				MissionManager.SaveMissionResult(pMission);
 				Configuration.Instance.setMissionsFinished(Configuration.Instance.getMissionsFinished() + 1);
 				AnalyticsUtils.SendMissionCompleted();
+				new StarterPackShow().addMissionFinished();
+				new PushIapShow().addMissionFinished();
 				if (firstMission)
 				{
 					GameMessenger.Broadcast(GameMessageType.firstMission);
@@ -386,6 +399,8 @@ public class Game : MonoBehaviour
 			else
 			{
 				AnalyticsUtils.SendMissionLose();
+				new StarterPackShow().addMissionLost();
+				new PushIapShow().addMissionLost();
 			}
 			GuiManager.Instance.ChangeGui("GuiGameOver");
 		}
@@ -434,6 +449,7 @@ public class Game : MonoBehaviour
 	/// </summary>
 	public void initMissionFromFreeride(eMission pType, int pNumber)
 	{
+		countFreeride();
 		MissionManager.MissionInfo.MissionType = pType;
 		MissionManager.MissionInfo.Number = pNumber;
 		MissionManager.AccesFromFreeride = true;
@@ -453,6 +469,7 @@ public class Game : MonoBehaviour
 		{
 			saveCarPosition();
 		}
+		countFreeride();
 		MissionManager.RestartedTimes++;
 		Time.timeScale = 1;
 		GuiManager.Instance.DestroyAllGui();
@@ -461,10 +478,26 @@ public class Game : MonoBehaviour
 
 	public void GoMenu()
 	{
+		countFreeride();
+		// The leaderboard is reported on exitIngame: the saved distance takes this ride first.
+		reportDistance();
 		Time.timeScale = 1;
 		GuiManager.Instance.DestroyAllGui();
 		GuiManager.Instance.LoadScene(eScene.SceneMenu, null);
 		GameMessenger.Broadcast(GameMessageType.exitIngame);
+	}
+
+	/// <summary>
+	/// Leaving free ride counts its seconds towards the starter pack's and the in-app offer's pushes.
+	/// </summary>
+	private void countFreeride()
+	{
+		if (MissionManager.MissionInfo.MissionType == eMission.freeride)
+		{
+			int seconds = (int)(Time.time - _startTime);
+			new StarterPackShow().addFreerideTime(seconds);
+			new PushIapShow().addFreerideTime(seconds);
+		}
 	}
 
 	private void saveCarPosition()

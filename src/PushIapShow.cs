@@ -22,6 +22,11 @@ public class PushIapShow
 		return PlayerPrefs.GetInt("IapPushMissionFinished", 0);
 	}
 
+	public void addMissionFinished()
+	{
+		PlayerPrefs.SetInt("IapPushMissionFinished", getMissionFinished() + 1);
+	}
+
 	public void resetMissionFinished()
 	{
 		PlayerPrefs.SetInt("IapPushMissionFinished", 0);
@@ -32,6 +37,11 @@ public class PushIapShow
 		return PlayerPrefs.GetInt("IapPushMissionLost", 0);
 	}
 
+	public void addMissionLost()
+	{
+		PlayerPrefs.SetInt("IapPushMissionLost", getMissionLost() + 1);
+	}
+
 	public void resetMissionLost()
 	{
 		PlayerPrefs.SetInt("IapPushMissionLost", 0);
@@ -40,6 +50,11 @@ public class PushIapShow
 	public int getFreerideTime()
 	{
 		return PlayerPrefs.GetInt("IapPushFreerideTime", 0);
+	}
+
+	public void addFreerideTime(int seconds)
+	{
+		PlayerPrefs.SetInt("IapPushFreerideTime", getFreerideTime() + seconds);
 	}
 
 	public void resetFreerideTime()

@@ -40,11 +40,12 @@ public class GooglePlayTests
         Assert.Equal("Player", Gps.getUserName());
         Assert.True(File.Exists(Application.persistentDataPath + Common.cSaveFile));
 
-        RideAndLeave();
+        // The board has the ride's distance as soon as the ride is left.
         RideAndLeave();
         GameRun.Run("tap _btnLeaderBoard");
         GameRun.Run("frames 10");
-        Assert.Matches(@"GuiLeaderboards/_textDistance = 1\. Player [1-9]", GameRun.Screen());
+        Assert.True(new Scores().getDistance() > 0);
+        Assert.Contains("GuiLeaderboards/_textDistance = 1. Player " + new Scores().getDistance() + "\\n", GameRun.Screen());
         GameRun.Run("tap _btnHome");
 
         GameRun.Run("tap _btnAchievements");

@@ -153,4 +153,28 @@ public class MissionTests
         Assert.Equal(0, Configuration.Instance.getMissionsFinished());
         Assert.Empty(EngineHost.Errors);
     }
+
+    // Four missions won count towards the offers: back in the garage (pushes wait for the second return in a session),
+    // the starter pack opens.
+    [Fact]
+    public void FourMissionsWonOpenTheStarterPackInTheGarage()
+    {
+        ToArriveMissions();
+        Play(1);
+        DriveToGoal();
+        for (int n = 2; n <= 4; n++)
+        {
+            GameRun.Run("tap _btnNext");
+            GameRun.Run("frames 100");
+            GameRun.Run("tap GuiTutorialMission");
+            GameRun.Run("frames 200");
+            DriveToGoal();
+        }
+        foreach (string cmd in new[] { "tap _btnMenu", "frames 400", "tap _btnSelectMissions", "frames 200", "tap _btnBack", "frames 200" })
+        {
+            Assert.Null(EngineHost.FindActive("GuiStarterPack"));
+            GameRun.Run(cmd);
+        }
+        Assert.Contains("GuiStarterPack/_textSilverCoins = + 30000", GameRun.Screen());
+    }
 }
