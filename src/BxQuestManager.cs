@@ -28,6 +28,11 @@ public class BxQuestManager : MonoBehaviour
         }
     }
 
+    public Quest[] Quests
+    {
+        get { return _quests; }
+    }
+
     void Awake()
     {
         s_instance = this;

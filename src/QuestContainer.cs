@@ -20,6 +20,10 @@ public class QuestContainer : MonoBehaviour {
 
 	private Quest _quest;
 
+	public GameObject ButtonClaim {
+		get{ return _buttonClaim; }
+	}
+
 	// Use this for initialization
 	void Start () {
 	

@@ -8,7 +8,7 @@ using Xunit;
 public class AdsTests
 {
     // Runs `run` with standard output (the analytics, ads and Android lines) captured.
-    static string Log(Action run)
+    public static string Log(Action run)
     {
         TextWriter old = Console.Out;
         StringWriter log = new StringWriter();

@@ -107,7 +107,7 @@ public class FreeRideTests
     public void RadarPaysOnlyAbove200()
     {
         FreeRide();
-        // The quests screen that accepts the radars is not in this version: its message is sent here.
+        // Nothing in this version accepts the radars (the quests screen has no accept button): its message is sent here.
         GameMessenger.Broadcast(GameMessageType.acceptradar);
         RadarController radar = Object.FindObjectOfType<RadarController>();
         int coins = GameRun.Silver;
