@@ -17,7 +17,7 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 		{
 			// Without GPS the input field doubles as the server address box; Join reads it back as
 			// the IP.
-			_input.text = "127.0.0.1";
+			_input.text = "192.168.1.104";
 		}
 	}
 

@@ -36,8 +36,8 @@ public class GuiShowAds : MonoBehaviour, IBXListener
 	}
 
 	/// <summary>
-	/// The computed availability stays in a local and is never stored, so _hayvideo keeps its false
-	/// default.
+	/// Whether a rewarded video may be shown: one must be available, and the no-ads rule keeps it
+	/// from the spenders.
 	/// </summary>
 	private void Init(ePlayerStatType player)
 	{
@@ -50,6 +50,7 @@ public class GuiShowAds : MonoBehaviour, IBXListener
 				rewardAvaibleToShow = false;
 			}
 		}
+		_hayvideo = rewardAvaibleToShow;
 	}
 
 	private void Update()

@@ -24,7 +24,7 @@ public class LANMultiplayer : MonoBehaviour
 	private bool _logged;
 
 	private List<IMultiplayerHandlerListener> _listeners = new List<IMultiplayerHandlerListener>();
-	private string ip = "127.0.0.1";
+	private string ip = "192.168.1.145";
 	private int port = 7075;
 	private string m_SendString = string.Empty;
 	private string m_RecString = string.Empty;

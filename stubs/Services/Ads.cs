@@ -103,7 +103,8 @@ public class BxAds
         Notify(l => l.onAdRewardedClosed(true));
     }
 
-    public bool shouldConsent() => false;
+    // As BxServerStandalone stored the server's should_consent_gdpr value.
+    public bool shouldConsent() => PlayerPrefs.GetString("ShouldConsentGDPR", "0") == "1";
 
     public void Share(string title, string text) => Log("share \"" + title + "\": " + text);
 

@@ -88,4 +88,13 @@ public class AdsTests
         else
             Assert.Contains(Scheduled("WeekendofferNotification"), new[] { untilSaturdayNoon(before), untilSaturdayNoon(after) });
     }
+
+    [Fact]
+    public void FiveMinutesOfFreeRideCountDownToARewardedVideo()
+    {
+        FreeRideTests.FreeRide();
+        GameRun.Run("frames 17800");
+        Assert.Contains("GuiShowAds/_container/_textAdvertisment = An ad will show in", GameRun.Screen());
+        Assert.Contains("[Ads] rewarded ad shown (GuiShowAds)", Log(() => GameRun.Run("frames 200")));
+    }
 }
