@@ -10,12 +10,8 @@ using ServicesStandIn;
 public interface IBXListener
 {
     void onAdLoadClosed();
-    void onAdWinClosed();
-    void onAdLoseClosed();
     void onAdExitClosed();
     void onAdRewardedClosed(bool completedVideo);
-    void onConsentResult(bool hasChanged, bool currentValue, bool restartApp);
-    void onAdsServerRequestCompleted();
 }
 
 public class BxAds

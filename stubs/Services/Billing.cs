@@ -9,15 +9,14 @@ using ServicesStandIn;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
 
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
     }
 
     public class ProductMetadata
@@ -73,7 +72,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule module, params IPurchasingModule[] more) => new ConfigurationBuilder();
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -101,7 +100,7 @@ namespace UnityEngine.Purchasing
                 Deferred.Post(() =>
                 {
                     if (paid) listener.ProcessPurchase(new PurchaseEventArgs(product));
-                    else listener.OnPurchaseFailed(product ?? new Product(new ProductDefinition(productId, ProductType.Consumable)),
+                    else listener.OnPurchaseFailed(product ?? new Product(new ProductDefinition(productId)),
                         product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
                 });
             }

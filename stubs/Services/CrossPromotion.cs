@@ -1,6 +1,6 @@
 // Stand-in for the maker's cross-promotion library (CrossPromotionManager, namespace CrossPromotion, and Magic.Wand
 // which opens a store page). The ad list is a few blank entries with placeholder sprites; bubble clicks are counted
-// and the pages "opened" are recorded and written to standard output.
+// and the pages "opened" are written to standard output.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -77,11 +77,8 @@ namespace Magic
 {
     public static class Wand
     {
-        public static string LastOpenedUrl { get; private set; }
-
         public static void OpenGmg(string url)
         {
-            LastOpenedUrl = url;
             Debug.Log("[Wand] open " + url);
         }
     }

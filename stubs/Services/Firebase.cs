@@ -14,7 +14,6 @@ namespace Firebase.Analytics
         internal readonly string name, value;
         public Parameter(string parameterName, string parameterValue) { name = parameterName; value = parameterValue; }
         public Parameter(string parameterName, long parameterValue) : this(parameterName, parameterValue.ToString(CultureInfo.InvariantCulture)) { }
-        public Parameter(string parameterName, double parameterValue) : this(parameterName, parameterValue.ToString(CultureInfo.InvariantCulture)) { }
     }
 
     public static class FirebaseAnalytics
@@ -67,7 +66,6 @@ namespace Firebase.RemoteConfig
 
         public static Task FetchAsync() => Task.CompletedTask;
         public static bool ActivateFetched() => true;
-        public static Task<bool> ActivateAsync() => Task.FromResult(true);
 
         public static ConfigValue GetValue(string key) => new ConfigValue(defaults.TryGetValue(key, out var v) ? v : "");
     }

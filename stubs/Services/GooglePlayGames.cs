@@ -67,7 +67,7 @@ namespace GooglePlayGames
         {
             var data = new LeaderboardScoreData();
             if (user.authenticated && rowCount > 0 && scores.Get(leaderboardId) != null)
-                data.Scores = new IScore[] { new Score { leaderboardID = leaderboardId, value = scores.GetLong(leaderboardId) } };
+                data.Scores = new IScore[] { new Score { value = scores.GetLong(leaderboardId) } };
             Deferred.Post(() => callback?.Invoke(data));
         }
 
@@ -99,27 +99,20 @@ namespace GooglePlayGames
         public Achievement GetAchievement(string achievementId)
         {
             if (achievements.Get(achievementId) == null) return null;
-            return new Achievement { Id = achievementId, IsUnlocked = achievements.GetDouble(achievementId) >= 100 };
+            return new Achievement { IsUnlocked = achievements.GetDouble(achievementId) >= 100 };
         }
 
         class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public long value { get; set; }
             public string userID => PlayerId;
-            public DateTime date => DateTime.Now;
-            public string formattedValue => value.ToString(CultureInfo.InvariantCulture);
             public int rank => 1;
         }
 
         class AchievementDescription : IAchievementDescription
         {
             public string id { get; set; }
-            public string title => id;
             public Texture2D image => null;
-            public string achievedDescription => "";
-            public string unachievedDescription => "";
-            public bool hidden => false;
             public int points => 0;
         }
     }
@@ -131,7 +124,6 @@ namespace GooglePlayGames
 
         public bool authenticated => signedIn;
         public string userName => signedIn ? PlayGamesPlatform.PlayerName : "";
-        public string id => signedIn ? PlayGamesPlatform.PlayerId : "";
         public Texture2D image => null;
 
         // Always succeeds; each sign-in counts one session.
@@ -173,7 +165,6 @@ namespace GooglePlayGames.BasicApi
 
     public class Achievement
     {
-        public string Id { get; internal set; }
         public bool IsUnlocked { get; internal set; }
     }
 
@@ -194,12 +185,10 @@ namespace GooglePlayGames.BasicApi
 
     public class PlayGamesClientConfiguration
     {
-        public bool SavedGamesEnabled { get; private set; }
-
         public class Builder
         {
             readonly PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
-            public Builder EnableSavedGames() { config.SavedGamesEnabled = true; return this; }
+            public Builder EnableSavedGames() { return this; }
             public PlayGamesClientConfiguration Build() => config;
         }
     }
@@ -239,13 +228,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
     public interface RealTimeMultiplayerListener
     {
-        void OnRoomSetupProgress(float percent);
         void OnRoomConnected(bool success);
         void OnLeftRoom();
-        void OnParticipantLeft(Participant participant);
-        void OnPeersConnected(string[] participantIds);
-        void OnPeersDisconnected(string[] participantIds);
-        void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data);
     }
 
     // A room that only ever holds the local player: creating one connects at once with no peers, there are no

@@ -17,7 +17,6 @@ namespace UnityEngine
             Calls.Add((className, method, args));
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + method) : default;
         }
-        public void Call(string method, params object[] args) => Answer<object>(method, args);
         public T Call<T>(string method, params object[] args) => Answer<T>(method, args);
         public void CallStatic(string method, params object[] args)
         {

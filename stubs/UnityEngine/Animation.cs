@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's animation: Animator and Animation keep the state the game asks for,
 // AnimationCurve evaluates its keys. Nothing moves by itself.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,25 +16,15 @@ namespace UnityEngine
         string state = "";
         float stateStart;
         public void Play(string s) { state = s; stateStart = Time.time; }
-        public void Play(string s, int layer) => Play(s);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, time = Time.time - stateStart };
         public void SetBool(string n, bool v) => pars[n] = v;
-        public void SetTrigger(string n) => pars[n] = true;
     }
 
-    public class AnimationClip : Object { public float length { get; set; } = 1f; }
     public class Animation : Behaviour
     {
         string playing;
         readonly List<string> queue = new List<string>();
-        public AnimationClip clip { get; set; }
-        public bool isPlaying => playing != null;
-        public bool Play() { playing = clip?.name ?? ""; return true; }
-        public bool Play(string n) { playing = n; return true; }
-        public bool IsPlaying(string n) => playing == n;
         public void PlayQueued(string n) { if (playing == null) playing = n; else queue.Add(n); }
-        public void Stop() { playing = null; queue.Clear(); }
-        public void Stop(string n) { if (playing == n) playing = null; }
     }
 
     public struct Keyframe
@@ -44,15 +33,12 @@ namespace UnityEngine
         public float value { get; set; }
         public float inTangent { get; set; }
         public float outTangent { get; set; }
-        public Keyframe(float time, float value) : this(time, value, 0, 0) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
     [System.Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
         public int length => keys.Length;
         public Keyframe this[int i] => keys[i];
         // Cubic Hermite between neighbouring keys, clamped outside them.

@@ -8,7 +8,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath => EngineHost.DataPath;
         public static string dataPath => EngineHost.DataPath;
         public static int targetFrameRate { get; set; } = -1;
         public static void Quit() => Debug.Log("Application.Quit");
@@ -19,18 +18,10 @@ namespace UnityEngine
     {
         public static bool isDebugBuild => false;
         public static void Log(object m) => Console.WriteLine(m);
-        public static void Log(object m, Object context) => Console.WriteLine(m);
-        public static void LogWarning(object m) => Console.WriteLine("Warning: " + m);
-        public static void LogWarning(object m, Object context) => LogWarning(m);
         public static void LogError(object m) => Console.WriteLine("Error: " + m);
-        public static void LogError(object m, Object context) => LogError(m);
         public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
-        public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
         public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
     }
 
     // The art is not in the repo: Resources.Load gives a blank placeholder named after the path's last part.
@@ -38,7 +29,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
         public static Object Load(string path) => Load(path, typeof(GameObject));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type t)
         {
             if (loaded.TryGetValue((path, t), out var o) && o) return o;
@@ -66,6 +56,5 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 }

@@ -1,19 +1,14 @@
 // Stand-in for the Unity engine's sound: AudioSource, AudioClip and the mixer snapshots,
-// as holders of what the game sets (Play sets isPlaying, Stop clears it). Nothing is heard.
+// as holders of what the game sets (Play sets isPlaying). Nothing is heard.
 namespace UnityEngine
 {
-    public class AudioClip : Object
-    {
-        public float length { get; set; } = 1f;
-    }
+    public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
         bool playing;
         public AudioClip clip { get; set; }
         public bool isPlaying => playing && gameObject.activeInHierarchy && enabled;
         public void Play() => playing = true;
-        public void Stop() => playing = false;
-        public void Pause() => playing = false;
     }
 }
 

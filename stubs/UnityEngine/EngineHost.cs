@@ -27,12 +27,9 @@ namespace UnityEngine
         }
         public static void LoadFirstScene(string name) => SceneManager.LoadScene(name);
         public static void Frame() => Engine.Frame();
-        public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
         public static void Touch(TouchPhase phase, Vector2 pos) => Input.AddTouch(phase, pos);
-        public static void ClearTouches() => Input.ClearTouches();
         public static void Key(KeyCode k) => Input.PressKey(k);
-        public static void SetAxis(string name, float v) => Input.axes[name] = v;
 
         public static IEnumerable<GameObject> AllObjects() => Engine.Live();
         public static GameObject FindActive(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { RequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -15,7 +15,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) { this.name = name; transform = new Transform(); Attach(transform); Engine.objects.Add(this); }
@@ -44,7 +43,6 @@ namespace UnityEngine
         public Component GetComponent(Type t) => comps.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
         public Component GetComponent(string type) => comps.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => comps.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-        public Component[] GetComponents(Type t) => comps.Where(c => !c.destroyed && t.IsInstanceOfType(c)).ToArray();
 
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
@@ -56,7 +54,6 @@ namespace UnityEngine
         internal IEnumerable<Component> InChildren(Type t, bool inc) => Tree(inc).SelectMany(g => g.comps).Where(c => !c.destroyed && t.IsInstanceOfType(c));
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().FirstOrDefault();
-        public Component GetComponentInChildren(Type t) => InChildren(t, false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => InChildren(t, includeInactive).ToArray();
@@ -66,11 +63,8 @@ namespace UnityEngine
                 foreach (var c in tr.gameObject.comps) if (!c.destroyed && t.IsInstanceOfType(c)) yield return c;
         }
         public T GetComponentInParent<T>() => InParent(typeof(T)).Cast<T>().FirstOrDefault();
-        public T[] GetComponentsInParent<T>() => InParent(typeof(T)).Cast<T>().ToArray();
 
         public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string method, SendMessageOptions o) => SendMessage(method, null, o);
         public void SendMessage(string method, object value, SendMessageOptions options)
         {
             bool any = false;
@@ -91,7 +85,6 @@ namespace UnityEngine
             }
             return Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
@@ -106,17 +99,11 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type t) => go.GetComponent(t);
         public Component GetComponent(string t) => go.GetComponent(t);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => go.GetComponentsInParent<T>();
         public void SendMessage(string method) => go.SendMessage(method);
-        public void SendMessage(string method, object value) => go.SendMessage(method, value);
-        public void SendMessage(string method, object value, SendMessageOptions o) => go.SendMessage(method, value, o);
     }
 
     public class Behaviour : Component

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input: touches, mouse, keys and axes that the host sets for one frame.
+// Stand-in for the Unity engine's Input: touches, mouse and keys that the host sets for one frame; no axis moves.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         internal static readonly List<Touch> frameTouches = new List<Touch>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Vector3 mouse;
         static bool mDown, mHeld, mUp;
 
@@ -28,11 +27,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => b == 0 && mHeld;
         public static bool GetMouseButtonDown(int b) => b == 0 && mDown;
         public static bool GetMouseButtonUp(int b) => b == 0 && mUp;
-        public static bool GetKey(KeyCode k) => keysDown.Contains(k);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
         public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
-        public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static Vector3 acceleration { get; internal set; }
+        public static float GetAxis(string name) => 0f;
 
         // host side
         internal static void AddTouch(TouchPhase phase, Vector2 pos)
@@ -59,7 +56,7 @@ namespace UnityEngine
             ClearTouches();
             mHeld = false;
         }
-        internal static void Reset() { ClearTouches(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear(); axes.Clear(); mouse = Vector3.zero; mHeld = false; acceleration = Vector3.zero; }
+        internal static void Reset() { ClearTouches(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear(); mouse = Vector3.zero; mHeld = false; }
     }
 
     public enum KeyCode

@@ -7,9 +7,9 @@ using System.Net.Sockets;
 
 namespace UnityEngine.Networking
 {
-    public enum QosType { Unreliable, UnreliableFragmented, UnreliableSequenced, Reliable, ReliableFragmented, ReliableSequenced, StateUpdate, ReliableStateUpdate, AllCostDelivery }
-    public enum NetworkEventType { DataEvent, ConnectEvent, DisconnectEvent, Nothing, BroadcastEvent }
-    public enum NetworkError { Ok, WrongHost, WrongConnection, WrongChannel, NoResources, BadMessage, Timeout, MessageToLong, WrongOperation, VersionMismatch, CRCMismatch, DNSFailure }
+    public enum QosType { Unreliable }
+    public enum NetworkEventType { DataEvent, ConnectEvent, DisconnectEvent, Nothing }
+    public enum NetworkError { Ok, WrongHost, WrongConnection, Timeout, MessageToLong }
 
     public class ConnectionConfig
     {
@@ -18,8 +18,7 @@ namespace UnityEngine.Networking
     }
     public class HostTopology
     {
-        public HostTopology(ConnectionConfig config, int maxDefaultConnections) { DefaultConfig = config; MaxDefaultConnections = maxDefaultConnections; }
-        public ConnectionConfig DefaultConfig { get; }
+        public HostTopology(ConnectionConfig config, int maxDefaultConnections) { MaxDefaultConnections = maxDefaultConnections; }
         public int MaxDefaultConnections { get; }
     }
 
@@ -42,7 +41,6 @@ namespace UnityEngine.Networking
         public static void Init() { }
         public static void Shutdown() { foreach (var h in hosts.Values) h.udp?.Dispose(); hosts.Clear(); }
 
-        public static int AddHost(HostTopology topology) => AddHost(topology, 0, null);
         public static int AddHost(HostTopology topology, int port) => AddHost(topology, port, null);
         public static int AddHost(HostTopology topology, int port, string ip)
         {

@@ -44,11 +44,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone.Copy(original, null, null, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Copy(original, null, null, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldStays) where T : Object => (T)Clone.Copy(original, null, null, parent, worldStays);
         public static T Instantiate<T>(T original, Vector3 pos, Quaternion rot) where T : Object => (T)Clone.Copy(original, pos, rot, null, true);
-        public static T Instantiate<T>(T original, Vector3 pos, Quaternion rot, Transform parent) where T : Object => (T)Clone.Copy(original, pos, rot, parent, true);
         public static Object Instantiate(Object original) => Clone.Copy(original, null, null, null, false);
-        public static Object Instantiate(Object original, Vector3 pos, Quaternion rot) => Clone.Copy(original, pos, rot, null, true);
     }
 
 

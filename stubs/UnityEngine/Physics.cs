@@ -23,31 +23,21 @@ namespace UnityEngine
     {
         internal GameObject go;
         public Transform transform => go?.transform;
-        public Collider collider => go?.GetComponent<Collider>();
-        public Rigidbody rigidbody => go?.GetComponentInParent<Rigidbody>();
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hit, float dist) => Raycast(ray, out hit, dist, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float dist, int mask) => Hit(ray.screen is Vector2 s && EngineHost.PointerTargets.TryGetValue(s, out var g) ? g : EngineHost.PointerTarget, ray.origin, ray.direction, out hit, mask);
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit) => Raycast(origin, dir, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float dist) => Raycast(origin, dir, out hit, dist, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float dist, int mask) => Hit(EngineHost.PointerTarget, origin, dir, out hit, mask);
-        static bool Hit(GameObject t, Vector3 origin, Vector3 dir, out RaycastHit hit, int mask)
+        public static bool Raycast(Ray ray, out RaycastHit hit, float dist, int mask) => Hit(ray.screen is Vector2 s && EngineHost.PointerTargets.TryGetValue(s, out var g) ? g : EngineHost.PointerTarget, out hit, mask);
+        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float dist, int mask) => Hit(EngineHost.PointerTarget, out hit, mask);
+        static bool Hit(GameObject t, out RaycastHit hit, int mask)
         {
             hit = default;
             if (t == null || !t.activeInHierarchy || (mask & (1 << t.layer)) == 0) return false;
-            hit = new RaycastHit { go = t, point = t.transform.position, normal = -dir.normalized, distance = Vector3.Distance(origin, t.transform.position) };
+            hit = new RaycastHit { go = t };
             return true;
         }
-        public static bool Raycast(Vector3 origin, Vector3 dir, float dist) => Raycast(origin, dir, out _, dist, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 dir, float dist, int mask) => Raycast(origin, dir, out _, dist, mask);
     }
 
     public class Rigidbody : Component
@@ -56,9 +46,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
-        public Vector3 centerOfMass { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         internal void Step(float dt)
         {
             if (isKinematic || destroyed || go == null || !go.activeInHierarchy) return;
@@ -73,12 +60,10 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
     }
 
     public struct ContactPoint
@@ -92,8 +77,6 @@ namespace UnityEngine
     {
         public Collider collider { get; set; }
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
         public Vector3 relativeVelocity { get; set; }
     }

@@ -13,25 +13,12 @@ namespace UnityEngine
         internal bool awoken, running, started;
         internal Dictionary<string, Action> cache;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
-        public Coroutine StartCoroutine(string method) => StartCoroutine(method, null);
-        public Coroutine StartCoroutine(string method, object value)
-        {
-            var m = Engine.Find(GetType(), method, value != null);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + method + "' couldn't be started!"); return null; }
-            return Engine.StartCo(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), method);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
         public void StopCoroutine(Coroutine c) { if (c != null && c.owner == this) c.done = true; }
         public void StopCoroutine(IEnumerator e) { foreach (var c in Engine.coroutines) if (c.owner == this && c.first == e) c.done = true; }
-        public void StopCoroutine(string method) { foreach (var c in Engine.coroutines) if (c.owner == this && c.method == method) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
 
-        public void Invoke(string method, float time) => Engine.invokes.Add(new Engine.Inv { mb = this, method = method, due = Time.time + time, rate = -1 });
-        public void InvokeRepeating(string method, float time, float rate) => Engine.invokes.Add(new Engine.Inv { mb = this, method = method, due = Time.time + time, rate = rate });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.mb == this);
-        public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.mb == this && i.method == method);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.mb == this);
-        public bool IsInvoking(string method) => Engine.invokes.Any(i => i.mb == this && i.method == method);
+        public void Invoke(string method, float time) => Engine.invokes.Add(new Engine.Inv { mb = this, method = method, due = Time.time + time });
 
     }
 
@@ -40,7 +27,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator first;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float until;
@@ -72,7 +58,7 @@ namespace UnityEngine
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         internal static bool loading, inFrame;
         internal static readonly List<Exception> errors = new List<Exception>();
-        internal class Inv { public MonoBehaviour mb; public string method; public float due, rate; }
+        internal class Inv { public MonoBehaviour mb; public string method; public float due; }
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed).ToList();
         internal static IEnumerable<Object> FindObjects(Type t) =>
@@ -112,7 +98,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { one ? arg : arg ?? Default(m.GetParameters()[0].ParameterType) } : null);
-                if (r is IEnumerator e) StartCo(mb, e, name);
+                if (r is IEnumerator e) StartCo(mb, e);
             }
             catch (Exception e) { Report(e); }
             return true;
@@ -125,7 +111,7 @@ namespace UnityEngine
             {
                 var m = Find(mb.GetType(), name, false);
                 if (m != null && m.ReturnType == typeof(void)) a = (Action)Delegate.CreateDelegate(typeof(Action), mb, m);
-                else if (m != null) a = () => { if (m.Invoke(mb, null) is IEnumerator e) StartCo(mb, e, name); };
+                else if (m != null) a = () => { if (m.Invoke(mb, null) is IEnumerator e) StartCo(mb, e); };
                 mb.cache[name] = a;
             }
             if (a == null) return;
@@ -195,7 +181,7 @@ namespace UnityEngine
         }
 
         // --- coroutines ---
-        internal static Coroutine StartCo(MonoBehaviour mb, IEnumerator e, string method)
+        internal static Coroutine StartCo(MonoBehaviour mb, IEnumerator e)
         {
             if (e == null) return null;
             if (mb.go == null || !mb.go.activeInHierarchy)
@@ -203,8 +189,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            if (method == null) { var n = e.GetType().Name; if (n.StartsWith("<")) method = n.Substring(1, n.IndexOf('>') - 1); }
-            var c = new Coroutine { owner = mb, first = e, method = method };
+            var c = new Coroutine { owner = mb, first = e };
             c.stack.Push(e);
             coroutines.Add(c);
             Step(c);
@@ -284,7 +269,7 @@ namespace UnityEngine
                 foreach (var i in invokes.ToList())
                 {
                     if (!invokes.Contains(i) || Time.time < i.due - 1e-5f || i.mb.destroyed) continue;
-                    if (i.rate < 0) invokes.Remove(i); else i.due += Math.Max(i.rate, Time.Step);
+                    invokes.Remove(i);
                     if (!Call(i.mb, i.method, null)) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.method + " couldn't be called.");
                 }
                 RunCoroutines(false);

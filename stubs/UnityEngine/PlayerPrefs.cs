@@ -52,9 +52,7 @@ namespace UnityEngine
         public static void SetString(string key, string v) => Set(key, v ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int def) => S.TryGetValue(key, out var v) && v is int i ? i : def;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float def) => S.TryGetValue(key, out var v) && v is float f ? f : def;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string def) => S.TryGetValue(key, out var v) && v is string s ? s : def;
         public static bool HasKey(string key) => S.ContainsKey(key);
         public static void DeleteKey(string key) => dirty |= S.Remove(key);

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static Camera[] allCameras => Engine.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
         public float fieldOfView { get; set; } = 60f;
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
         public float[] layerCullDistances { get; set; } = new float[32];
         // Plain linear maps: the screen's centre is the camera's position, one world unit per 100 pixels.
         public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.forward) { screen = new Vector2(p.x, p.y) };
@@ -32,7 +31,6 @@ namespace UnityEngine
         public Material sharedMaterial { get => sharedMaterials.FirstOrDefault(); set => mats = new[] { value }; }
         public Material material { get => sharedMaterial ?? (sharedMaterial = new Material((Shader)null)); set => sharedMaterial = value; }
         public Material[] sharedMaterials { get => mats ??= new Material[0]; set => mats = value; }
-        public Material[] materials { get => sharedMaterials; set => mats = value; }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
@@ -43,25 +41,17 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         internal Vector3[] points = new Vector3[0];
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public int positionCount { get => points.Length; set => System.Array.Resize(ref points, value); }
-        public void SetVertexCount(int n) => positionCount = n;
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetVertexCount(int n) => System.Array.Resize(ref points, n);
+        public void SetWidth(float start, float end) { }
         public void SetPositions(Vector3[] ps) { for (int i = 0; i < ps.Length && i < points.Length; i++) points[i] = ps[i]; }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         internal Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material m) { if (m != null) { name = m.name; shader = m.shader; foreach (var kv in m.props) props[kv.Key] = kv.Value; } }
-        public Shader shader { get; set; }
+        public Material(Shader shader) { }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetTexture(string n, Texture t) => props[n] = t;
@@ -125,12 +115,10 @@ namespace UnityEngine
     public class LensFlare : Behaviour
     {
         public float brightness { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 
     public static class Gizmos
     {
-        public static Color color { get; set; }
         public static void DrawSphere(Vector3 c, float r) { }
         public static void DrawLine(Vector3 a, Vector3 b) { }
     }
@@ -139,7 +127,6 @@ namespace UnityEngine
         static int level = 3;
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int l) => level = l;
-        public static void SetQualityLevel(int l, bool applyExpensive) => level = l;
     }
     public static class SystemInfo
     {

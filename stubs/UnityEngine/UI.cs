@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI (UnityEngine.UI): Text, Image, Button and InputField as holders.
+// Stand-in for the Unity engine's UI (UnityEngine.UI): Text and InputField as holders.
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -8,13 +8,7 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public Font font { get; set; }
     }
-    public class Image : Graphic
-    {
-        public Sprite sprite { get; set; }
-    }
-    public class Button : Behaviour { }
     public class InputField : Behaviour
     {
         string value = "";

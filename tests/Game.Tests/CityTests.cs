@@ -66,12 +66,12 @@ public class CityTests
         Assert.Equal(route.GetChild(1), route.GetChild(0).GetComponent<WayPoint>().GetNext());
         Assert.Equal(route.GetChild(0), route.GetChild(2).GetComponent<WayPoint>().GetNext());
 
-        EngineHost.Frames(60);   // 10 m/s straight to the next point
+        GameRun.Run("frames 60"); // 10 m/s straight to the next point
         Assert.Equal(new Vector3(0, 0, 10), car.transform.position);
         Assert.Equal(0f, car.transform.eulerAngles.y, 1);
-        EngineHost.Frames(60);   // within 3 m of it: on to the third point
+        GameRun.Run("frames 60"); // within 3 m of it: on to the third point
         Assert.True(car.transform.position.x > 0 && car.transform.position.z > 17);
-        EngineHost.Frames(300);  // past the last point, back to the first
+        GameRun.Run("frames 300"); // past the last point, back to the first
         Assert.True(car.transform.position.z < 17);
         Assert.True(Vector3.Distance(car.transform.position, Vector3.zero) < 30);
     }

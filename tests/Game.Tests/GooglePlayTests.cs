@@ -38,7 +38,7 @@ public class GooglePlayTests
         Assert.Equal(string.Empty, Gps.getUserName());
         SignIn();
         Assert.Equal("Player", Gps.getUserName());
-        Assert.True(File.Exists(Application.persistentDataPath + Common.cSaveFile));
+        Assert.True(File.Exists(Application.dataPath + Common.cSaveFile));
 
         // The board has the ride's distance as soon as the ride is left.
         RideAndLeave();
