@@ -42,8 +42,6 @@ public class PrefabsList : MonoBehaviour
 	public List<GameObject> Guis { get { return _guis; } }
 	public List<GameObject> Cars { get { return _cars; } }
 	public List<GameObject> People { get { return _people; } }
-	public List<Sprite> AccesoryImages { get { return _accesoryImages; } }
-	public List<Sprite> AchievementImages { get { return _achievementImages; } }
 
 	public Font NormalFont { get { return _normalFont; } set { _normalFont = value; } }
 	public Font RussianFont { get { return _russianFont; } set { _russianFont = value; } }
