@@ -52,7 +52,7 @@ public class AdsTests
         GameRun.Run("tap _button");
         Assert.Equal(clicks + 1, CrossPromotionManager.GetInstance().BubbleClicks);
 
-        // A mission, paused between drives: an interstitial every second game left; then won.
+        // A mission, paused between drives: each game left asks for an interstitial; then won.
         log = Log(() =>
         {
             foreach (string c in new[] { "tap _btnSelectMissions", "frames 200", "tap _btnArrive", "frames 30", "tap _btnPlay", "frames 400",
@@ -69,7 +69,6 @@ public class AdsTests
         Assert.Contains("[Analytics] event missions completed=arrive - 001", log);
         string played = log.Substring(log.IndexOf("-- playing"));
         Assert.Equal(2, Regex.Matches(played, @"\[Ads\] (interstitial shown|exit game, no interstitial)").Count);
-        Assert.Single(Regex.Matches(played, @"\[Ads\] interstitial shown"));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -59,7 +59,7 @@ public class GooglePlayTests
         var buttons = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(EngineHost.AllObjects(), g => g.name == "_button" && g.activeInHierarchy));
         GameRun.Run("tap _button " + (buttons.FindIndex(b => b.transform.parent.name == "GuiThanks") + 1));
         Assert.False(Shown("GuiThanks"));
-        GameRun.Run("tap _btnShare");
+        Assert.Contains(Configuration.Instance.GetLanguageValue("sharetext", 20), AdsTests.Log(() => GameRun.Run("tap _btnShare")));
         Assert.Empty(EngineHost.Errors);
     }
 
