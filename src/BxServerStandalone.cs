@@ -72,8 +72,9 @@ public class BxServerStandalone : MonoBehaviour
     private static bool MyRemoteCertificateValidationCallback(System.Object sender,
         X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
     {
-        bool isOk = true;
-        // If there are errors in the certificate chain, look at each error to determine the cause.
+        // A certificate that is missing or names another host is refused; errors in the chain are
+        // looked at one by one to determine the cause.
+        bool isOk = (sslPolicyErrors & ~SslPolicyErrors.RemoteCertificateChainErrors) == SslPolicyErrors.None;
         if (sslPolicyErrors != SslPolicyErrors.None)
         {
             for (int i = 0; i < chain.ChainStatus.Length; i++)

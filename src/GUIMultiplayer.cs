@@ -149,14 +149,15 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 	}
 	
 	/// <summary>
-	/// message[0] is the tag before the first slash and message[1] the text.
+	/// message[0] is the tag before the first slash, and the fields after it, up to the last slash,
+	/// the text, which may hold slashes itself.
 	/// </summary>
 	public void OnMessageReceived(string[] message)
 	{
 		// The server relays client chat back out as "Ms", so clients see each other's text.
 		if( message[ 0 ] == "Mc" && MultiplayerController.Instance.IsServer )
 		{
-			sendText( message[1] );
+			sendText( string.Join( "/", message, 1, message.Length - 2 ) );
 		}
 
 		if( message[ 0 ] == "Ms" && !MultiplayerController.Instance.IsServer )

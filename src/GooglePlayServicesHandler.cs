@@ -22,6 +22,7 @@ public class GooglePlayServicesHandler : MonoBehaviour
     private bool _Editorlogued;
     private float _timer;
     private bool _waiting;
+    private Coroutine _timeoutRoutine;
     LoginDelegate _Ext_LoginCallback;
 
     private GooglePlayServicesEvents _events = new GooglePlayServicesEvents();
@@ -83,7 +84,12 @@ public class GooglePlayServicesHandler : MonoBehaviour
     {
         _timer = 0;
         _waiting = true;
-        StartCoroutine(CheckTimeuot());
+        // A wait left running by an earlier call is stopped, so that only one wait counts the time.
+        if (_timeoutRoutine != null)
+        {
+            StopCoroutine(_timeoutRoutine);
+        }
+        _timeoutRoutine = StartCoroutine(CheckTimeuot());
     }
 
     private IEnumerator CheckTimeuot()
@@ -160,6 +166,12 @@ public class GooglePlayServicesHandler : MonoBehaviour
 
                 }
             });
+        }
+        else if (_Ext_LoginCallback != null)
+        {
+            // Signed in already: no request goes out, so the caller hears success at once.
+            _Ext_LoginCallback(true);
+            _Ext_LoginCallback = null;
         }
     }
 
@@ -249,6 +261,8 @@ public class GooglePlayServicesHandler : MonoBehaviour
                             usersInfo[count].key = key;
                             count++;
                         }
+                        // Only the ids of the rows returned are looked up.
+                        Array.Resize(ref usersIds, count);
                         count = 0;
 
                         PlayGamesPlatform.Instance.LoadUsers(usersIds, (usersData) =>

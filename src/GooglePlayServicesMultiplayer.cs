@@ -98,11 +98,13 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
     }
 
 	/// <summary>
-	/// Only acts when signed in. Otherwise nothing happens.
+	/// Only acts when signed in. Otherwise nothing happens. The callback, like the invitation
+	/// screen's, hears the next room connection.
 	/// </summary>
 	public void CreateQuickMatch(int MinOpponents,int MaxOpponents, Action<bool,string,string,string> callback)
 	{
 		if (PlayGamesPlatform.Instance.IsAuthenticated ()) {
+			_CreateWithInvitationcallback = callback;
 			Debug.Log ("GooglePlayServicesMultiplayer CreateQuickMatch");
 			PlayGamesPlatform.Instance.RealTime.CreateQuickGame ((uint)MinOpponents, (uint)MaxOpponents, 0, this);
 			return;
@@ -155,7 +157,7 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 
 	/// <summary>
 	/// The parameter hides the field of the same name. Only real-time invitations are handled, and
-	/// they are accepted at once when auto-accept is not requested.
+	/// they are accepted at once, whether auto-accept is requested or not.
 	/// </summary>
 	public void OnInvitationReceived(Invitation invitation, bool shouldAutoAccept){
 
@@ -163,10 +165,8 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 			return;
 		}
 		Debug.Log ("GooglePlayServicesMultiplayer OnInvitationReceived ");
-		if (!shouldAutoAccept) {
-			mIncomingInvite = invitation;
-			PlayGamesPlatform.Instance.RealTime.AcceptInvitation (invitation.InvitationId, this);
-		}
+		mIncomingInvite = invitation;
+		PlayGamesPlatform.Instance.RealTime.AcceptInvitation (invitation.InvitationId, this);
 		
 	}
 
@@ -184,13 +184,13 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 	}
 
 	/// <summary>
-	/// The stored callback is invoked with false and empty strings whatever the outcome, then
-	/// cleared so it fires at most once. Listeners are always notified afterwards.
+	/// The stored callback hears the outcome, with empty strings, then is cleared so it fires at
+	/// most once. Listeners are always notified afterwards.
 	/// </summary>
 	public void OnRoomConnected(bool success)
 	{
 		if (_CreateWithInvitationcallback != null) {
-			_CreateWithInvitationcallback(false, string.Empty,string.Empty, string.Empty);
+			_CreateWithInvitationcallback(success, string.Empty,string.Empty, string.Empty);
 			_CreateWithInvitationcallback = null;
 		}
 		OnConect (success);
@@ -305,11 +305,13 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 	}
 
 	/// <summary>
-	/// The inviter of the current invitation is treated as the server.
+	/// The inviter of the current invitation is treated as the server. Without one (a quick match,
+	/// or the room's creator) this player is.
 	/// </summary>
 	public string GetServerId()
 	{
-		return PlayGamesPlatform.Instance.RealTime.GetInvitation ().Inviter.ParticipantId;
+		Invitation invitation = PlayGamesPlatform.Instance.RealTime.GetInvitation ();
+		return invitation != null ? invitation.Inviter.ParticipantId : GetSelf ();
 	}
 
 	/// <summary>

@@ -16,6 +16,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
     [SerializeField]
     private float _timeout = 15;
     private bool _waiting = false;
+    private Coroutine _timeoutRoutine;
     private LoginDelegate _Ext_SaveCallback = null;
     private openSavedGameDelegate _Ext_openGameCallback = null;
     private LoginDelegate _Ext_loadCallback = null;
@@ -33,7 +34,12 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
     {
         _timer = 0f;
         _waiting = true;
-        StartCoroutine(CheckTimeuot());
+        // A wait left running by an earlier call is stopped, so that only one wait counts the time.
+        if (_timeoutRoutine != null)
+        {
+            StopCoroutine(_timeoutRoutine);
+        }
+        _timeoutRoutine = StartCoroutine(CheckTimeuot());
     }
 
     /// <summary>

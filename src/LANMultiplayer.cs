@@ -90,17 +90,20 @@ public class LANMultiplayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hosts as server. Listeners hear success immediately, before any transport connect event.
+	/// Hosts as server. The callback and the listeners hear success immediately, before any
+	/// transport connect event.
 	/// </summary>
 	public void CreateWithInvitationScreen(int MinOpponents,int MaxOpponents, Action<bool,string,string,string> callback)
 	{
 		Connect (true);
+		callback (true, string.Empty, string.Empty, string.Empty);
 		OnConect (true);
 	}
 
 	public void CreateQuickMatch(int MinOpponents,int MaxOpponents, Action<bool,string,string,string> callback)
 	{
 		Connect (true);
+		callback (true, string.Empty, string.Empty, string.Empty);
 		OnConect (true);
 	}
 	
@@ -184,12 +187,13 @@ public class LANMultiplayer : MonoBehaviour
 
 
 	/// <summary>
-	/// One unreliable channel, with at most 12 connections per host.
+	/// One reliable channel, so that no lost packet stops the ping-pong, with at most 12 connections
+	/// per host.
 	/// </summary>
 	void Connect(bool isServer)
 	{
 		m_Config = new ConnectionConfig();
-		m_CommunicationChannel = m_Config.AddChannel(QosType.Unreliable);
+		m_CommunicationChannel = m_Config.AddChannel(QosType.Reliable);
 		if (isServer)
 		{			
 			_isStarted = true;

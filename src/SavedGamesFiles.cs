@@ -76,7 +76,7 @@ public class SavedGamesFiles: MonoBehaviour
 
         }
         // Only one pending load is tracked; a second call before the delay ends replaces the
-        // callback, and the first coroutine then calls the new one.
+        // callback, and the first coroutine then calls the new one, leaving none for the second.
         _LoadCallback = pGetArraySavedDelegate;
         StartCoroutine(WaitLoad(datos));
     }
@@ -85,7 +85,7 @@ public class SavedGamesFiles: MonoBehaviour
     {
         yield return new WaitForSeconds(_time * Time.timeScale);
         // Passes null when the file could not be read.
-        _LoadCallback(b);
+        _LoadCallback?.Invoke(b);
         _LoadCallback = null;
     }
 
@@ -113,7 +113,7 @@ public class SavedGamesFiles: MonoBehaviour
     IEnumerator WaitSave(bool pValue)
 	{
 		yield return new WaitForSeconds(_time * Time.timeScale);
-		_SaveGameDelegate(pValue);
+		_SaveGameDelegate?.Invoke(pValue);
 		_SaveGameDelegate = null;
 	}
 

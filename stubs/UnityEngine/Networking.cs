@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's low-level network transport (UnityEngine.Networking.NetworkTransport): a small
-// working replacement over UDP. Every address is taken as 127.0.0.1, so two games on one machine can meet.
+// working replacement over UDP. Every address is taken as 127.0.0.1, so two games on one machine can meet; loopback
+// loses no datagram, so the reliable channel is sent as it is.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -7,7 +8,7 @@ using System.Net.Sockets;
 
 namespace UnityEngine.Networking
 {
-    public enum QosType { Unreliable }
+    public enum QosType { Reliable }
     public enum NetworkEventType { DataEvent, ConnectEvent, DisconnectEvent, Nothing }
     public enum NetworkError { Ok, WrongHost, WrongConnection, Timeout, MessageToLong }
 

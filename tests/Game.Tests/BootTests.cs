@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 using Xunit;
 
@@ -14,5 +17,14 @@ public class BootTests
         Assert.Contains("GuiCarSelection", GameRun.Screen());
         Assert.Equal(2, PlayerPrefs.GetInt("session_counter", 0));
         Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheRemotePropertiesFetchRefusesACertificateForAnotherHost()
+    {
+        GameRun.Start();
+        var check = ServicePointManager.ServerCertificateValidationCallback;
+        Assert.True(check(null, null, new X509Chain(), SslPolicyErrors.None));
+        Assert.False(check(null, null, new X509Chain(), SslPolicyErrors.RemoteCertificateNameMismatch));
     }
 }

@@ -64,19 +64,16 @@ public class GooglePlayTests
     }
 
     [Fact]
-    public void LoginWithoutAnAnswerFailsOnceAfterTheTimeout()
+    public void LoginWhileSignedInSucceedsOnceWithoutWaitingForTheTimeout()
     {
         Garage();
         SignIn();
         GameRun.Run("frames 900");
-        // Signed in already: no request goes out, so nothing answers but the timeout (15 s).
+        // Signed in already: no request goes out, and the caller hears success at once, and only once.
         var heard = new System.Collections.Generic.List<bool>();
         Gps.Login(ok => heard.Add(ok));
-        GameRun.Run("frames 880");
-        Assert.Empty(heard);
-        GameRun.Run("frames 40");
-        Assert.Equal(new[] { false }, heard);
-        GameRun.Run("frames 120");
+        Assert.Equal(new[] { true }, heard);
+        GameRun.Run("frames 1000");
         Assert.Single(heard);
     }
 

@@ -20,9 +20,11 @@ public class MultiplayerTests
     public void TwoLanPlayersMeetAndExchangePacketsThroughTheController()
     {
         GameRun.Start();
-        MultiplayerController.Instance.CreateQuickGame((ok, id, name, creator) => { });
+        bool? created = null;
+        MultiplayerController.Instance.CreateQuickGame((ok, id, name, creator) => created = ok);
         GameRun.Run("frames 5");
         Assert.True(MultiplayerController.Instance.IsServer);
+        Assert.True(created);
 
         Peer peer = new Peer();
         LANMultiplayer client = new GameObject("OtherPlayer").AddComponent<LANMultiplayer>();
@@ -37,6 +39,8 @@ public class MultiplayerTests
         string self = MultiplayerController.Instance.GetSelf();
         Assert.Contains(peer.Heard, m => m[0] == "Pj" && m[1] == self);
         Assert.Contains(peer.Heard, m => m[0] == "Pj" && m[1] == "42");
+        // The filler that keeps the exchange going is no message.
+        Assert.DoesNotContain(peer.Heard, m => m[0] == "0");
 
         GuiManager.Instance.SendLoadScene(eScene.SceneInGame);
         client.SendPacket("Pl/42/");
@@ -45,5 +49,20 @@ public class MultiplayerTests
         Assert.DoesNotContain(PlayersManager.Instance.Players, p => !p.Local);
         MultiplayerController.Instance.LeaveRoom();
         GameRun.Run("frames 40");
+    }
+
+    // With Google Play rooms chosen, as the inspector would choose them, a signed-in player's quick match
+    // tells its caller that the room connected.
+    [Fact]
+    public void AGooglePlayQuickMatchAnswersItsCaller()
+    {
+        GameRun.Start();
+        GooglePlayServicesHandler.Instance.Login(null);
+        GameRun.Run("frames 60");
+        Host.Prefabs.Set(MultiplayerController.Instance, "_useGPS", true);
+        bool? created = null;
+        MultiplayerController.Instance.CreateQuickGame((ok, id, name, creator) => created = ok);
+        GameRun.Run("frames 5");
+        Assert.True(created);
     }
 }
