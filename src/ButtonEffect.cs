@@ -100,7 +100,7 @@ public class ButtonEffect : MonoBehaviour
 
             if (_Sprite != null)
             {
-                _OrigColor = _Sprite.material.color;
+                _OrigColor = _Sprite.color;
             }
         }
 
@@ -173,9 +173,8 @@ public class ButtonEffect : MonoBehaviour
     private void AnimarInicio()
     {
 
-        // Dividing by timeScale keeps the animation at real time speed when the game is slowed; a
-        // timeScale of 0 divides by zero.
-        this._TimerAnim += Time.deltaTime / Time.timeScale;
+        // Unscaled time keeps the animation at real time speed when the game is slowed or paused.
+        this._TimerAnim += Time.unscaledDeltaTime;
 
         if (this._TimerAnim <= this._MaxTimerAnim)
         {
@@ -216,11 +215,10 @@ public class ButtonEffect : MonoBehaviour
     }
     private void AnimarFin()
     {
-        // The end animation shares the timer and uses the press curve length, not the end curve
-        // length.
-        this._TimerAnim += Time.deltaTime / Time.timeScale;
+        // The end animation shares the timer and runs for the end curve length.
+        this._TimerAnim += Time.unscaledDeltaTime;
 
-        if (this._TimerAnim <= this._MaxTimerAnim)
+        if (this._TimerAnim <= this._MaxTimerAnimEnd)
         {
 
             Vector3 TmpScala = _ScalaOriginal;
@@ -408,12 +406,12 @@ public class ButtonEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the press curve length, matching how AnimarFin times itself.
+    /// Uses the end curve length, matching how AnimarFin times itself.
     /// </summary>
     public float setAnimacionBotonEnd(bool val)
     {
         this._ActivarScaleFin = val;
-        return (_MaxTimerAnim * Time.timeScale);
+        return (_MaxTimerAnimEnd * Time.timeScale);
     }
 
     public void Scale()

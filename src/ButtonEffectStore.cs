@@ -87,6 +87,6 @@ public class ButtonEffectStore : MonoBehaviour
 
     public void setActiveButton(bool pValue)
     {
-        icono_activo.SetActive(true);
+        icono_activo.SetActive(pValue);
     }
 }

@@ -19,6 +19,7 @@ public class GuiAchievements : Gui
 
 		_GuiCamera = GuiManager.Instance.GuiCamera;
 		GooglePlayServicesHandler.Instance.Achievements.ShowAchievementsDescriptions(loadAchievementsList);
+		StartCoroutine(loadingTimeOut());
 
 	}
 

@@ -66,6 +66,7 @@ public class GuiButtons : MonoBehaviour {
 	
 	void OnPointerDown ( Vector3 position) {
 		RaycastHit hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		if(Physics.Raycast(_GuiCamera.ScreenPointToRay(position), out hit, 20f,_LayerMask)){
 			_buttonBeganPressed = hit.transform.gameObject;
 		}

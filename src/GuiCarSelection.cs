@@ -367,8 +367,8 @@ public class GuiCarSelection : MonoBehaviour
     }
 
     private IEnumerator canShowPush() {
-        // Waits only while both are uninitialized; once either is ready it goes on.
-        while (!FirebaseRemoteConfigManager.Instance.IsInitialized && !MyStore.Instance.initialized) {
+        // Waits until both the remote config and the store are initialized.
+        while (!FirebaseRemoteConfigManager.Instance.IsInitialized || !MyStore.Instance.initialized) {
             yield return null;
         }
         // Short delay so the push appears after the screen's entry animation and fade.
@@ -838,9 +838,9 @@ public class GuiCarSelection : MonoBehaviour
 
 		   AnalyticsUtils.SendSpendVirtualCurrency (_carController.CarType.ToString(), t.exchange.id, t.price);
 		   
-		   // Count starts at -1, so the first purchase stores 0 and the "[1-4]" event fires on the
-		   // second purchase, "[5-8]" on the sixth.
-		   int  _contador =  PlayerPrefs.GetInt("CarBoughtCount", -1)+1;
+		   // Counts the cars bought: the "[1-4]" event fires on the first purchase, "[5-8]" on the
+		   // fifth.
+		   int  _contador =  PlayerPrefs.GetInt("CarBoughtCount", 0)+1;
 		   PlayerPrefs.SetInt("CarBoughtCount", _contador);
 
 		   if (_contador == 1) {

@@ -373,7 +373,7 @@ public class GuiGameOver : MonoBehaviour {
 		// The Lerp heads for x = 6.2 but only gets closer each step, so the loop stops at 5.915
 		// rather than waiting to reach the target.
 		while(_bgSuma.transform.position.x < 5.915f){
-			_bgSuma.transform.position = Vector3.Lerp(_bgSuma.transform.position,new Vector3(6.2f,0,1),Time.deltaTime*2);
+			_bgSuma.transform.position = Vector3.Lerp(_bgSuma.transform.position,new Vector3(6.2f,0,1),Time.unscaledDeltaTime*2);
 			yield return null;
 		}	
 	}
@@ -462,8 +462,8 @@ public class GuiGameOver : MonoBehaviour {
 				_lastMission=true;
 
 				// On the last mission the next button stays only when the mission was entered from
-				// free ride.
-				_btnNext.SetActive(Game.Instance.MissionManager.AccesFromFreeride);
+				// free ride and not lost.
+				_btnNext.SetActive(Game.Instance.MissionManager.AccesFromFreeride && !Game.Instance.MissionManager.MissionInstance.Lost);
 			}
 		}
 	}
@@ -540,9 +540,11 @@ public class GuiGameOver : MonoBehaviour {
 			_bonusState = eShowBonusState.finish;
 			_animator.Play("StandBy");
 			if(_moneyToIncrement!=0)
-				_totalRewarded += _bonusRewarded+_moneyToIncrement;
+				_totalRewarded += _moneyToIncrement;
 			if(_monyToDecrement!=0)
-				_totalRewarded += _bonusRewarded+_monyToDecrement;
+				_totalRewarded += _monyToDecrement;
+			_moneyToIncrement = 0;
+			_monyToDecrement = 0;
 			_textTotalScore.text = "$ " + (Configuration.Instance.NumberToString(_totalRewarded+_bonusRewarded,0));
 		}
 

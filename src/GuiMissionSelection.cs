@@ -92,6 +92,7 @@ public class GuiMissionSelection : MonoBehaviour
 
     private eScene _nextScene;
     private bool _active = true;
+    private bool _hideButtons;
 
     void Awake()
     {
@@ -392,7 +393,7 @@ public class GuiMissionSelection : MonoBehaviour
                 {
                     Configuration.Instance.Car.setCar(eCar.carGolf);
                     LoadScene(eScene.SceneMenu);
-                    _missionManager.MissionInfo.MissionType = eMission.park;
+                    _missionManager.MissionInfo.MissionType = _missionType;
                     _btnTouch = null;
                 }
 
@@ -615,6 +616,7 @@ public class GuiMissionSelection : MonoBehaviour
         _btnTruck.transform.position = new Vector3(_leftPos, _btnTruck.transform.position.y, _btnTruck.transform.position.z);
         _btnArrive.transform.position = new Vector3(_leftPos, _btnArrive.transform.position.y, _btnArrive.transform.position.z);
         _btnExtreme.transform.position = new Vector3(_leftPos, _btnExtreme.transform.position.y, _btnExtreme.transform.position.z);
+        _btnRace.transform.position = new Vector3(_leftPos, _btnRace.transform.position.y, _btnRace.transform.position.z);
         foreach (ButtonMove bm in _buttonsMoves)
         {
             bm.setIsSelected(false);
@@ -734,10 +736,12 @@ public class GuiMissionSelection : MonoBehaviour
 
     IEnumerator HideButtons(bool pHide)
     {
+        // A newer call flips _hideButtons and stops an older fade the other way.
+        _hideButtons = pHide;
         Color c = _btnPlay.GetComponent<SpriteRenderer>().material.color;
         if (pHide)
         {
-            while (c.a > 0.25f)
+            while (c.a > 0.25f && _hideButtons)
             {
                 c.a -= 2f * Time.deltaTime;
                 _btnPlay.GetComponent<SpriteRenderer>().material.color = c;
@@ -746,7 +750,7 @@ public class GuiMissionSelection : MonoBehaviour
         }
         else
         {
-            while (c.a < 1)
+            while (c.a < 1 && !_hideButtons)
             {
                 c.a += 2f * Time.deltaTime;
                 _btnPlay.GetComponent<SpriteRenderer>().material.color = c;

@@ -254,9 +254,9 @@ public class GuiPause : MonoBehaviour
 
 
 
-		#if !UNITY_IPHONE
-		
 		_GuiCamera = GuiManager.Instance.GuiCamera;
+		
+		#if !UNITY_IPHONE
 		
 		foreach(Camera camera in Camera.allCameras)
 		{
@@ -463,6 +463,7 @@ public class GuiPause : MonoBehaviour
 			_checkpointPointer.SetActive(false);
 			_truckPointer.SetActive(false);
 			_parkPointer.SetActive(false);
+			_racePointer.SetActive(false);
 			_info.SetActive(false);
 
 			_nextCheckpointPointer.SetActive(false);

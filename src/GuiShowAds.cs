@@ -113,12 +113,12 @@ public class GuiShowAds : MonoBehaviour, IBXListener
 	public void onAdExitClosed() { }
 
 	/// <summary>
-	/// Timers reset only when a reward was earned; otherwise _showAd stays true and no further ad
-	/// is requested.
+	/// The ad this screen asked for has closed, rewarded or not: the popup hides and the timers
+	/// start again.
 	/// </summary>
 	public void onAdRewardedClosed(bool pValue)
 	{
-		if (_showAd && pValue)
+		if (_showAd)
 		{
 			_showAd = false;
 			_contPopupTime = 0f;

@@ -397,6 +397,7 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
             _btnPressed = hit.transform.gameObject;
             _press = true;
             _pointPressed = pointer;
+            _dragDistance = 0;
         }
     }
 

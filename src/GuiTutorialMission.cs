@@ -40,6 +40,7 @@ public class GuiTutorialMission : MonoBehaviour
 		if(_mission.Initated)
 		{
 			Destroy(gameObject);
+			return;
 		}
 
 		// Several ended touches plus a mouse press can each call Close in one frame, because

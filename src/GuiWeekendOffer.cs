@@ -52,11 +52,11 @@ public class GuiWeekendOffer : Gui
 		_cocardaDiscount.SetActive(false);
 		_actualWeekendPack = Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
 		
-		// The code below still runs after this call, so the pack fields are read even when the
-		// window is being removed.
+		// With no pack, or the offer bought, the window is removed and nothing more is set up.
 		if(_actualWeekendPack.IsNull || PlayerPrefs.GetInt("BuyActualWeekendOffer",0)==1)
 		{
 			GuiManager.Instance.DestroyGui(gameObject);			
+			return;
 		}
 		// Records that the current weekend offer has been shown.
 		PlayerPrefs.SetInt("OfferActualWeekendOffer",1);

@@ -253,8 +253,8 @@ public class Main : MonoBehaviour, IBXListener
         }
 
 
-        // GuiFondo is removed again in onAdLoadClosed.
-        if (LoadingView.Instance == null)
+        // GuiFondo is removed again in onAdLoadClosed; not added when that has already run.
+        if (LoadingView.Instance == null && !m_adClosed)
         {
             GuiManager.Instance.AddGui("GuiFondo");
 

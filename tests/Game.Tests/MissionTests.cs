@@ -46,6 +46,10 @@ public class MissionTests
     public void ArriveMissionWinsItsPrizeOpensTheNextAndPausesRestartsAndLeaves()
     {
         ToArriveMissions();
+        // The race picked and then the arrive series again: the race button slides back beside the others.
+        GameRun.Run("tap _btnRace");
+        GameRun.Run("tap _btnArrive");
+        Assert.Equal((-1.62f, -1.2f), (EngineHost.FindActive("_btnRace").transform.position.x, EngineHost.FindActive("_btnArrive").transform.position.x));
         string list = GameRun.Screen();
         Assert.Contains("_btnMission(Clone)/_textNumber = 2", list);
         Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(list, "_locked = locked").Count);
@@ -61,6 +65,10 @@ public class MissionTests
         int won = GameRun.Silver - coins;
         Assert.Equal(1000 + Game.Instance.getOvertakesScore(), won);
         Assert.Matches(@"GuiGameOver/_textTotalScore = \$ ?" + won.ToString("N0") + "\n", over);
+        // A tap skips the count-up: the sum's background slides out, though the game behind is near frozen.
+        GameRun.Run("tap _textTotalScore");
+        GameRun.Run("frames 120");
+        Assert.True(EngineHost.FindActive("_bgSuma").transform.position.x >= 5.915f);
 
         GameRun.Run("tap _btnNext");
         GameRun.Run("frames 100");

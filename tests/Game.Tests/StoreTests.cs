@@ -159,4 +159,25 @@ public class StoreTests
         Assert.Equal(new[] { eCar.carScud, eCar.carRatRoad }, pack.CarList);
         Assert.Equal((3, 0), (PlayerPrefs.GetInt("WeekendOfferType", 0), PlayerPrefs.GetInt("BuyActualWeekendOffer", 1)));
     }
+
+    // The weekend offer bought in the store: the garage's push does not show it, nor records it as offered.
+    [Fact]
+    public void WeekendOfferBoughtInTheStoreIsNotOfferedInTheGarage()
+    {
+        DayOfWeek day = DateTime.Now.DayOfWeek;
+        if (day != DayOfWeek.Saturday && day != DayOfWeek.Sunday) return;
+        OpenStore();
+        GameRun.Run("tap _btnClose");
+        StandInBilling.SetPaid("WeekendOfferOne");
+        GameRun.Run("tap BuyWeekendOfferOne");
+        GameRun.Run("frames 5");
+        Assert.Equal(1, PlayerPrefs.GetInt("BuyActualWeekendOffer", 0));
+        GameRun.Run("tap _btnExit");
+        GameRun.Run("frames 100");
+        foreach (string cmd in new[] { "tap _btnSelectMissions", "frames 200", "tap _btnFreeRide", "frames 30", "tap _btnPlay", "frames 300", "tap _btnPause", "frames 30", "tap _btnMenu", "frames 400" })
+            GameRun.Run(cmd);
+        Assert.Null(EngineHost.FindActive("GuiWeekendOffer"));
+        Assert.Equal(0, PlayerPrefs.GetInt("OfferActualWeekendOffer", 0));
+        Assert.Empty(EngineHost.Errors);
+    }
 }
