@@ -30,7 +30,7 @@ public class CarConfigurations
 
     /// <summary>
     /// Keys are a part prefix plus the car's enum number, e.g. paint for car 3 is "CP3", so each
-    /// car keeps its own parts.
+    /// car keeps its own parts; the upgrade kit is keyed by the car's name, as setUpgrades saves it.
     /// </summary>
     public int getAccesory(eCar pCar, eAccesory pAccesory)
     {
@@ -41,9 +41,7 @@ public class CarConfigurations
             case eAccesory.spoiler: temp = PlayerPrefs.GetInt("CS" + (int)pCar, 0); break;
             case eAccesory.exhaust: temp = PlayerPrefs.GetInt("CE" + (int)pCar, 0); break;
             case eAccesory.wheel: temp = PlayerPrefs.GetInt("CW" + (int)pCar, 0); break;
-            // This key uses the car's number, while getUpgrades and setUpgrades key by the enum
-            // name, so the two read different entries for the same car.
-            case eAccesory.upgradeKit: temp = PlayerPrefs.GetInt("CU" + (int)pCar, 0); break;
+            case eAccesory.upgradeKit: temp = PlayerPrefs.GetInt("CU" + pCar.ToString(), 0); break;
         }
         return temp;
 

@@ -258,10 +258,10 @@ public class Quest
 				// passed, may start a new window.
 				if (State == QuestState.Failed || ((int)State == (int)QuestState.Upcoming && (PlayerPrefs.GetString(Id + "DateTimeActive",string.Empty) == string.Empty ||  actualDate.Subtract (activeDate).TotalHours > _durationHours))) {
 					
-					if ((int)actualDate.DayOfWeek == (int)_startDay) {
+					if ((int)actualDate.DayOfWeek == (int)_startDay && actualDate.TimeOfDay.TotalHours <= _durationHours) {
 
 						// Moves the start back to midnight today, so the window counts from the
-						// start of the start day.
+						// start of the start day; a window that has already ended today is not started.
 						System.TimeSpan todayTime = new System.TimeSpan (actualDate.Hour, actualDate.Minute, actualDate.Second);
 						actualDate = actualDate.Subtract (todayTime);
 						activeQuest (actualDate);
@@ -314,6 +314,7 @@ public class Quest
 		// A limit of 0 means no limit on repeats.
 		if (_maxTimesRepeated == 0 || PlayerPrefs.GetInt (Id + "ActivedTimesCount", 0) < _maxTimesRepeated) {
 			setQuestState (QuestState.Actived);
+			PlayerPrefs.SetInt (Id + "ActivedTimesCount", PlayerPrefs.GetInt (Id + "ActivedTimesCount", 0) + 1);
 			
 			_expirationTime = pActiveDay.AddHours (_durationHours);
 			PlayerPrefs.SetString (Id + "DateTimeActive", pActiveDay.ToString ());

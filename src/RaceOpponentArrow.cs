@@ -25,7 +25,7 @@ public class RaceOpponentArrow : MonoBehaviour
 		// point is behind the car.
 		Vector3 carPos = _car.transform.position - _car.transform.forward * 2;
 		Vector3 carPos2 = _car.transform.position - _car.transform.forward * 1;
-		float distance = Vector3.Distance(carPos, _nearOpponent.transform.position);
+		float distance = float.MaxValue;
 		float distance2 = Vector3.Distance(carPos2, _nearOpponent.transform.position);
 		float tDist = 0;
 		float tDist2 = 0;

@@ -90,8 +90,7 @@ public class SafeBoxManager : MonoBehaviour {
 		System.DateTime result = System.DateTime.Parse (PlayerPrefs.GetString ("lastTimeSafeboxActive", System.DateTime.Now.ToString()));
 		System.DateTime actualDate = System.DateTime.Now;
 
-		// The default cap here is 2, unlike the 1 used in getSafeBoxActives.
-		if (getSafeBoxActives () < BxAds.GetInstance ().GetIntProperty ("safebox_max_cant", 2)) {
+		if (getSafeBoxActives () < BxAds.GetInstance ().GetIntProperty ("safebox_max_cant", 1)) {
 			actualDate = result.AddHours (BxAds.GetInstance ().GetIntProperty ("safebox_hours", 24));
 			long miliseconds = (BxAds.GetInstance().GetIntProperty ("safebox_hours", 24) * 3600) * 1000;
 

@@ -39,16 +39,16 @@ public class SecretsGiftsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Walks the gifts in a circle and picks gift i when a random index equals 1. This needs at
-    /// least 2 gifts, and no more than that many can be inactive, or the loop never ends.
+    /// Walks the gifts in a circle and picks gift i when a random index equals 0, until the
+    /// maximum, or every gift in the scene, is active.
     /// </summary>
     private void activeSecretObjects() {
         _canShowNewGifts = true;
         PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToString());
         int i = 0;
-        while (_secretGiftsActives.Count < _maxSecretGiftsActives) {
+        while (_secretGiftsActives.Count < Math.Min(_maxSecretGiftsActives, _secretsGifts.Length)) {
             int activate = UnityEngine.Random.Range(0, _secretsGifts.Length);
-            if (activate == 1 && !_secretsGifts[i].getIsActive()) {
+            if (activate == 0 && !_secretsGifts[i].getIsActive()) {
                 _secretGiftsActives.Add(_secretsGifts[i]);
                 _secretsGifts[i].setIsActive(true);
                 // Roll 1-100: 90 or less gives bills. With the store on, 91-99 gives ingots and

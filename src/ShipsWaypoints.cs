@@ -24,6 +24,8 @@ public class ShipsWaypoints : MonoBehaviour {
         Gizmos.DrawSphere(transform.position, 19.5f);
         Gizmos.DrawLine(transform.position + transform.up, transform.position - transform.up);
         // Shows the link to the next waypoint, so the loop can be checked in the editor.
-        Debug.DrawLine(transform.position, _nextWaypoint.transform.position, Color.red);
+        if (_nextWaypoint != null) {
+            Debug.DrawLine(transform.position, _nextWaypoint.transform.position, Color.red);
+        }
     }
 }

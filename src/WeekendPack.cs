@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Plain data holder for one weekend offer. It is created with new, not added to a GameObject.
 /// </summary>
-public class WeekendPack : MonoBehaviour {
+public class WeekendPack {
 
     /// <summary>
     /// Set to true on the empty placeholder that getCurrentPack returns outside weekends; callers

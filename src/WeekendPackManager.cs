@@ -77,9 +77,9 @@ public class WeekendPackManager : MonoBehaviour
 
 				string l_upgrades = FirebaseRemoteConfigManager.Instance.GetValueString("weekendoffer_upgrades");
 
-				// Each ';'-separated entry must parse as an int. For example, "1;2;4" adds
-				// upgrades 1, 2 and 4.
-				foreach(string upgrade in l_upgrades.Split(';'))
+				// Each non-empty ';'-separated entry must parse as an int. For example, "1;2;4"
+				// adds upgrades 1, 2 and 4, and "" adds none.
+				foreach(string upgrade in l_upgrades.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					RemotePack.UpgradeList.Add(int.Parse(upgrade));
 				}

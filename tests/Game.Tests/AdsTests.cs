@@ -19,7 +19,7 @@ public class AdsTests
     }
 
     // A start in a new data folder whose remote properties (as BxServerStandalone stores them) are set.
-    static string StartWith(string property, string value)
+    internal static string StartWith(string property, string value)
     {
         string data = GameRun.NewDataFolder();
         EngineHost.Reset();

@@ -185,4 +185,22 @@ public class MissionTests
         }
         Assert.Contains("GuiStarterPack/_textSilverCoins = + 30000", GameRun.Screen());
     }
+
+    // Standing still at a race's start: once the first opponent has passed the car, the arrow shows the nearest one
+    // still behind it.
+    [Fact]
+    public void RaceArrowShowsTheNearestOpponentBehind()
+    {
+        GameRun.Start();
+        foreach (string cmd in new[] { "tap _btnSkip", "frames 30", "tap _btnSelectMissions", "frames 200", "tap _btnRace", "frames 30" })
+            GameRun.Run(cmd);
+        Play(1);
+        Transform car = Game.Instance.CarGameObject.transform;
+        var opponents = Game.Instance.OpponentIaCarControllers;
+        while (opponents[0].transform.position.z < car.position.z) GameRun.Run("frames 1");
+        Assert.True(opponents[1].transform.position.z < car.position.z - 2f);
+        RaceOpponentArrow arrow = car.GetComponentInChildren<RaceOpponentArrow>();
+        Assert.True(arrow.GetComponentInChildren<Renderer>().material.color.a > 0f);
+        Assert.True(arrow.transform.forward.z < 0f);
+    }
 }

@@ -98,4 +98,11 @@ public class RewardsTests
         Assert.Equal((coins, gold), (GameRun.Silver, GameRun.Gold));
         Assert.Equal(active - 1, UnityEngine.Object.FindObjectOfType<SecretsGiftsManager>().getSecretGiftsActives().Count);
     }
+
+    [Fact]
+    public void MoreGiftsAskedForThanTheCityHidesActivatesThemAll()
+    {
+        AdsTests.StartWith("MaxSecretGiftsActives", "20");   // the city hides 11
+        Assert.Equal(11, UnityEngine.Object.FindObjectOfType<SecretsGiftsManager>().getSecretGiftsActives().Count);
+    }
 }

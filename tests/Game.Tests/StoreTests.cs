@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Firebase.RemoteConfig;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -179,5 +181,27 @@ public class StoreTests
         Assert.Null(EngineHost.FindActive("GuiWeekendOffer"));
         Assert.Equal(0, PlayerPrefs.GetInt("OfferActualWeekendOffer", 0));
         Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AWeekendCustomPackWithNoUpgradesIsOffered()
+    {
+        string data = GameRun.Start();
+        string offers = FirebaseRemoteConfig.GetValue("WeekendOffers").StringValue;
+        FirebaseRemoteConfig.SetDefaults(new Dictionary<string, object> { ["WeekendOffers"] = "{\"Weekend_offer_order\":\"1;2;3;4\",\"Weekend_offer_custom\":true,"
+            + "\"CustomPack\":{\"Product_id\":\"WeekendOfferOne\",\"content\":{\"SingleCar\":true,\"Cars\":\"15\",\"Upgrades\":\"\",\"Silver\":50000,\"Gold\":20}}}" });
+        try
+        {
+            GameRun.Start(data);   // the remote settings as a fetch brings them, on a restart
+            Assert.Empty(EngineHost.Errors);
+            WeekendPack pack = Newtonsoft.Json.Linq.WeekendPackManager.Instance.getCurrentPack();
+            if (pack.IsNull) return;   // not a weekend
+            Assert.Equal(new[] { eCar.carBmw320 }, pack.CarList);
+            Assert.Empty(pack.UpgradeList);
+        }
+        finally
+        {
+            FirebaseRemoteConfig.SetDefaults(new Dictionary<string, object> { ["WeekendOffers"] = offers });
+        }
     }
 }

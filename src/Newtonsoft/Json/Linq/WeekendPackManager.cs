@@ -131,11 +131,11 @@ namespace Newtonsoft.Json.Linq
                 if (RemotePack.WeekendPackType == eWeekendPackType.SingleCar)
                 {
                     // A single-car pack expects Cars to hold one integer eCar value, and Upgrades
-                    // to hold integers separated by ';', such as "1;2;4".
+                    // to hold integers separated by ';', such as "1;2;4"; empty entries are skipped.
                     RemotePack.CarList.Add((eCar)int.Parse(RemoteInformation.CustomPack.content.Cars));
 
                     string ar = RemoteInformation.CustomPack.content.Upgrades;
-                    foreach (string str in ar.Split((new string[] { ";" }), StringSplitOptions.None))
+                    foreach (string str in ar.Split((new string[] { ";" }), StringSplitOptions.RemoveEmptyEntries))
                     {
                         RemotePack.UpgradeList.Add(int.Parse(str));
                     }
