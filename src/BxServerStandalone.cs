@@ -56,10 +56,12 @@ public class BxServerStandalone : MonoBehaviour
 
         try
         {
-            HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
-            Stream fileStream = webResponse.GetResponseStream();
-            StreamReader reader = new StreamReader(fileStream);
-            response = reader.ReadToEnd();
+            using (HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse())
+            using (Stream fileStream = webResponse.GetResponseStream())
+            using (StreamReader reader = new StreamReader(fileStream))
+            {
+                response = reader.ReadToEnd();
+            }
         }
         catch (Exception)
         {

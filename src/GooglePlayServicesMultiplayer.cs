@@ -239,11 +239,12 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 	IEnumerator RealLoadImage(string _url, GameObject invitation)
 	{
 		string url = _url;
-		WWW imageURLWWW = new WWW(url);
-
-		yield return imageURLWWW;
+		using (WWW imageURLWWW = new WWW(url))
+		{
+			yield return imageURLWWW;
 		
-		if (imageURLWWW.texture != null) {
+			if (imageURLWWW.texture != null) {
+			}
 		}
 		yield return null;
 	}
