@@ -236,9 +236,8 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 	}
 	
 
-	IEnumerator RealLoadImage(string _url, GameObject invitation)
+	IEnumerator RealLoadImage(string url, GameObject invitation)
 	{
-		string url = _url;
 		using (WWW imageURLWWW = new WWW(url))
 		{
 			yield return imageURLWWW;
@@ -322,8 +321,7 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 	/// </summary>
 	private 	void OnMessageReceived(string senderId, byte[] data)
 	{
-		string s = StreamRead (data);
-		string[] parts = s.Split ('/');
+		string[] parts = StreamRead (data).Split ('/');
 		foreach (IMultiplayerHandlerListener listener in _listeners) {
 			listener.OnMessageReceived( parts);
 		}

@@ -87,8 +87,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
         // this order, so both must change together.
         MemoryStream mStream = new MemoryStream();
         BinaryWriter writer = new BinaryWriter(mStream);
-        System.DateTime date = System.DateTime.Now;
-        string dateString = Configuration.Instance.DateTimeUnParse(date);
+        string dateString = Configuration.Instance.DateTimeUnParse(System.DateTime.Now);
         // The save name puts the date before '|', and openSavedGameCallback parses only that first
         // field.
         string name = dateString + "|" + SystemInfo.deviceModel;

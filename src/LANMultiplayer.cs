@@ -146,8 +146,7 @@ public class LANMultiplayer : MonoBehaviour
 
 	public List<string> GetParticipantsIds()
 	{
-		List<string> l = new List<string> ();
-		return l;
+		return new List<string> ();
 	}
 
 	public void AddListener(IMultiplayerHandlerListener listener)
@@ -259,8 +258,7 @@ public class LANMultiplayer : MonoBehaviour
 			// queue.
 			if (!_isServer)
 			{
-				string message = _voidMessage;
-				byte[] arrayMessage = StringToByte(message);
+				byte[] arrayMessage = StringToByte(_voidMessage);
 				NetworkTransport.Send (recHostId, connectionId, m_CommunicationChannel, arrayMessage, arrayMessage.Length, out error);	
 			}else{
 				PendingMessage p = new PendingMessage();

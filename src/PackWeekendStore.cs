@@ -99,8 +99,7 @@ public class PackWeekendStore : MonoBehaviour
 			}
 		}
 
-		List<int> listUpgrades = _wp.UpgradeList;
-		foreach(int up in listUpgrades)
+		foreach(int up in _wp.UpgradeList)
 		{
 			// Upgrade values 1, 2, 4 and 8 each turn on one icon; any other value is ignored.
 			switch(up)

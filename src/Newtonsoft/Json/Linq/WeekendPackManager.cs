@@ -340,15 +340,10 @@ namespace Newtonsoft.Json.Linq
         /// </summary>
         WeekendPack getWeekendPackInOrder(int WeekCount)
         {
-            WeekendPack Pack=null;
-
             char[] separator = new char[] { ';' };
 
 
-            Pack = getPack(int.Parse(RemoteInformation.Weekend_offer_order.Split(separator)[WeekCount-1]));
-
-
-            return Pack;
+            return getPack(int.Parse(RemoteInformation.Weekend_offer_order.Split(separator)[WeekCount-1]));
         }
 
         /// <summary>
