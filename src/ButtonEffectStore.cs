@@ -67,20 +67,20 @@ public class ButtonEffectStore : MonoBehaviour
             transform.localScale = Vector3.Lerp(transform.localScale, _sizeChico, Time.deltaTime * 10f);
             transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(transform.localPosition.x, transform.localPosition.y, -1.5f), Time.deltaTime * 10f);
             icono_activo.SetActive(true);
-            var c = _spIconoActivo.color;
+            var color = _spIconoActivo.color;
             // The deselected state fades the active icon to half alpha; the selected state fades
             // it back to full.
-            c.a = Mathf.Lerp(c.a, 0.5f, Time.deltaTime * 10f);
-            _spIconoActivo.color = c;
+            color.a = Mathf.Lerp(color.a, 0.5f, Time.deltaTime * 10f);
+            _spIconoActivo.color = color;
         }
         else
         {
             transform.localScale = Vector3.Lerp(transform.localScale, _sizeGrande, Time.deltaTime * 10f);
             transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(transform.localPosition.x, transform.localPosition.y, -2f), Time.deltaTime * 10f);
             icono_activo.SetActive(true);
-            var c = _spIconoActivo.color;
-            c.a = Mathf.Lerp(c.a, 1f, Time.deltaTime * 10f);
-            _spIconoActivo.color = c;
+            var color = _spIconoActivo.color;
+            color.a = Mathf.Lerp(color.a, 1f, Time.deltaTime * 10f);
+            _spIconoActivo.color = color;
         }
 
     }

@@ -57,21 +57,21 @@ public class ButtonStoreDark : MonoBehaviour
 
     IEnumerator ShowShadow()
     {
-        Color c = _spDark.color;
-        BoxCollider bc = GetComponentInChildren<BoxCollider>();
-        if (bc)
+        Color color = _spDark.color;
+        BoxCollider boxCollider = GetComponentInChildren<BoxCollider>();
+        if (boxCollider)
         {
-            bc.enabled = false;
+            boxCollider.enabled = false;
         }
 
-        while(c.a < 1)
+        while(color.a < 1)
         {
             // Set before the first yield, so the next Update sees it and does not start another
             // fade.
             isShow = true;
             // At 2 per second a full fade takes half a second.
-            c.a += 2 * Time.deltaTime;
-            _spDark.color = c;
+            color.a += 2 * Time.deltaTime;
+            _spDark.color = color;
             yield return null;
         }
         isShow = false;
@@ -79,19 +79,19 @@ public class ButtonStoreDark : MonoBehaviour
 
     IEnumerator HideShadow()
     {
-        Color c = _spDark.color;
-        BoxCollider bc = GetComponentInChildren<BoxCollider>();
+        Color color = _spDark.color;
+        BoxCollider boxCollider = GetComponentInChildren<BoxCollider>();
 
-        if (bc)
+        if (boxCollider)
         {
-            bc.enabled = true;
+            boxCollider.enabled = true;
         }
 
-        while (c.a > 0)
+        while (color.a > 0)
         {
             isHide = true;
-            c.a -= 2 * Time.deltaTime;
-            _spDark.color = c;
+            color.a -= 2 * Time.deltaTime;
+            _spDark.color = color;
             yield return null;
         }
         isHide = false;

@@ -285,23 +285,23 @@ public class GooglePlayServicesMultiplayer : MonoBehaviour, RealTimeMultiplayerL
 	/// </summary>
 	public string GetSelf()
 	{
-		string s = "0";
+		string selfId = "0";
 		if (isAutenticated ()) {
 			Participant self = PlayGamesPlatform.Instance.RealTime.GetSelf ();
 			if (self != null) {
-				s = self.ParticipantId;
+				selfId = self.ParticipantId;
 			} 
 		}
-		return s;
+		return selfId;
 	}
 
 	public List<string> GetParticipantsIds()
 	{
-		List<string> l = new List<string> ();
+		List<string> ids = new List<string> ();
 		foreach (Participant p in PlayGamesPlatform.Instance.RealTime.GetConnectedParticipants ()) {
-			l.Add (p.ParticipantId);
+			ids.Add (p.ParticipantId);
 		}
-		return l;
+		return ids;
 	}
 
 	/// <summary>

@@ -261,10 +261,10 @@ public class LANMultiplayer : MonoBehaviour
 				byte[] arrayMessage = StringToByte(_voidMessage);
 				NetworkTransport.Send (recHostId, connectionId, m_CommunicationChannel, arrayMessage, arrayMessage.Length, out error);	
 			}else{
-				PendingMessage p = new PendingMessage();
-				p.idConnection = connectionId;
-				p.message = string.Empty;
-				_pendingMessagesList.Add(p);
+				PendingMessage pending = new PendingMessage();
+				pending.idConnection = connectionId;
+				pending.message = string.Empty;
+				_pendingMessagesList.Add(pending);
 			}
 			break;
 		case NetworkEventType.DataEvent:
@@ -273,10 +273,10 @@ public class LANMultiplayer : MonoBehaviour
 			// a leading '#', are dropped.
 			string[] messages = m_RecString.Split('#');
 
-			foreach (string p in messages) {
-				if (p.Length > 1 && p!= _voidMessage) {
+			foreach (string message in messages) {
+				if (message.Length > 1 && message!= _voidMessage) {
 					foreach (IMultiplayerHandlerListener listener in _listeners) {						
-						listener.OnMessageReceived(p.Split('/'));
+						listener.OnMessageReceived(message.Split('/'));
 					}
 				}
 			}

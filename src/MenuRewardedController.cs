@@ -137,8 +137,8 @@ public class MenuRewardedController : Gui, IBXListener
 			}
 			else
 			{
-				GameObject g = GuiManager.Instance.AddGui("GuiConfirm");
-				g.GetComponent<GuiConfirm>().SetValues(Configuration.Instance.GetLanguageValue("txt_completar_video", 25), null, true);
+				GameObject confirm = GuiManager.Instance.AddGui("GuiConfirm");
+				confirm.GetComponent<GuiConfirm>().SetValues(Configuration.Instance.GetLanguageValue("txt_completar_video", 25), null, true);
 			}
 
 			// Both buttons are hidden and the ad poll is started again after any close from this

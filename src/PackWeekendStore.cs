@@ -88,21 +88,21 @@ public class PackWeekendStore : MonoBehaviour
 		// The car sprite is found by matching the sprite name to the enum name; when nothing
 		// matches, the renderer keeps its current sprite.
 		_carSingleType = _wp.CarList[0];
-		string st = _carSingleType.ToString();
+		string carName = _carSingleType.ToString();
 
 		SpriteRenderer sr = _singleCarImage.GetComponent<SpriteRenderer>();
 		for(int i=0; i<_carImages.Length; i++)
 		{
-			if(_carImages[i].name == st)
+			if(_carImages[i].name == carName)
 			{
 				sr.sprite = _carImages[i];
 			}
 		}
 
-		foreach(int up in _wp.UpgradeList)
+		foreach(int upgrade in _wp.UpgradeList)
 		{
 			// Upgrade values 1, 2, 4 and 8 each turn on one icon; any other value is ignored.
-			switch(up)
+			switch(upgrade)
 			{
 				case 1:
 				{

@@ -41,17 +41,17 @@ public class SavedGamesFiles: MonoBehaviour
         StartCoroutine(WaitOpen(datos));
     }
 
-    IEnumerator WaitOpen(string b)
+    IEnumerator WaitOpen(string savedText)
     {
         // The wait scales with timeScale, so at timeScale 0 the callback fires on the next frame
         // and at 2 it waits twice _time seconds.
         yield return new WaitForSeconds(_time * Time.timeScale);
-        if (b != null)
+        if (savedText != null)
         {
             // Expects "playtime#description" as written by SaveGame; a description containing '#'
             // is cut at the first one.
-            string[] a = b.Split('#');
-            _openSavedGameDelegate.Invoke(true, TimeSpan.Parse(a[0]), a[1]);
+            string[] parts = savedText.Split('#');
+            _openSavedGameDelegate.Invoke(true, TimeSpan.Parse(parts[0]), parts[1]);
         }
         else
         {
@@ -81,11 +81,11 @@ public class SavedGamesFiles: MonoBehaviour
         StartCoroutine(WaitLoad(datos));
     }
 
-    IEnumerator WaitLoad(byte[] b)
+    IEnumerator WaitLoad(byte[] data)
     {
         yield return new WaitForSeconds(_time * Time.timeScale);
         // Passes null when the file could not be read.
-        _LoadCallback?.Invoke(b);
+        _LoadCallback?.Invoke(data);
         _LoadCallback = null;
     }
 

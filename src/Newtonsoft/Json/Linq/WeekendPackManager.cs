@@ -134,22 +134,22 @@ namespace Newtonsoft.Json.Linq
                     // to hold integers separated by ';', such as "1;2;4"; empty entries are skipped.
                     RemotePack.CarList.Add((eCar)int.Parse(RemoteInformation.CustomPack.content.Cars));
 
-                    string ar = RemoteInformation.CustomPack.content.Upgrades;
-                    foreach (string str in ar.Split((new string[] { ";" }), StringSplitOptions.RemoveEmptyEntries))
+                    string upgrades = RemoteInformation.CustomPack.content.Upgrades;
+                    foreach (string upgrade in upgrades.Split((new string[] { ";" }), StringSplitOptions.RemoveEmptyEntries))
                     {
-                        RemotePack.UpgradeList.Add(int.Parse(str));
+                        RemotePack.UpgradeList.Add(int.Parse(upgrade));
                     }
                 }
                 else
                 {
                     // A double-car pack reads the first two ';'-separated entries of Cars, such as
                     // "3;7", and ignores any after that; upgrades are not read.
-                    string ar = RemoteInformation.CustomPack.content.Cars;
-                    string str = ar.Split((new string[] { ";" }), StringSplitOptions.None)[0];
+                    string cars = RemoteInformation.CustomPack.content.Cars;
+                    string car = cars.Split((new string[] { ";" }), StringSplitOptions.None)[0];
 
-                    RemotePack.CarList.Add((eCar)int.Parse(str));
-                    str = ar.Split((new string[] { ";" }), StringSplitOptions.None)[1];
-                    RemotePack.CarList.Add((eCar)int.Parse(str));
+                    RemotePack.CarList.Add((eCar)int.Parse(car));
+                    car = cars.Split((new string[] { ";" }), StringSplitOptions.None)[1];
+                    RemotePack.CarList.Add((eCar)int.Parse(car));
                 }
             }
         }
@@ -349,17 +349,17 @@ namespace Newtonsoft.Json.Linq
         /// <summary>
         /// Any value other than 1, 2 or 3 gives PackFour.
         /// </summary>
-        WeekendPack getPack(int count)
+        WeekendPack getPack(int packNumber)
         {
-            if (count == 1)
+            if (packNumber == 1)
             {
                 return PackOne;
             }
-            else if (count == 2)
+            else if (packNumber == 2)
             {
                 return PackTwo;
             }
-            else if (count == 3)
+            else if (packNumber == 3)
             {
                 return PackThree;
             }
