@@ -211,7 +211,7 @@ public class GuiAccessMissionFreeride : MonoBehaviour, IBXListener {
 		Game.Instance.initMissionFromFreeride(_missionType,_missionNumber);
 		GuiManager.Instance.DestroyAllGui();
 
-		GuiConfirm confirm = (GuiConfirm) GuiManager.Instance.AddGui("GuiConfirm").GetComponent<GuiConfirm>();
+		GuiConfirm confirm = GuiManager.Instance.AddGui("GuiConfirm").GetComponent<GuiConfirm>();
 		confirm.SetNoButtons(Configuration.Instance.GetLanguageValue("loading",15), true);
 
 		Configuration.Instance.MissionFreerideCount++;

@@ -58,7 +58,7 @@ public class GuiAchievements : Gui
 
 		foreach(UnityEngine.SocialPlatforms.IAchievementDescription achievement  in pValue)
 		{
-			ButtonAchievement btn = (ButtonAchievement) Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity);
+			ButtonAchievement btn = Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity);
 			btn.transform.parent = this.transform;
 			btn.transform.localPosition = new Vector3(xPos,yPos,-1);
 
@@ -88,7 +88,7 @@ public class GuiAchievements : Gui
 
 		for(int i=0; i<cant; i++)
 		{
-			ButtonAchievement btn = (ButtonAchievement) Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity);
+			ButtonAchievement btn = Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity);
 			btn.transform.parent = this.transform;
 			btn.transform.localPosition = new Vector3(xPos,yPos,-1);
 			

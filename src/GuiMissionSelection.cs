@@ -668,7 +668,7 @@ public class GuiMissionSelection : MonoBehaviour
             float posMissions=0;
             for (int i = 0; i < _missionManager.GetMaxMissionNumber(_missionType); i++)
             {
-                ob_mission = Instantiate(_btnMission) as GameObject;
+                ob_mission = Instantiate(_btnMission);
                 ob_mission.transform.parent = _missionsContainer.transform;
 
                 if (i > 0)

@@ -404,7 +404,7 @@ public class GuiPause : MonoBehaviour
 				
 		foreach(Vector3 posicion in mfrm.getAccessPositions())
 		{
-			GameObject newMissionFreeride = Instantiate(_missionsFreeridePointer) as GameObject;
+			GameObject newMissionFreeride = Instantiate(_missionsFreeridePointer);
 			newMissionFreeride.transform.parent = _minimap.transform;
 			newMissionFreeride.transform.localPosition = new Vector3(posicion.x * _multiplicadorX, posicion.z * _multiplicadorY,-1);
 		}
@@ -418,7 +418,7 @@ public class GuiPause : MonoBehaviour
 		{
 			if(rc.isActive())
 			{
-				GameObject newRadar = Instantiate(_radarPointer) as GameObject;
+				GameObject newRadar = Instantiate(_radarPointer);
 				newRadar.transform.parent = _minimap.transform;
 				newRadar.transform.localPosition = new Vector3(rc.transform.position.x * _multiplicadorX, rc.transform.position.z * _multiplicadorY,-1);
 			}

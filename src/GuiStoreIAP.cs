@@ -89,7 +89,7 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
         _Scale = _GuiCamera.orthographicSize / 5f;
         video_oro = false;
 
-		BxAds.GetInstance().AddListener((IBXListener)this);
+		BxAds.GetInstance().AddListener(this);
 
 		_scrollPosition = _scroll.transform.localPosition;
 		setScrollPlata(false);
@@ -327,7 +327,7 @@ public class GuiStoreIAP : MonoBehaviour,IBXListener {
 
     void OnDestroy()
     {
-        BxAds.GetInstance().RemoveListener((IBXListener)this);
+        BxAds.GetInstance().RemoveListener(this);
     }
 
     bool CheckOtherGuis()
