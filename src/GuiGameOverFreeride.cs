@@ -87,7 +87,7 @@ public class GuiGameOverFreeride : MonoBehaviour {
 
 			_drift.SetActive(false);
 			_velocity.SetActive(true);
-			_seconds.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("lbl_you_surprased") + " "+ c +Configuration.Instance.GetLanguageValue("lbl_seconds"),35);
+			_seconds.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("lbl_you_surprased") + " "+ c +Configuration.Instance.GetLanguageValue("lbl_seconds"),cantChar);
 			break;
 		}
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Counts free-driving time and, after _TimeToShowAds seconds, shows a countdown popup before
-/// playing a rewarded video; it only lives while the mission type is 0.
+/// playing a rewarded video; it only lives in free ride.
 /// </summary>
 public class GuiShowAds : MonoBehaviour, IBXListener
 {
@@ -55,9 +55,9 @@ public class GuiShowAds : MonoBehaviour, IBXListener
 
 	private void Update()
 	{
-		// Any mission type other than 0 destroys this object on the first frame, which also
+		// Any mission type other than free ride destroys this object on the first frame, which also
 		// removes the ad listener through OnDestroy.
-		if ((int)Game.Instance.MissionManager.MissionInfo.MissionType == 0)
+		if (Game.Instance.MissionManager.MissionInfo.MissionType == eMission.freeride)
 		{
 			_contTimeToShow += Time.deltaTime;
 			if (_contTimeToShow > _TimeToShowAds)
