@@ -41,8 +41,7 @@ public class ButtonAchievement : MonoBehaviour
         // A texture sprite is set here but overwritten below by the prefab list image for the id.
         if (pTexture != null)
         {
-            var tempSprite = Sprite.Create(pTexture, new Rect(0, 0, pTexture.width, pTexture.height), new Vector2(0, 0));
-            _sprite.sprite = tempSprite;
+            _sprite.sprite = Sprite.Create(pTexture, new Rect(0, 0, pTexture.width, pTexture.height), new Vector2(0, 0));
         }
         Achievement lAchiv = GooglePlayServicesHandler.Instance.Achievements.getAchievement(pId);
         
@@ -51,11 +50,11 @@ public class ButtonAchievement : MonoBehaviour
         // Thai text wraps at 18 characters per line, other languages at 28.
         if (Configuration.Instance.getLanguague() == eLanguague.Th)
         {
-            _description.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("Achievement_Description_" + pId), 18); ;
+            _description.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("Achievement_Description_" + pId), 18);
         }
         else
         {
-            _description.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("Achievement_Description_" + pId), 28); ;
+            _description.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("Achievement_Description_" + pId), 28);
         }
 
         // The stored copies always wrap at 28, whatever the language.

@@ -75,14 +75,12 @@ public class ButtonEffect : MonoBehaviour
         // no animation plays.
         if (ACInicio.length > 0)
         {
-            Keyframe TmpKey = ACInicio[ACInicio.length - 1];
-            this._MaxTimerAnim = TmpKey.time;
+            this._MaxTimerAnim = ACInicio[ACInicio.length - 1].time;
         }
 
         if (ACFin.length > 0)
         {
-            Keyframe TmpKey = ACFin[ACFin.length - 1];
-            this._MaxTimerAnimEnd = TmpKey.time;
+            this._MaxTimerAnimEnd = ACFin[ACFin.length - 1].time;
         }
 
         setFlareValues();

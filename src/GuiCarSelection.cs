@@ -208,9 +208,7 @@ public class GuiCarSelection : MonoBehaviour
         // have passed.
         if (GameObject.FindGameObjectsWithTag("Gui").Length < 2 && Configuration.Instance.InGameTime > 60)
         {
-            SecretsGiftsManager _sm = FindObjectOfType<SecretsGiftsManager>();
-
-            _sm.ShowGift();
+            FindObjectOfType<SecretsGiftsManager>().ShowGift();
             _show = true;
         }
         return _show;
@@ -475,7 +473,7 @@ public class GuiCarSelection : MonoBehaviour
     private bool CheckOtherGuis()
     {
         // This screen is itself tagged "Gui", so any count above one means another panel is open.
-        return GameObject.FindGameObjectsWithTag("Gui").Length > 1 ? true : false;
+        return GameObject.FindGameObjectsWithTag("Gui").Length > 1;
     }
 
 	void UnityEditor_WebPlayer_TouchUpdate()

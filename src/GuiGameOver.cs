@@ -244,7 +244,6 @@ public class GuiGameOver : MonoBehaviour {
 			GuiTutorial gt= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
 			gt.SetState(eTutorialState.missionfailed,this.gameObject); 
 		}
-		Mission mission = Game.Instance.MissionManager.MissionInstance;
 
 		_textMission.text = Configuration.Instance.GetLanguageValue("lbl_mission_failed", 0);
 
@@ -296,7 +295,6 @@ public class GuiGameOver : MonoBehaviour {
 		case eShowBonusState.eDrift:
 			if(!_animator.GetCurrentAnimatorStateInfo(0).IsName("MissionComplete"))
 			{
-				Mission mission = Game.Instance.MissionManager.MissionInstance;
 				if(Game.Instance.getDriftScore()>0)
 				{
 					_textBonus.text = "+" + Configuration.Instance.NumberToString(Game.Instance.getDriftScore(),0);
@@ -313,7 +311,6 @@ public class GuiGameOver : MonoBehaviour {
 		case eShowBonusState.eOvertakes:
 			if(!_animator.GetCurrentAnimatorStateInfo(0).IsName("DriftBonus"))
 			{
-				Mission mission = Game.Instance.MissionManager.MissionInstance;
 				if(Game.Instance.getOvertakesScore()>0)
 				{
 					_textBonus.text = "+" + Configuration.Instance.NumberToString(Game.Instance.getOvertakesScore(),0);
@@ -328,7 +325,6 @@ public class GuiGameOver : MonoBehaviour {
 		case eShowBonusState.eHangtimes:
 			if(!_animator.GetCurrentAnimatorStateInfo(0).IsName("OverTakes"))
 			{
-				Mission mission = Game.Instance.MissionManager.MissionInstance;
 				if(Game.Instance.getHangTimeScore()>0)
 				{
 					_textBonus.text = "+" + Configuration.Instance.NumberToString(Game.Instance.getHangTimeScore(),0);
@@ -343,7 +339,6 @@ public class GuiGameOver : MonoBehaviour {
 		case eShowBonusState.eCrashes:
 			if(!_animator.GetCurrentAnimatorStateInfo(0).IsName("HangTimeBonus"))
 			{
-				Mission mission = Game.Instance.MissionManager.MissionInstance;
 				// Crashes are a penalty, so only a negative score is shown and counted down; it
 				// replaces the pending decrement instead of adding to it.
 				if(Game.Instance.getPenalizationScore()<0)

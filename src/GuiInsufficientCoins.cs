@@ -160,9 +160,7 @@ public class GuiInsufficientCoins : MonoBehaviour, IBXListener {
 		// distance on those layers.
 		if (Physics.Raycast (_GuiCamera.ScreenPointToRay (pointer), out hit, 20, _LayerMask))
 		{
-			GameObject tempPressed = hit.transform.gameObject;
-			
-			_btnPressed = tempPressed;
+			_btnPressed = hit.transform.gameObject;
 		}
 	}
 	

@@ -711,11 +711,6 @@ public class GuiMissionSelection : MonoBehaviour
         //Trata se deve analiticar que escolheu carro
         AnalyticsUtils.CheckSendCarSelectContent();
 
-        string test = PlayerPrefs.GetInt("TestNoFreeride", 0) == 0 ? "TestFreeride" : "TestNoFreeride";
-        string type = _missionType.ToString();
-        if (Main.Instance.MissionManager.getIsRandomMission())
-            type = "Random";
-
         if (Configuration.Instance.GetTutorialState() == eTutorialState.tutorialFinished && PlayerPrefs.GetInt("EventFirstMission", 0) == 0)
         {
             PlayerPrefs.SetInt("EventFirstMission", 1);

@@ -609,7 +609,7 @@ public class GuiPause : MonoBehaviour
 
 		if(_moveMinimap)
 		{
-			Vector3 delta = pointer - _pointPress; ;
+			Vector3 delta = pointer - _pointPress;
 			_minimap.transform.localPosition += delta*0.01f;
 
 			if(_limitMaxInX.transform.position.x < _maxPosInX.transform.position.x)
@@ -837,9 +837,6 @@ public class GuiPause : MonoBehaviour
 
 	public void setLanguague()
 	{
-		// Recuperamos la message la cual tendra el texto actual (segun idioma elegido).
-		eLanguague lenguaje = Configuration.Instance.getLanguague ();
-
 		//llamamos a todos los objetos que tenga componente para cambiar el texto segun el idioma
 		foreach (LanguageText languajeText in FindObjectsOfType<LanguageText>())
 		{

@@ -85,7 +85,7 @@ public class InitGame : MonoBehaviour, IBXListener {
     void logincallback(bool p)
 	{
         AnalyticsUtils.CheckSendInitGame();
-        AsyncOperation async = SceneManager.LoadSceneAsync("SceneLoadResources");
+        SceneManager.LoadSceneAsync("SceneLoadResources");
         return;
     }
 

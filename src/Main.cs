@@ -269,8 +269,7 @@ public class Main : MonoBehaviour, IBXListener
     public void onAdLoadClosed()
     {
         Debug.Log("on ad load closed ");
-        int val = PlayerPrefs.GetInt("session_counter", 0);
-        if (val == 1)
+        if (PlayerPrefs.GetInt("session_counter", 0) == 1)
         {
             FirebaseAnalyticsManager.Instance.LogEvent("load_callback");
         }
