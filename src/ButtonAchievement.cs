@@ -43,7 +43,7 @@ public class ButtonAchievement : MonoBehaviour
         {
             _sprite.sprite = Sprite.Create(pTexture, new Rect(0, 0, pTexture.width, pTexture.height), new Vector2(0, 0));
         }
-        Achievement lAchiv = GooglePlayServicesHandler.Instance.Achievements.getAchievement(pId);
+        Achievement achievement = GooglePlayServicesHandler.Instance.Achievements.getAchievement(pId);
         
         _name.text = Configuration.Instance.GetLanguageValue("Achievement_Name_" + pId);
 
@@ -66,9 +66,9 @@ public class ButtonAchievement : MonoBehaviour
 
 
         // With no matching Play Games achievement the points text is left as it was.
-        if (lAchiv != null)
+        if (achievement != null)
         {
-            if (lAchiv.IsUnlocked == true)
+            if (achievement.IsUnlocked == true)
             {
                 // Subtracting 0.5 alpha fades unlocked rows; repeated calls on the same row fade
                 // them further.

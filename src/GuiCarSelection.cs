@@ -346,8 +346,8 @@ public class GuiCarSelection : MonoBehaviour
         _active = true;
 
         // Social
-        GuiSocial _s = Object.FindObjectOfType<GuiSocial>();
-        _s.Active = true;
+        GuiSocial social = Object.FindObjectOfType<GuiSocial>();
+        social.Active = true;
 
         // Order matters: tutorial first, then the rate prompt, then promotional pushes. The first
         // time pushes are blocked, they are only enabled for the next entry.
@@ -657,18 +657,18 @@ public class GuiCarSelection : MonoBehaviour
         int _spoiler = Configuration.Instance.Car.getSpoiler(pType);
         int _exhaust = Configuration.Instance.Car.getExhaust(pType);
 
-        CarAccesories _c = _carController.GetComponent<CarAccesories>();
-        _c.SetPaint(_paint);
-        _c.SetWheel(_wheel);
-        _c.SetSpoiler(_spoiler);
-        _c.SetExhaust(_exhaust);
+        CarAccesories accesories = _carController.GetComponent<CarAccesories>();
+        accesories.SetPaint(_paint);
+        accesories.SetWheel(_wheel);
+        accesories.SetSpoiler(_spoiler);
+        accesories.SetExhaust(_exhaust);
 
         // Resets both buttons to full opacity before HideButtons fades from there.
-        Color _c2b = _btnGarage.GetComponent<SpriteRenderer>().material.color;
-        _c2b.a = 1.0f;
+        Color buttonColor = _btnGarage.GetComponent<SpriteRenderer>().material.color;
+        buttonColor.a = 1.0f;
 
-        _btnGarage.GetComponent<SpriteRenderer>().material.color = _c2b;
-        _btnSelectMissions.GetComponent<SpriteRenderer>().material.color = _c2b;
+        _btnGarage.GetComponent<SpriteRenderer>().material.color = buttonColor;
+        _btnSelectMissions.GetComponent<SpriteRenderer>().material.color = buttonColor;
 
         if (MyStore.Instance.FindCar(pType).IsBought())
         {

@@ -34,15 +34,15 @@ public class GuiCarStatsBars : MonoBehaviour {
     /// car. Missing fields start at 0.
     /// </summary>
     private void SetMaxValues() {
-        foreach (GameObject _car3 in PrefabsList.Instance.getAllCars()) {
-            CarUpgrades _cu3 = _car3.GetComponent<CarUpgrades>();
-            _cu3.CalcUpgrades(eUpgradeIndex.AllUpgrades);
-            if (_AllCarsMaxSpeed < _cu3.GetSpeed())
-                _AllCarsMaxSpeed = _cu3.GetSpeed();
-            if (_AllCarsMaxAcceleration < _cu3.GetAcceleration())
-                _AllCarsMaxAcceleration = _cu3.GetAcceleration();
-            if (_AllCarsMaxGrip < _cu3.GetGrip())
-                _AllCarsMaxGrip = _cu3.GetGrip();
+        foreach (GameObject carPrefab in PrefabsList.Instance.getAllCars()) {
+            CarUpgrades carUpgrades = carPrefab.GetComponent<CarUpgrades>();
+            carUpgrades.CalcUpgrades(eUpgradeIndex.AllUpgrades);
+            if (_AllCarsMaxSpeed < carUpgrades.GetSpeed())
+                _AllCarsMaxSpeed = carUpgrades.GetSpeed();
+            if (_AllCarsMaxAcceleration < carUpgrades.GetAcceleration())
+                _AllCarsMaxAcceleration = carUpgrades.GetAcceleration();
+            if (_AllCarsMaxGrip < carUpgrades.GetGrip())
+                _AllCarsMaxGrip = carUpgrades.GetGrip();
         }
     }
 

@@ -146,8 +146,8 @@ public class GuiGameOver : MonoBehaviour {
 	private void setMissionCompleted() {
 
 		if(Configuration.Instance.GetTutorialState()==eTutorialState.goselectmission){
-			GuiTutorial gt= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
-			gt.SetState(eTutorialState.missioncomplete,this.gameObject); 
+			GuiTutorial tutorial= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
+			tutorial.SetState(eTutorialState.missioncomplete,this.gameObject); 
 		}
 		Mission mission = Game.Instance.MissionManager.MissionInstance;
 		
@@ -237,12 +237,12 @@ public class GuiGameOver : MonoBehaviour {
 	private void setMissionFailed() {  
 		if(Configuration.Instance.GetTutorialState()!=eTutorialState.tutorialFinished){
 			Configuration.Instance.SetTutorialRestartMissionShowed();
-			GuiTutorial gt= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
-			gt.SetState(eTutorialState.missionfailed,this.gameObject); 
+			GuiTutorial tutorial= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
+			tutorial.SetState(eTutorialState.missionfailed,this.gameObject); 
 		}else if(!Configuration.Instance.GetTutorialRestartMissionShowed()){
 			Configuration.Instance.SetTutorialRestartMissionShowed();
-			GuiTutorial gt= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
-			gt.SetState(eTutorialState.missionfailed,this.gameObject); 
+			GuiTutorial tutorial= GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
+			tutorial.SetState(eTutorialState.missionfailed,this.gameObject); 
 		}
 
 		_textMission.text = Configuration.Instance.GetLanguageValue("lbl_mission_failed", 0);

@@ -83,11 +83,11 @@ public class GuiGameOverFreeride : MonoBehaviour {
 			                                            + Configuration.Instance.GetLanguageValue("lbl_coins_exclamacion"),cantChar);
 			_cant_coins.text = texto;
 
-			string c = Game.Instance.MissionManager.MissionInstance.GetComponent<MissionVelocity>().getTimeOverMinSpeed().ToString("0") + " ";
+			string secondsOverMinSpeed = Game.Instance.MissionManager.MissionInstance.GetComponent<MissionVelocity>().getTimeOverMinSpeed().ToString("0") + " ";
 
 			_drift.SetActive(false);
 			_velocity.SetActive(true);
-			_seconds.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("lbl_you_surprased") + " "+ c +Configuration.Instance.GetLanguageValue("lbl_seconds"),cantChar);
+			_seconds.text = Configuration.Instance.DividirTexto(Configuration.Instance.GetLanguageValue("lbl_you_surprased") + " "+ secondsOverMinSpeed +Configuration.Instance.GetLanguageValue("lbl_seconds"),cantChar);
 			break;
 		}
 	}

@@ -297,9 +297,9 @@ public class GuiInsufficientCoins : MonoBehaviour, IBXListener {
     {
     }
 
-	public void SetCoinType(string coint)
+	public void SetCoinType(string coinType)
 	{
-		_coin_type = coint;
+		_coin_type = coinType;
 	}
 
     public void onAdsServerRequestCompleted()

@@ -157,20 +157,20 @@ public class GuiMinimap : MonoBehaviour
 	{
 		if (Game.Instance.MissionManager.MissionInfo.MissionType == eMission.race)
 		{
-			RaceCarWayPoints rw = null;
+			RaceCarWayPoints raceWaypoints = null;
 			// Polls once per frame until the waypoint object appears in the scene.
-			while (rw == null)
+			while (raceWaypoints == null)
 			{
-				rw = FindObjectOfType<RaceCarWayPoints>();
+				raceWaypoints = FindObjectOfType<RaceCarWayPoints>();
 				yield return null;
 			}
 
 			// Starts 10 units from waypoint 0 so the first waypoint always passes the 5-unit
 			// spacing test below.
-			Vector3 lastpos = rw.GetWaypoint(0).position + Vector3.forward * 10;
-			for (int i = 0; i < rw.GetWaypointCount(); i++)
+			Vector3 lastpos = raceWaypoints.GetWaypoint(0).position + Vector3.forward * 10;
+			for (int i = 0; i < raceWaypoints.GetWaypointCount(); i++)
 			{
-				Vector3 actual = rw.GetWaypoint(i).position;
+				Vector3 actual = raceWaypoints.GetWaypoint(i).position;
 				// Waypoints closer than 5 units to the last kept one are dropped to thin the line.
 				if (Vector3.Distance(lastpos, actual) > 5)
 				{
@@ -182,7 +182,7 @@ public class GuiMinimap : MonoBehaviour
 				}
 			}
 			// Appending waypoint 0 again closes the loop of the route.
-			_waypoints.Add(new Vector3(rw.GetWaypoint(0).position.x + despX, rw.GetWaypoint(0).position.z + despY, -0.05f) *escala);
+			_waypoints.Add(new Vector3(raceWaypoints.GetWaypoint(0).position.x + despX, raceWaypoints.GetWaypoint(0).position.z + despY, -0.05f) *escala);
 
 			_ruta.SetWidth(0.05f, 0.05f);
 			_ruta.SetVertexCount(_waypoints.Count);
@@ -445,13 +445,13 @@ public class GuiMinimap : MonoBehaviour
 
 		foreach (Vector3 pos in _missionFreeridePositions)
 		{
-			GameObject newPos = Instantiate(_spriteMissionsFreeride, Vector3.zero, Quaternion.identity);
-			newPos.transform.parent = _rootAccessPoints.transform;
-			newPos.transform.localPosition = new Vector3(
+			GameObject accessSprite = Instantiate(_spriteMissionsFreeride, Vector3.zero, Quaternion.identity);
+			accessSprite.transform.parent = _rootAccessPoints.transform;
+			accessSprite.transform.localPosition = new Vector3(
 					pos.x * _pointerMultiplicadorX,
 					pos.z * _pointerMultiplicadorY, -0.1f);
 
-			_missionFreerideAccess.Add(newPos);
+			_missionFreerideAccess.Add(accessSprite);
 		}
 	}
 
@@ -469,13 +469,13 @@ public class GuiMinimap : MonoBehaviour
 				{
 					_radaresPosition.Add(radar.transform.position);
 
-					GameObject r = Instantiate(_radar);
-					r.transform.parent = _rootAccessPoints.transform;
-					r.transform.localPosition = new Vector3(
+					GameObject radarSprite = Instantiate(_radar);
+					radarSprite.transform.parent = _rootAccessPoints.transform;
+					radarSprite.transform.localPosition = new Vector3(
 							radar.transform.position.x * _pointerMultiplicadorX,
 							radar.transform.position.z * _pointerMultiplicadorY, -0.1f);
 
-					_radares.Add(r);
+					_radares.Add(radarSprite);
 				}
 			}
 		}
@@ -670,12 +670,12 @@ public class GuiMinimap : MonoBehaviour
 	public void removeRadar()
 	{
 		// Sprites are copied out before clearing so the lists are empty before Destroy runs.
-		GameObject[] TempRadares = new GameObject[_radares.Count];
+		GameObject[] oldRadares = new GameObject[_radares.Count];
 		int i = 0;
 		int total = _radares.Count;
-		foreach(GameObject r in _radares)
+		foreach(GameObject radarSprite in _radares)
 		{
-			TempRadares[i] = r;
+			oldRadares[i] = radarSprite;
 			i++;
         }
 
@@ -684,7 +684,7 @@ public class GuiMinimap : MonoBehaviour
 
 		for(int y = 0; y < total; y++)
         {
-			Destroy(TempRadares[y]);
+			Destroy(oldRadares[y]);
         }
 
 		foreach (RadarController radar in _speedRadarController.getRadares())
@@ -693,13 +693,13 @@ public class GuiMinimap : MonoBehaviour
 			{
 				_radaresPosition.Add(radar.transform.position);
 
-				GameObject r = Instantiate(_radar);
-				r.transform.parent = _rootAccessPoints.transform;
-				r.transform.localPosition = new Vector3(
+				GameObject radarSprite = Instantiate(_radar);
+				radarSprite.transform.parent = _rootAccessPoints.transform;
+				radarSprite.transform.localPosition = new Vector3(
 						radar.transform.position.x * _pointerMultiplicadorX,
 						radar.transform.position.z * _pointerMultiplicadorY, -0.1f);
 
-				_radares.Add(r);
+				_radares.Add(radarSprite);
 			}
 		}
 	}

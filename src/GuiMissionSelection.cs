@@ -187,8 +187,8 @@ public class GuiMissionSelection : MonoBehaviour
         
         if (Configuration.Instance.GetTutorialState() == eTutorialState.goselectmission)
         {
-            GuiTutorial gt = GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
-            gt.SetState(eTutorialState.godrive, gameObject);
+            GuiTutorial tutorial = GuiManager.Instance.AddGui("GuiTutorial").GetComponent<GuiTutorial>();
+            tutorial.SetState(eTutorialState.godrive, gameObject);
             _missionManager.MissionInfo.MissionType = eMission.arrive;
             _missionManager.MissionInfo.Number = 0;
         }
@@ -698,11 +698,11 @@ public class GuiMissionSelection : MonoBehaviour
             }
             _btnMission.SetActive(false);
 
-            Drag dr = _missionsContainer.GetComponent<Drag>();
+            Drag drag = _missionsContainer.GetComponent<Drag>();
             Vector3 pos = new Vector3(0, 4.5f, 0);
-            dr.setPointerDragUpPosition(pos);
-            dr.setUpPosition(-.75f);
-            dr.setDownPosition(_missionManager.GetMaxMissionNumber(_missionType) * 1.18f - 5);
+            drag.setPointerDragUpPosition(pos);
+            drag.setUpPosition(-.75f);
+            drag.setDownPosition(_missionManager.GetMaxMissionNumber(_missionType) * 1.18f - 5);
         }
     }
 

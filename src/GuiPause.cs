@@ -204,21 +204,21 @@ public class GuiPause : MonoBehaviour
 	{
 		if(Game.Instance.MissionManager.MissionInfo.MissionType == eMission.race)
 		{
-			RaceCarWayPoints rw = null;
-			while(rw == null){
-				rw = FindObjectOfType<RaceCarWayPoints> ();
+			RaceCarWayPoints raceWaypoints = null;
+			while(raceWaypoints == null){
+				raceWaypoints = FindObjectOfType<RaceCarWayPoints> ();
 				yield return null;
 			}
-			Vector3 lastpos = rw.GetWaypoint(0).position + Vector3.forward*10;
-			for(int i=0;i<rw.GetWaypointCount();i++)
+			Vector3 lastpos = raceWaypoints.GetWaypoint(0).position + Vector3.forward*10;
+			for(int i=0;i<raceWaypoints.GetWaypointCount();i++)
 			{
-				Vector3 actual = rw.GetWaypoint (i).position;
+				Vector3 actual = raceWaypoints.GetWaypoint (i).position;
 				if(Vector3.Distance(lastpos,actual)>5){
 					lastpos = actual;
 					_waypoints.Add(new Vector3(actual.x+despX,actual.z+despY,-0.05f)*escala);
 				}
 			}
-			_waypoints.Add(new Vector3(rw.GetWaypoint (0).position.x+despX,rw.GetWaypoint (0).position.z+despY,-0.05f)*escala);
+			_waypoints.Add(new Vector3(raceWaypoints.GetWaypoint (0).position.x+despX,raceWaypoints.GetWaypoint (0).position.z+despY,-0.05f)*escala);
 			_ruta.SetWidth (0.05f, 0.05f);
 			_ruta.SetVertexCount(_waypoints.Count);
 			_ruta.SetPositions(_waypoints.ToArray());
@@ -314,15 +314,15 @@ public class GuiPause : MonoBehaviour
 
 	private void activeZonesGifts()
 	{
-		SecretsGiftsManager sm = FindObjectOfType<SecretsGiftsManager>();
+		SecretsGiftsManager giftsManager = FindObjectOfType<SecretsGiftsManager>();
 
-		if(sm)
+		if(giftsManager)
 		{
-			List<SecretGift> lista = sm.getSecretGiftsActives();
+			List<SecretGift> lista = giftsManager.getSecretGiftsActives();
 
-			foreach(SecretGift sg in lista)
+			foreach(SecretGift gift in lista)
 			{
-				switch(sg.getZone())
+				switch(gift.getZone())
 				{
 				case eZone.port:
 					_portZone.SetActive(true);
@@ -400,9 +400,9 @@ public class GuiPause : MonoBehaviour
 	
 	private void createMissionsFreeridePointer()
 	{
-		MissionsFreeRideManager mfrm = FindObjectOfType<MissionsFreeRideManager>();
+		MissionsFreeRideManager missionsFreeRideManager = FindObjectOfType<MissionsFreeRideManager>();
 				
-		foreach(Vector3 posicion in mfrm.getAccessPositions())
+		foreach(Vector3 posicion in missionsFreeRideManager.getAccessPositions())
 		{
 			GameObject newMissionFreeride = Instantiate(_missionsFreeridePointer);
 			newMissionFreeride.transform.parent = _minimap.transform;
@@ -411,16 +411,16 @@ public class GuiPause : MonoBehaviour
 
 
 		//Creamos los Radares en el minimapa
-		SpeedRadarController src = FindObjectOfType<SpeedRadarController>();
-		List<RadarController> radars = src.getRadares();
+		SpeedRadarController speedRadarController = FindObjectOfType<SpeedRadarController>();
+		List<RadarController> radars = speedRadarController.getRadares();
 
-		foreach(RadarController rc in radars)
+		foreach(RadarController radar in radars)
 		{
-			if(rc.isActive())
+			if(radar.isActive())
 			{
 				GameObject newRadar = Instantiate(_radarPointer);
 				newRadar.transform.parent = _minimap.transform;
-				newRadar.transform.localPosition = new Vector3(rc.transform.position.x * _multiplicadorX, rc.transform.position.z * _multiplicadorY,-1);
+				newRadar.transform.localPosition = new Vector3(radar.transform.position.x * _multiplicadorX, radar.transform.position.z * _multiplicadorY,-1);
 			}
 		}
 	}

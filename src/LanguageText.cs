@@ -90,7 +90,7 @@ public class LanguageText : MonoBehaviour
 
 		// Setting a font material resets the text colour, so the colour is saved here and restored
 		// at the end.
-		Color prewColor = _text.color;
+		Color previousColor = _text.color;
 		
 		if (_isDefaultSetFont)
 		{
@@ -166,17 +166,17 @@ public class LanguageText : MonoBehaviour
 				_text.text = _text.text.ToUpper();
 		}
 
-		GetComponent<Renderer>().material.color = prewColor;
+		GetComponent<Renderer>().material.color = previousColor;
 	}
 
 	private string invertirOrden(string text)
 	{
-		string reverstStr = string.Empty;
+		string reversed = string.Empty;
 		for (int i = text.Length - 1; i >= 0; i--)
 		{
-			reverstStr += text[i];
+			reversed += text[i];
 		}
-		return reverstStr;
+		return reversed;
 	}
 
 }

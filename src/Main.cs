@@ -245,11 +245,11 @@ public class Main : MonoBehaviour, IBXListener
         {
             // Milliseconds until Saturday 12:00, ignoring minutes: Wednesday (3) at 15:00 gives 72
             // h minus 3 h, which is 69 h. Sunday counts as 6 days ahead.
-            int notifiticacionTime = (6 - (int)date.DayOfWeek) * 24 * 3600 * 1000;
-            int h = date.Hour - 12;
-            notifiticacionTime = notifiticacionTime - (h * 3600 * 1000);
+            int notificationTime = (6 - (int)date.DayOfWeek) * 24 * 3600 * 1000;
+            int hoursAfterNoon = date.Hour - 12;
+            notificationTime = notificationTime - (hoursAfterNoon * 3600 * 1000);
             NotificationsAdapter.GetInstance().removeNotification("WeekendofferNotification");
-            NotificationsAdapter.GetInstance().updateNotification("WeekendofferNotification", "Drive for Speed", BxAds.GetInstance().GetLanguageValue("notification_weekendoffer"), null, false, notifiticacionTime, 1, 0, 0, "ic_stat_notify_msg", null, null, 0xff0000);
+            NotificationsAdapter.GetInstance().updateNotification("WeekendofferNotification", "Drive for Speed", BxAds.GetInstance().GetLanguageValue("notification_weekendoffer"), null, false, notificationTime, 1, 0, 0, "ic_stat_notify_msg", null, null, 0xff0000);
         }
 
 
