@@ -19,7 +19,7 @@ public class BtnSafeBox : Gui
     private TextMesh _timer;
 
     private int _safeboxActivesCount;
-    private SafeBoxManager _sfb;
+    private SafeBoxManager _safeBoxManager;
     private Animator _animator;
 
     private const string EMPTY_BOOL = "Empty";
@@ -27,7 +27,7 @@ public class BtnSafeBox : Gui
     // Use this for initialization
     void Start()
     {
-        _sfb = new SafeBoxManager();
+        _safeBoxManager = new SafeBoxManager();
         _animator = GetComponent<Animator>();
         this.Init();
         // Remote Config can switch the feature off; the button removes itself after Init has
@@ -38,7 +38,7 @@ public class BtnSafeBox : Gui
 
     private void Init()
     {
-        _safeboxActivesCount = _sfb.getSafeBoxActives();
+        _safeboxActivesCount = _safeBoxManager.getSafeBoxActives();
 
         // With no boxes left the button greys out and the countdown starts.
         if (_safeboxActivesCount <= 0)
@@ -60,7 +60,7 @@ public class BtnSafeBox : Gui
 
     private IEnumerator iTimeControl()
     {
-        DateTime time = _sfb.getNexTimeActivePack();
+        DateTime time = _safeBoxManager.getNexTimeActivePack();
         _timer.gameObject.SetActive(true);
         // Ticks once a second until the next box time passes, then Init reevaluates availability.
         while (time > DateTime.Now)
@@ -86,7 +86,7 @@ public class BtnSafeBox : Gui
         // Presses with no box available do nothing.
         if (_safeboxActivesCount > 0)
         {
-            SafeboxReward pack = _sfb.getReward();
+            SafeboxReward pack = _safeBoxManager.getReward();
             var rewardGui = GuiManager.Instance.AddGui("GuiSafeboxReward");
             var reward = rewardGui.GetComponent<GuiSafeboxReward>();
             reward.setValues(pack);

@@ -83,7 +83,7 @@ public class GuiGameOver : MonoBehaviour {
 
 	private float _moneyToIncrement = 0;
 	private float _discountMoneyToIncrement = 0;
-	private float _monyToDecrement = 0;
+	private float _moneyToDecrement = 0;
 	private float _discountMoneyToDecrement = 0;
 	private float _totalRewarded;
 	private float _bonusRewarded;
@@ -346,8 +346,8 @@ public class GuiGameOver : MonoBehaviour {
 					_textBonus.text = ""+Configuration.Instance.NumberToString(Game.Instance.getPenalizationScore(),0);
 					_textBonusRenderer.material.color = Color.red;
 					_animator.Play("Crash");
-					_monyToDecrement = Game.Instance.getPenalizationScore();
-					_discountMoneyToDecrement = _monyToDecrement/60;
+					_moneyToDecrement = Game.Instance.getPenalizationScore();
+					_discountMoneyToDecrement = _moneyToDecrement/60;
 				}
 				_bonusState = eShowBonusState.finish;
 				// Once started, the finish stage calls this coroutine again every frame, so
@@ -384,7 +384,7 @@ public class GuiGameOver : MonoBehaviour {
 		{
 			IncrementMoney();
 		}
-		else if(_monyToDecrement < 0)
+		else if(_moneyToDecrement < 0)
 		{
 			DecrementMoney();
 		}
@@ -415,15 +415,15 @@ public class GuiGameOver : MonoBehaviour {
 	{
 		// Mirror of IncrementMoney for negative amounts: -9 or lower goes down in slices, anything
 		// between -9 and 0 is applied at once.
-		if(_monyToDecrement <= -9)
+		if(_moneyToDecrement <= -9)
 		{
-			_monyToDecrement -= _discountMoneyToDecrement;
+			_moneyToDecrement -= _discountMoneyToDecrement;
 			_bonusRewarded += _discountMoneyToDecrement;
 		}
 		else
 		{
-			_bonusRewarded += _monyToDecrement;
-			_monyToDecrement = 0;
+			_bonusRewarded += _moneyToDecrement;
+			_moneyToDecrement = 0;
 		}
 		_textTotalScore.text = "$ " + (Configuration.Instance.NumberToString(_totalRewarded+_bonusRewarded,0));
 	}
@@ -536,10 +536,10 @@ public class GuiGameOver : MonoBehaviour {
 			_animator.Play("StandBy");
 			if(_moneyToIncrement!=0)
 				_totalRewarded += _moneyToIncrement;
-			if(_monyToDecrement!=0)
-				_totalRewarded += _monyToDecrement;
+			if(_moneyToDecrement!=0)
+				_totalRewarded += _moneyToDecrement;
 			_moneyToIncrement = 0;
-			_monyToDecrement = 0;
+			_moneyToDecrement = 0;
 			_textTotalScore.text = "$ " + (Configuration.Instance.NumberToString(_totalRewarded+_bonusRewarded,0));
 		}
 

@@ -10,8 +10,8 @@ public class GuiItemsPosition : MonoBehaviour
 
 	bool _isMoved = false;
 	
-	float _frames = 0;
-	float _Maxframes = 1;
+	float _elapsed = 0;
+	float _duration = 1;
 	float _originalPos;
 
 	void Start()
@@ -32,19 +32,18 @@ public class GuiItemsPosition : MonoBehaviour
 		if (!_startInPosition)
 		{
 			_originalPos = transform.localPosition.y;
-			_frames = 0;
+			_elapsed = 0;
 
-			while (_frames < _Maxframes)
+			while (_elapsed < _duration)
 			{
-				// _frames builds up seconds, not frames, with the unscaled clock so the slide
-				// still runs while the game is paused; with _Maxframes = 1 it lasts about one
-				// second.
-				_frames += Time.unscaledDeltaTime;
+				// _elapsed builds up seconds with the unscaled clock so the slide still runs
+				// while the game is paused; with _duration = 1 it lasts about one second.
+				_elapsed += Time.unscaledDeltaTime;
 
 				Vector3 pos = transform.localPosition;
 				// Each step lerps from the current position rather than the start, so the move
 				// eases out and reaches the edge at t = 1.
-				pos.y = Mathf.Lerp(pos.y, GuiManager.Instance.GuiCamera.orthographicSize * Mathf.Sign(pos.y), _frames / _Maxframes);
+				pos.y = Mathf.Lerp(pos.y, GuiManager.Instance.GuiCamera.orthographicSize * Mathf.Sign(pos.y), _elapsed / _duration);
 				transform.localPosition = pos;
 
 				yield return null;
@@ -72,14 +71,14 @@ public class GuiItemsPosition : MonoBehaviour
 	/// </summary>
 	private IEnumerator RepositionExit()
 	{
-		_frames = 0;
+		_elapsed = 0;
 
-		while (_frames < _Maxframes)
+		while (_elapsed < _duration)
 		{
-			_frames += Time.deltaTime;
+			_elapsed += Time.deltaTime;
 
 			Vector3 pos = transform.localPosition;
-			pos.y = Mathf.Lerp(pos.y, _originalPos, _frames / _Maxframes);
+			pos.y = Mathf.Lerp(pos.y, _originalPos, _elapsed / _duration);
 			transform.localPosition = pos;
 
 			yield return null;

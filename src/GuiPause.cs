@@ -181,9 +181,9 @@ public class GuiPause : MonoBehaviour
 	private eControlSide _controlSide;
 
 	private eControls _originalControlType;
-	private eControlSide _originaSide;
+	private eControlSide _originalSide;
 
-	private bool _inTtutorial;
+	private bool _inTutorial;
 
 	private void Start()
 	{
@@ -244,13 +244,13 @@ public class GuiPause : MonoBehaviour
 
 		//Guardamos los valores iniciales del control
 		_originalControlType = Configuration.Instance.getControls();
-		_originaSide = Configuration.Instance.getControlSide();
+		_originalSide = Configuration.Instance.getControlSide();
 
 		//Comprobamos si estamos en el tutorial
 		if (Configuration.Instance.GetTutorialState () == eTutorialState.tutorialFinished)
-			_inTtutorial = false;
+			_inTutorial = false;
 		else
-			_inTtutorial = true;
+			_inTutorial = true;
 
 
 
@@ -842,7 +842,7 @@ public class GuiPause : MonoBehaviour
 		{
 			languajeText.ChangeLanguage();
 		}
-		if (_inTtutorial){
+		if (_inTutorial){
 			
 			_textMissionType.text = Configuration.Instance.GetLanguageValue ("tut_tutorial");
 			_textMissionDescription.text = Configuration.Instance.GetLanguageValue ("tut_tutorial_mision");
@@ -963,7 +963,7 @@ public class GuiPause : MonoBehaviour
 	private void OnDestroy()
     {
 		//Lanzamos evento si algun control a cambiado
-		if (_originalControlType != Configuration.Instance.getControls() || _originaSide != Configuration.Instance.getControlSide())
+		if (_originalControlType != Configuration.Instance.getControls() || _originalSide != Configuration.Instance.getControlSide())
 		{
 			int sessionControlsChanged = Configuration.Instance.GetControlsChanged();
 			if (sessionControlsChanged != 2)

@@ -18,18 +18,18 @@ public class ShowCoins : MonoBehaviour
 	private float coins1;
 	private float coins2;
 
-	private float auxcoins1;
-	private float auxcoins2;
+	private float shownCoins1;
+	private float shownCoins2;
 
 	void Start ()
 	{
 		coins1 = MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
 		coins2 = MyStore.Instance.FindCurrency(eCurrency.coin2).stock;
-		auxcoins1 = coins1;
-		auxcoins2 = coins2;
+		shownCoins1 = coins1;
+		shownCoins2 = coins2;
 
-		_coins1.text = Configuration.Instance.NumberToString(auxcoins1, 0);
-		_coins2.text = Configuration.Instance.NumberToString(auxcoins2, 0);
+		_coins1.text = Configuration.Instance.NumberToString(shownCoins1, 0);
+		_coins2.text = Configuration.Instance.NumberToString(shownCoins2, 0);
 	}
 
 	void Update () {
@@ -42,17 +42,17 @@ public class ShowCoins : MonoBehaviour
 		coins2 = MyStore.Instance.FindCurrency(eCurrency.coin2).stock;
 		// Lerp by deltaTime*2 closes about 2 units of the gap for every second of frame time, so
 		// the count slows as it nears the target.
-		auxcoins1 = Mathf.Lerp(auxcoins1, coins1, Time.deltaTime* 2);
-		auxcoins2 = Mathf.Lerp(auxcoins2, coins2, Time.deltaTime* 2);
+		shownCoins1 = Mathf.Lerp(shownCoins1, coins1, Time.deltaTime* 2);
+		shownCoins2 = Mathf.Lerp(shownCoins2, coins2, Time.deltaTime* 2);
 
 		// Añadir monedas
-		if (coins1 > auxcoins1)
+		if (coins1 > shownCoins1)
 		{
 			// Within 3 coins the count snaps to the real value, so the slowing Lerp settles
 			// exactly and the else branch can stop the animation.
-			if(coins1 - auxcoins1 <= 3)
+			if(coins1 - shownCoins1 <= 3)
 			{
-				auxcoins1 = coins1;
+				shownCoins1 = coins1;
 			}
 
 			if (_animatorCoinsSilver != null)
@@ -61,11 +61,11 @@ public class ShowCoins : MonoBehaviour
 			}
 		}
 		// Se suma directamente a lista de monedas
-		else if (coins1 < auxcoins1)
+		else if (coins1 < shownCoins1)
 		{
-			if(auxcoins1 - coins1 <= 3)
+			if(shownCoins1 - coins1 <= 3)
 			{
-				auxcoins1 = coins1;
+				shownCoins1 = coins1;
 			}
 		}
 		// no se añaden monedas
@@ -77,11 +77,11 @@ public class ShowCoins : MonoBehaviour
 			}
 		}
 
-		if (coins2 > auxcoins2)
+		if (coins2 > shownCoins2)
 		{
-			if(coins2 - auxcoins2 <= 3)
+			if(coins2 - shownCoins2 <= 3)
 			{
-				auxcoins2 = coins2;
+				shownCoins2 = coins2;
 			}
 
 			if (_animatorCoinsGold != null)
@@ -90,11 +90,11 @@ public class ShowCoins : MonoBehaviour
 			}
 		}
 		// Se suma directamente a lista de monedas
-		else if (coins2 < auxcoins2)
+		else if (coins2 < shownCoins2)
 		{
-			if(auxcoins2 - coins2 <= 3)
+			if(shownCoins2 - coins2 <= 3)
 			{
-				auxcoins2 = coins2;
+				shownCoins2 = coins2;
 			}
 		}
 		// no se añaden monedas
@@ -106,7 +106,7 @@ public class ShowCoins : MonoBehaviour
 			}
 		}
 
-		_coins1.text = Configuration.Instance.NumberToString(auxcoins1, 0);
-		_coins2.text = Configuration.Instance.NumberToString(auxcoins2, 0);
+		_coins1.text = Configuration.Instance.NumberToString(shownCoins1, 0);
+		_coins2.text = Configuration.Instance.NumberToString(shownCoins2, 0);
 	}
 }
