@@ -42,8 +42,8 @@ public class AccessMissionBills : MonoBehaviour {
 	{
 		if (pCollider.gameObject.tag == "Car")
 		{
-			GameObject lObj = GuiManager.Instance.AddGui("GuiAccessMissionFreeride");
-			lObj.GetComponent<GuiAccessMissionFreeride>().setMission(_missionNumber, eMission.bills);
+			GameObject lGuiAccess = GuiManager.Instance.AddGui("GuiAccessMissionFreeride");
+			lGuiAccess.GetComponent<GuiAccessMissionFreeride>().setMission(_missionNumber, eMission.bills);
 		}
 	}
 

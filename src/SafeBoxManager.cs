@@ -27,10 +27,10 @@ public class SafeBoxManager : MonoBehaviour {
 
 		System.DateTime actualDate = System.DateTime.Now;
 
-		int restulDias = (int)(actualDate.Subtract (dLastTime).TotalHours / BxAds.GetInstance().GetIntProperty("safebox_hours", 24));
+		int intervalsPassed = (int)(actualDate.Subtract (dLastTime).TotalHours / BxAds.GetInstance().GetIntProperty("safebox_hours", 24));
 
-		if (restulDias > 0) {
-			_actualBoxActivesCount = _actualBoxActivesCount + restulDias;
+		if (intervalsPassed > 0) {
+			_actualBoxActivesCount = _actualBoxActivesCount + intervalsPassed;
 			if (_actualBoxActivesCount > BxAds.GetInstance().GetIntProperty("safebox_max_cant", 1)) {
 				_actualBoxActivesCount = BxAds.GetInstance().GetIntProperty("safebox_max_cant", 1);
 			}

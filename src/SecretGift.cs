@@ -21,11 +21,11 @@ public class SecretGift : MonoBehaviour {
 	/// orphans its saved data.
 	/// </summary>
 	public void setIsActive(bool pValue) {
-		int aux = 0;
+		int savedValue = 0;
 		if (pValue) {
-			aux = 1;
+			savedValue = 1;
 		}
-		PlayerPrefs.SetInt("SecretGift" + transform.position, aux);
+		PlayerPrefs.SetInt("SecretGift" + transform.position, savedValue);
 		_isActive = pValue;
 		gameObject.SetActive(pValue);
 	}
@@ -80,9 +80,9 @@ public class SecretGift : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (!_camera) {
-			GameObject aux = GameObject.FindGameObjectWithTag("MainCamera");
-			if (aux) {
-				_camera = aux.transform;
+			GameObject cam = GameObject.FindGameObjectWithTag("MainCamera");
+			if (cam) {
+				_camera = cam.transform;
 			}
 			return;
 		}
@@ -95,8 +95,8 @@ public class SecretGift : MonoBehaviour {
 		// Gifts can only be collected in free-run missions.
 		if (other.gameObject.tag == "Car" && Game.Instance.MissionManager.MissionInfo.MissionType == MissionManagerReview.eMissionType.freeRun) {
 			setIsActive(false);
-			GameObject a = GuiManager.Instance.AddGui("GuiSecretObject");
-			a.GetComponent<GuiSecretObject>().setGiftType(_giftType);
+			GameObject gui = GuiManager.Instance.AddGui("GuiSecretObject");
+			gui.GetComponent<GuiSecretObject>().setGiftType(_giftType);
 			GetComponentInParent<SecretsGiftsManager>().removeSecretGiftActive(this);
 		}
 	}

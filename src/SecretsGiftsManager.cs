@@ -23,13 +23,13 @@ public class SecretsGiftsManager : MonoBehaviour {
         _HoursToGiftsRotation = BxAds.GetInstance().GetIntProperty("HoursToGiftsRotation", 6);
         _maxSecretGiftsActives = BxAds.GetInstance().GetIntProperty("MaxSecretGiftsActives", 3);
         _secretsGifts = GetComponentsInChildren<SecretGift>();
-        string aux = PlayerPrefs.GetString("LastGiftDate", string.Empty);
+        string lastGiftDate = PlayerPrefs.GetString("LastGiftDate", string.Empty);
         // With no saved date, or with the interval passed, a new set is rolled. Otherwise the
         // saved set is restored.
-        if (aux == string.Empty) {
+        if (lastGiftDate == string.Empty) {
             activeSecretObjects();
         } else {
-            _lastDateGiftsRotation = DateTime.Parse(aux);
+            _lastDateGiftsRotation = DateTime.Parse(lastGiftDate);
             if ((DateTime.Now - _lastDateGiftsRotation).TotalHours >= _HoursToGiftsRotation) {
                 activeSecretObjects();
             } else {
@@ -53,17 +53,17 @@ public class SecretsGiftsManager : MonoBehaviour {
                 _secretsGifts[i].setIsActive(true);
                 // Roll 1-100: 90 or less gives bills. With the store on, 91-99 gives ingots and
                 // 100 a mystery object. Without it, 91-99 gives bills.
-                int aux = UnityEngine.Random.Range(1, 101);
-                if (aux <= 90) {
+                int roll = UnityEngine.Random.Range(1, 101);
+                if (roll <= 90) {
                     _secretsGifts[i].setGiftType(eGiftType.bills);
                 } else if (Main.Instance.StoreIAP) {
-                    if (aux <= 99) {
+                    if (roll <= 99) {
                         _secretsGifts[i].setGiftType(eGiftType.ingots );
                     } else {
                         _secretsGifts[i].setGiftType(eGiftType.mysteryObject);
                     }
                 } else {
-                    if (aux <= 99) {
+                    if (roll <= 99) {
                         _secretsGifts[i].setGiftType(eGiftType.bills);
                     } else {
                         _secretsGifts[i].setGiftType(eGiftType.mysteryObject);
@@ -139,19 +139,19 @@ public class SecretsGiftsManager : MonoBehaviour {
                 if (_secretGiftsActives.Count == 0) {
                     reactiveSecretObjects();
                 } else {
-                    foreach (SecretGift CO in _secretsGifts) {
-                        CO.manageActivation();
+                    foreach (SecretGift gift in _secretsGifts) {
+                        gift.manageActivation();
                     }
                 }
             } else {
-                foreach (SecretGift CO in _secretGiftsActives) {
-                    CO.gameObject.SetActive(false);
+                foreach (SecretGift gift in _secretGiftsActives) {
+                    gift.gameObject.SetActive(false);
                 }
             }
         }
         else {
-            foreach (SecretGift CO in _secretGiftsActives) {
-                CO.gameObject.SetActive(false);
+            foreach (SecretGift gift in _secretGiftsActives) {
+                gift.gameObject.SetActive(false);
             }
         }
     }
