@@ -127,10 +127,10 @@ public class AchievementsManager : MonoBehaviour
         _firstMission = true;
     }
 
-    void onDrift(int i)
+    void onDrift(int pAmount)
     {
         // Only a value strictly above 10000 counts; exactly 10000 does not raise the flag.
-        if (i > 10000)
+        if (pAmount > 10000)
         {
             _unlockAchievementDrift10000 = true;
         }

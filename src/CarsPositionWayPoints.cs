@@ -46,9 +46,9 @@ public class CarsPositionWayPoints : MonoBehaviour
         // The car list is rebuilt together with the waypoints, so building the waypoints again
         // drops registered cars.
         _carList = new List<CarsPosition>();
-        foreach (Transform aux in transform)
+        foreach (Transform child in transform)
         {
-            _waypoints.Add(aux);
+            _waypoints.Add(child);
         }
     }
 
@@ -75,16 +75,16 @@ public class CarsPositionWayPoints : MonoBehaviour
         {
             createWaypointsList();
         }
-        CarsPosition aux = new CarsPosition();
-        aux.car = pCar;
-        aux.isPlayerCar = pIsPlayerCar;
+        CarsPosition carPosition = new CarsPosition();
+        carPosition.car = pCar;
+        carPosition.isPlayerCar = pIsPlayerCar;
         // Needs at least one child waypoint, otherwise _waypoints[0] throws. Laps start at 1.
-        aux.nextWaypoint = _waypoints[0];
-        aux.position = 0;
-        aux.nextWaypointRange = 0;
-        aux.waypointsCount = 0;
-        aux.laps = 1;
-        _carList.Add(aux);
+        carPosition.nextWaypoint = _waypoints[0];
+        carPosition.position = 0;
+        carPosition.nextWaypointRange = 0;
+        carPosition.waypointsCount = 0;
+        carPosition.laps = 1;
+        _carList.Add(carPosition);
     }
 
     /**

@@ -94,26 +94,26 @@ public class QuestContainer : MonoBehaviour {
 		// The template is shown while cloning so the copies start visible, then hidden again.
 		_eventDescription.gameObject.SetActive (true);
 
-		foreach (Text _text in _eventsDescriptions) {
-			Destroy(_text.gameObject);
+		foreach (Text eventText in _eventsDescriptions) {
+			Destroy(eventText.gameObject);
 		}
 		_eventsDescriptions = new List<Text> ();
 
 		float diff = _eventDescription.transform.localPosition.y;
 
-		foreach (EventQuest _event in _quest.Events) {
+		foreach (EventQuest eventQuest in _quest.Events) {
 			Text text = Instantiate( _eventDescription);
 			// Each row sits 25 units below the previous, starting one template offset from the
 			// template.
 			text.transform.parent = transform;
 			text.transform.localPosition = new Vector3 (_eventDescription.transform.localPosition.x,_eventDescription.transform.localPosition.y + diff,_eventDescription.transform.localPosition.z);
 			_eventsDescriptions.Add (text);
-			if (_event.Complete) {
+			if (eventQuest.Complete) {
 				text.color = Color.green;
 			} else {
 				text.color = Color.red;
 			}
-			text.text = _event.EventKey + " " + _event.getActualPoints() + "/" + _event.PointsToComplete;
+			text.text = eventQuest.EventKey + " " + eventQuest.getActualPoints() + "/" + eventQuest.PointsToComplete;
 			diff -= 25;
 		}
 		_eventDescription.gameObject.SetActive (false);

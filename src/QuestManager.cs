@@ -60,42 +60,42 @@ public class QuestManager : MonoBehaviour {
 		GameMessenger.RemoveListener (GameMessageType.cancelradar, onCancelRadar);
 	}
 
-	void onLamppost(int i){
-		_lamppost = _lamppost + i;
+	void onLamppost(int pAmount){
+		_lamppost = _lamppost + pAmount;
 	}
 
 
-	void onCrashedCar(int i){
-		_crashedCars = _crashedCars + i;
+	void onCrashedCar(int pAmount){
+		_crashedCars = _crashedCars + pAmount;
 	}
 
-	void onPedestrian(int i){
-		_pedestrians = _pedestrians + i;
+	void onPedestrian(int pAmount){
+		_pedestrians = _pedestrians + pAmount;
 	}
 
-	void onRadar(int i){
-		_radares = _radares + i;
+	void onRadar(int pAmount){
+		_radares = _radares + pAmount;
 	}
 
-	void onRamp(int i){
-		_ramps = _ramps + i;
+	void onRamp(int pAmount){
+		_ramps = _ramps + pAmount;
 	}
 
-	void onDrift(int i){
-		_drift = _drift + i;
+	void onDrift(int pAmount){
+		_drift = _drift + pAmount;
 	}
 
-	void onHangTime(int i){
-		_hangtime = _hangtime + i;
+	void onHangTime(int pAmount){
+		_hangtime = _hangtime + pAmount;
 		Debug.Log ("_hangtime: " + _hangtime);
 	}
 
-	void onDistance(int i){
-		_distance = _distance + i;
+	void onDistance(int pAmount){
+		_distance = _distance + pAmount;
 	}
 
-	void onOver180(int i){
-		_over180 = _over180 + i;
+	void onOver180(int pAmount){
+		_over180 = _over180 + pAmount;
 	}
 
 	void onExitIngame(){

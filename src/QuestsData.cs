@@ -268,14 +268,14 @@ public class Quest
 
 					} else {
 						//en caso de que el tiempo de la quest sea mayor a un dia
-						int active = _durationHours / 24;
+						int durationDays = _durationHours / 24;
 						int daysDiff = (int)actualDate.DayOfWeek - (int)_startDay;
-						if ((int)actualDate.DayOfWeek > (int)_startDay && daysDiff < active) {
+						if ((int)actualDate.DayOfWeek > (int)_startDay && daysDiff < durationDays) {
 							
 							System.TimeSpan todayTime = new System.TimeSpan (daysDiff,actualDate.Hour, actualDate.Minute, actualDate.Second);
 							actualDate = actualDate.Subtract (todayTime);
 							activeQuest (actualDate);
-						} else if ((int)actualDate.DayOfWeek < (int)_startDay && ((int)_startDay - 7 + active) > (int)actualDate.DayOfWeek) {
+						} else if ((int)actualDate.DayOfWeek < (int)_startDay && ((int)_startDay - 7 + durationDays) > (int)actualDate.DayOfWeek) {
 							// Handles windows that wrap past Saturday, e.g. start Saturday, 72
 							// hours, today Monday gives 1 + 1 = 2 days back.
 							daysDiff = (7 - (int)_startDay) + (int)actualDate.DayOfWeek;
@@ -300,8 +300,8 @@ public class Quest
 	/// Initializes the events with the Id of the quest and inits the state
 	/// </summary>
 	private void initEvents(){
-		foreach (EventQuest _event in Events) {
-			_event.initEvent (Id);
+		foreach (EventQuest eventQuest in Events) {
+			eventQuest.initEvent (Id);
 		}
 	}
 
@@ -329,8 +329,8 @@ public class Quest
 		if (_startDay != eDay.All) {
 			PlayerPrefs.SetInt (Id + "State", (int)QuestState.Upcoming);
 			State = QuestState.Upcoming;
-			foreach (EventQuest _event in Events) {
-				_event.resetEventQuest ();
+			foreach (EventQuest eventQuest in Events) {
+				eventQuest.resetEventQuest ();
 			}
 		}
 	}
@@ -338,9 +338,9 @@ public class Quest
 	public bool addPoints(string pEvent, int pPoints){
 		bool result = false;
 		if (State == QuestState.Actived) {
-			foreach (EventQuest _event in Events) {
-				if (_event.EventKey.ToLower () == pEvent.ToLower ()) {
-					result = _event.addPoints (pPoints);
+			foreach (EventQuest eventQuest in Events) {
+				if (eventQuest.EventKey.ToLower () == pEvent.ToLower ()) {
+					result = eventQuest.addPoints (pPoints);
 				}
 			}
 			// Returns whether the whole quest is complete, not whether this event completed.
@@ -355,8 +355,8 @@ public class Quest
 	private bool getIsComplete(){
 		bool result = true;
 
-		foreach (EventQuest _event in Events){
-			if (!_event.Complete) {
+		foreach (EventQuest eventQuest in Events){
+			if (!eventQuest.Complete) {
 				result = false;
 			}
 		}
@@ -379,8 +379,8 @@ public class Quest
 
 		// A failed quest loses all event progress so the next window starts from zero.
 		if (pValue == QuestState.Failed) {
-			foreach (EventQuest _event in Events) {
-				_event.resetEventQuest ();
+			foreach (EventQuest eventQuest in Events) {
+				eventQuest.resetEventQuest ();
 			}
 		}
 
@@ -422,9 +422,9 @@ public class Quest
 		float actual = 0;
 
 		//calucla el percentage
-		foreach (EventQuest _event in Events) {
-			sum += _event.PointsToComplete;
-			actual += _event.getActualPoints ();
+		foreach (EventQuest eventQuest in Events) {
+			sum += eventQuest.PointsToComplete;
+			actual += eventQuest.getActualPoints ();
 		}
 		// With no events, or all goals at 0, sum is 0 and the result is not a number.
 		result = actual / sum;

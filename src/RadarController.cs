@@ -32,19 +32,19 @@ public class RadarController : MonoBehaviour {
 	void OnTriggerEnter(Collider collider) {
 		if (_active) {
 			if (collider.gameObject.tag == "Car") {
-				GameObject go = GuiManager.Instance.AddGui("GuiSpeedRadar");
+				GameObject guiSpeedRadar = GuiManager.Instance.AddGui("GuiSpeedRadar");
 				// Only passes above 200 km/h pay the reward and turn the radar off for good.
 				// Slower passes just show the speed with no reward.
 				if (Game.Instance.CarController.VeloKmh > 200 ) {
 					_active = false;
 					FindObjectOfType<QuestManager>().SetRadarActive(_id, false); 
 					GameMessenger.Broadcast(GameMessageType.radar, 1);
-					go.GetComponent<GuiSpeedRadar>().setVelocity((int)Game.Instance.CarController.VeloKmh, _reward,true);
+					guiSpeedRadar.GetComponent<GuiSpeedRadar>().setVelocity((int)Game.Instance.CarController.VeloKmh, _reward,true);
 					_flash.Flash();
 					MyStore.Instance.GiveCoins(_reward, eCurrency.coin1);
 					FindObjectOfType<GuiMinimap>().removeRadar();
 				} else {
-					go.GetComponent<GuiSpeedRadar>().setVelocity((int) Game.Instance.CarController.VeloKmh, 0,false);
+					guiSpeedRadar.GetComponent<GuiSpeedRadar>().setVelocity((int) Game.Instance.CarController.VeloKmh, 0,false);
 				}
 			}
 			_lights.SetActive(_active);

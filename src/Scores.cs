@@ -30,9 +30,9 @@ public class Scores
         return PlayerPrefs.GetInt("Distance", 0);
     }
 
-    public void reportDistance(int pScore)
+    public void reportDistance(int pDistance)
     {
-        PlayerPrefs.SetInt("Distance", PlayerPrefs.GetInt("Distance", 0) + pScore);
+        PlayerPrefs.SetInt("Distance", PlayerPrefs.GetInt("Distance", 0) + pDistance);
     }
 
 

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 public class SpeedRadarController : MonoBehaviour {
 	[SerializeField] private RadarController[] _radares;
 
-	private GuiMinimap _gm;
+	private GuiMinimap _minimap;
 
 	// Use this for initialization
 	void Start () {
-		_gm = FindObjectOfType<GuiMinimap>();
+		_minimap = FindObjectOfType<GuiMinimap>();
 	}
 
 	void Update () {
