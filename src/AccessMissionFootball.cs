@@ -20,7 +20,7 @@ public class AccessMissionFootball : MonoBehaviour {
     private void OnTriggerEnter (Collider pCollider) {
         if (pCollider.gameObject.tag == "Car") {
             // The name must match the one destroyed on exit.
-            GameObject pointMission = GuiManager.Instance.AddGui ("GuiAccessFootball");
+            GuiManager.Instance.AddGui ("GuiAccessFootball");
         }
     }
     private void OnTriggerExit (Collider pCollider) {

@@ -60,8 +60,7 @@ public class CarsPositionWayPoints : MonoBehaviour
         // An index at or past the count returns null; a negative index still throws.
         if (_waypoints.Count > index)
         {            
-            Transform aux = _waypoints[index];            
-            return aux;
+            return _waypoints[index];
         }
         return null;
     }

@@ -28,9 +28,7 @@ public class RaceCarWayPoints : MonoBehaviour {
 			index = index - _waypoints.Count;
 		}
 
-		Transform t = _waypoints [index];
-
-		return t;
+		return _waypoints [index];
 	}
 
 	public int GetWaypointCount(){

@@ -45,9 +45,8 @@ public class SecretGift : MonoBehaviour {
     }
 
     public void setGiftType(eGiftType pValue) {
-        eGiftType aux = pValue;
-        PlayerPrefs.SetInt("SecretGiftType" + transform.position, (int)aux);
-        setIcon(aux);
+        PlayerPrefs.SetInt("SecretGiftType" + transform.position, (int)pValue);
+        setIcon(pValue);
     }
 
     /// <summary>

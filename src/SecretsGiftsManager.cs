@@ -90,8 +90,7 @@ public class SecretsGiftsManager : MonoBehaviour {
     private void reactiveSecretObjects() {
         foreach (SecretGift item in _secretsGifts) {
             item.manageActivation();
-            bool a = item.getIsActive();
-            if (a) {
+            if (item.getIsActive()) {
                 _secretGiftsActives.Add(item);
             } else {
                 item.gameObject.SetActive(false);
