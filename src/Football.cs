@@ -39,7 +39,7 @@ public class Football : MonoBehaviour {
 		}else{
 			_goalsTwo++;
 		}
-        _explosion = (GameObject)Instantiate(_explosionPrefab,pCollider.transform.position,Quaternion.identity);
+        _explosion = Instantiate(_explosionPrefab,pCollider.transform.position,Quaternion.identity);
 		ballReposition (pCollider);
 	}
 

@@ -256,7 +256,7 @@ public class Quest
 
 				// Failed quests, and upcoming ones never activated or whose last window has
 				// passed, may start a new window.
-				if (State == QuestState.Failed || ((int)State == (int)QuestState.Upcoming && (PlayerPrefs.GetString(Id + "DateTimeActive",string.Empty) == string.Empty ||  actualDate.Subtract (activeDate).TotalHours > _durationHours))) {
+				if (State == QuestState.Failed || (State == QuestState.Upcoming && (PlayerPrefs.GetString(Id + "DateTimeActive",string.Empty) == string.Empty ||  actualDate.Subtract (activeDate).TotalHours > _durationHours))) {
 					
 					if ((int)actualDate.DayOfWeek == (int)_startDay && actualDate.TimeOfDay.TotalHours <= _durationHours) {
 

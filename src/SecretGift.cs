@@ -60,13 +60,13 @@ public class SecretGift : MonoBehaviour {
         Vector3 pos = transform.position + Vector3.up * 1.5f;
         switch (pValue) {
             case eGiftType.bills:
-                _icon = Instantiate(_billsIcon, pos, Quaternion.identity) as GameObject;
+                _icon = Instantiate(_billsIcon, pos, Quaternion.identity);
                 break;
             case eGiftType.ingots:
-                _icon = Instantiate(_ingotIcon, pos, Quaternion.identity) as GameObject;
+                _icon = Instantiate(_ingotIcon, pos, Quaternion.identity);
                 break;
             case eGiftType.mysteryObject:
-                _icon = Instantiate(_mysteryIcon, pos, Quaternion.identity) as GameObject;
+                _icon = Instantiate(_mysteryIcon, pos, Quaternion.identity);
                 break;
         }
         _icon.transform.parent = transform;
