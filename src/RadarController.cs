@@ -35,7 +35,7 @@ public class RadarController : MonoBehaviour {
 				GameObject guiSpeedRadar = GuiManager.Instance.AddGui("GuiSpeedRadar");
 				// Only passes above 200 km/h pay the reward and turn the radar off for good.
 				// Slower passes just show the speed with no reward.
-				if (Game.Instance.CarController.VeloKmh > 200 ) {
+				if (Game.Instance.CarController.VeloKmh > Common.cVelocityRadar ) {
 					_active = false;
 					FindObjectOfType<QuestManager>().SetRadarActive(_id, false); 
 					GameMessenger.Broadcast(GameMessageType.radar, 1);

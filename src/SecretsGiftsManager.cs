@@ -20,8 +20,8 @@ public class SecretsGiftsManager : MonoBehaviour {
     void Start () {
         // The rotation interval and the maximum number of gifts come from remote properties, with
         // defaults of 6 hours and 3 gifts.
-        _HoursToGiftsRotation = BxAds.GetInstance().GetIntProperty("HoursToGiftsRotation", 6);
-        _maxSecretGiftsActives = BxAds.GetInstance().GetIntProperty("MaxSecretGiftsActives", 3);
+        _HoursToGiftsRotation = BxAds.GetInstance().GetIntProperty("HoursToGiftsRotation", Common.HoursToGiftsRotation);
+        _maxSecretGiftsActives = BxAds.GetInstance().GetIntProperty("MaxSecretGiftsActives", Common.MaxSecretGiftsActives);
         _secretsGifts = GetComponentsInChildren<SecretGift>();
         string lastGiftDate = PlayerPrefs.GetString("LastGiftDate", string.Empty);
         // With no saved date, or with the interval passed, a new set is rolled. Otherwise the
