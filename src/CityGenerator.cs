@@ -28,7 +28,7 @@ public class CityGenerator : MonoBehaviour {
         {
             for (int j = 0; j < _matrix_Z; j++)
             {
-                GameObject aux;
+                GameObject block;
                 // Parks fill the centre 2×2 cells when both sizes are even; for 6 × 4 that is i in
                 // {2,3} and j in {1,2}. With an odd size the half is fractional, so no cell
                 // matches.
@@ -38,25 +38,25 @@ public class CityGenerator : MonoBehaviour {
                     {
                         // Cell (i, j) sits at (i, j) times _blockSize, so the grid grows from the
                         // origin along +X and +Z.
-                        aux = Instantiate(_parkBlock, new Vector3(i * _blockSize, 0, j * _blockSize), Quaternion.identity);
+                        block = Instantiate(_parkBlock, new Vector3(i * _blockSize, 0, j * _blockSize), Quaternion.identity);
                     }
                     else
                     {
-                        aux = Instantiate(_cityBlock, new Vector3(i * _blockSize, 0, j * _blockSize), Quaternion.identity);
+                        block = Instantiate(_cityBlock, new Vector3(i * _blockSize, 0, j * _blockSize), Quaternion.identity);
                     }
                 }
                 else
                 {
-                    aux = Instantiate(_cityBlock, new Vector3(i * _blockSize, 0, j * _blockSize), Quaternion.identity);
+                    block = Instantiate(_cityBlock, new Vector3(i * _blockSize, 0, j * _blockSize), Quaternion.identity);
                 }
-                aux.transform.parent = _city.transform;
+                block.transform.parent = _city.transform;
             }
 
         }
-        GameObject aux2 = (GameObject)Instantiate(EndColliders);
+        GameObject endColliders = (GameObject)Instantiate(EndColliders);
         // The scale is the cell counts, not the world size; 6 × 4 gives (6, 1, 4) and _blockSize
         // is not applied.
-        aux2.transform.localScale = new Vector3(_matrix_X, 1, _matrix_Z);
-        aux2.transform.parent = _city.transform;
+        endColliders.transform.localScale = new Vector3(_matrix_X, 1, _matrix_Z);
+        endColliders.transform.parent = _city.transform;
     }
 }

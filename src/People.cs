@@ -39,9 +39,9 @@ public class People : MonoBehaviour {
                     checkCollision();
                     // A roll of exactly 23 out of 3500 makes the pedestrian turn around early, so
                     // turns don't all come at the limits.
-                    int aux = Random.Range(0, 3500);
+                    int turnRoll = Random.Range(0, 3500);
                     if (Vector3.Distance(_bodyActive.transform.position, _objectivePosition.transform.position) > 2
-                        && aux != 23) {
+                        && turnRoll != 23) {
                         // A Lerp factor of deltaTime * velocity * 0.01 means the pace slows as the
                         // body gets close. Without the 2-unit cutoff it would never arrive.
                         _bodyActive.transform.position = Vector3.Lerp(_bodyActive.transform.position, 

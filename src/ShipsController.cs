@@ -18,9 +18,9 @@ public class ShipsController : MonoBehaviour {
         // Removing each waypoint once used means no two ships start at the same one. This needs at
         // least as many waypoints as ships.
         foreach (Ships ship in _ships) {
-            ShipsWaypoints aux = _shipsWaypoints[Random.Range(0, _shipsWaypoints.Count)];
-            ship.startNavigation(aux);
-            _shipsWaypoints.Remove(aux);
+            ShipsWaypoints startWaypoint = _shipsWaypoints[Random.Range(0, _shipsWaypoints.Count)];
+            ship.startNavigation(startWaypoint);
+            _shipsWaypoints.Remove(startWaypoint);
         }
 	}
 	
