@@ -157,9 +157,9 @@ public class CarAccesories : MonoBehaviour
     /// </summary>
     public void SetSpoiler(int pIndex)
     {
-        foreach (CarAccesory car in _spoilers)
+        foreach (CarAccesory spoiler in _spoilers)
         {
-            car.Accesory.SetActive(false);
+            spoiler.Accesory.SetActive(false);
         }
         if (_spoilers.Length > 0)
             _spoilers[pIndex].Accesory.SetActive(true);
@@ -169,9 +169,9 @@ public class CarAccesories : MonoBehaviour
 
     public void SetExhaust(int pIndex)
     {
-        foreach (CarAccesory car in _exhausts)
+        foreach (CarAccesory exhaust in _exhausts)
         {
-            car.Accesory.SetActive(false);
+            exhaust.Accesory.SetActive(false);
         }
         if (_exhausts.Length > 0)
             _exhausts[pIndex].Accesory.SetActive(true);
@@ -196,15 +196,15 @@ public class CarAccesories : MonoBehaviour
     /// </summary>
     public StorePrice getStorePrice(eAccesory pAccesory, int pIndex)
     {
-        StorePrice temp = null;
+        StorePrice price = null;
         switch (pAccesory)
         {
-            case eAccesory.paint: temp = _paints[pIndex].StorePrices[0]; break;
-            case eAccesory.spoiler: temp = _spoilers[pIndex].StorePrices[0]; break;
-            case eAccesory.exhaust: temp = _exhausts[pIndex].StorePrices[0]; break;
-            case eAccesory.wheel: temp = _wheels[pIndex].StorePrices[0]; break;
+            case eAccesory.paint: price = _paints[pIndex].StorePrices[0]; break;
+            case eAccesory.spoiler: price = _spoilers[pIndex].StorePrices[0]; break;
+            case eAccesory.exhaust: price = _exhausts[pIndex].StorePrices[0]; break;
+            case eAccesory.wheel: price = _wheels[pIndex].StorePrices[0]; break;
 
         }
-        return temp;
+        return price;
     }
 }

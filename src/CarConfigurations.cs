@@ -34,16 +34,16 @@ public class CarConfigurations
     /// </summary>
     public int getAccesory(eCar pCar, eAccesory pAccesory)
     {
-        int temp = 0;
+        int index = 0;
         switch (pAccesory)
         {
-            case eAccesory.paint: temp = PlayerPrefs.GetInt("CP" + (int)pCar, 0); break;
-            case eAccesory.spoiler: temp = PlayerPrefs.GetInt("CS" + (int)pCar, 0); break;
-            case eAccesory.exhaust: temp = PlayerPrefs.GetInt("CE" + (int)pCar, 0); break;
-            case eAccesory.wheel: temp = PlayerPrefs.GetInt("CW" + (int)pCar, 0); break;
-            case eAccesory.upgradeKit: temp = PlayerPrefs.GetInt("CU" + pCar.ToString(), 0); break;
+            case eAccesory.paint: index = PlayerPrefs.GetInt("CP" + (int)pCar, 0); break;
+            case eAccesory.spoiler: index = PlayerPrefs.GetInt("CS" + (int)pCar, 0); break;
+            case eAccesory.exhaust: index = PlayerPrefs.GetInt("CE" + (int)pCar, 0); break;
+            case eAccesory.wheel: index = PlayerPrefs.GetInt("CW" + (int)pCar, 0); break;
+            case eAccesory.upgradeKit: index = PlayerPrefs.GetInt("CU" + pCar.ToString(), 0); break;
         }
-        return temp;
+        return index;
 
     }
 
