@@ -36,12 +36,12 @@ public class ResourcesLoader : MonoBehaviour {
 
 		// Non-persistent prefabs are created then destroyed at once, only to load them; persistent
 		// ones need a Main object in the scene.
-		GameObject cach =  (GameObject)Instantiate (Resources.Load (pName));
+		GameObject instance =  (GameObject)Instantiate (Resources.Load (pName));
 		if (pPersist) {
-			cach.name = pName;
-			cach.transform.parent = GameObject.Find ("Main").transform;
+			instance.name = pName;
+			instance.transform.parent = GameObject.Find ("Main").transform;
 		} else {
-			Destroy(cach);
+			Destroy(instance);
 		}
 
 	}

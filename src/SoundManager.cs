@@ -102,8 +102,8 @@ public class SoundManager : MonoBehaviour {
 		}
 
 		// Retries every 0.1 s until the in-game scene has a MissionManager.
-		MissionManager mm = Game.Instance.MissionManager;
-		if(mm) {
+		MissionManager missionManager = Game.Instance.MissionManager;
+		if(missionManager) {
 			switch (Game.Instance.MissionManager.MissionInfo.MissionType) {
 				case eMission.freeride:
 				playSong(_songs[1]);

@@ -34,20 +34,20 @@ public class SpawnPointHandler : MonoBehaviour{
 				playerOrientationSpawnPoints.Add(_SpawnPoints[i]);
 			}
 		}
-		SpawnPoint[] points = new SpawnPoint[pointList.Count];
-			    		points = pointList.ToArray();
+		SpawnPoint[] radiusPoints = new SpawnPoint[pointList.Count];
+			    		radiusPoints = pointList.ToArray();
 	
-		SpawnPoint[] points2 = new SpawnPoint[playerOrientationSpawnPoints.Count];
-			    		points2 = playerOrientationSpawnPoints.ToArray();
+		SpawnPoint[] orientationPoints = new SpawnPoint[playerOrientationSpawnPoints.Count];
+			    		orientationPoints = playerOrientationSpawnPoints.ToArray();
 
 		if(random == 0){
-				if (points.Length > 0){
-					return points[UnityEngine.Random.Range(0,points.Length)];
+				if (radiusPoints.Length > 0){
+					return radiusPoints[UnityEngine.Random.Range(0,radiusPoints.Length)];
 				}
 				return null;
 			}else{
-				if (points2.Length > 0){
-					return points2[UnityEngine.Random.Range(0,points2.Length)];
+				if (orientationPoints.Length > 0){
+					return orientationPoints[UnityEngine.Random.Range(0,orientationPoints.Length)];
 				}
 				return null;
 			}
