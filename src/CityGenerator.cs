@@ -53,7 +53,7 @@ public class CityGenerator : MonoBehaviour {
             }
 
         }
-        GameObject endColliders = (GameObject)Instantiate(EndColliders);
+        GameObject endColliders = Instantiate(EndColliders);
         // The scale is the cell counts, not the world size; 6 × 4 gives (6, 1, 4) and _blockSize
         // is not applied.
         endColliders.transform.localScale = new Vector3(_matrix_X, 1, _matrix_Z);

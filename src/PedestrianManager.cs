@@ -44,9 +44,7 @@ public class PedestrianManager : MonoBehaviour {
 		for (int i = 0; i < 200; i++) {
 			GameObject go = Instantiate(  _pedestrianPrefab,
 			                            	_car.position + new Vector3(-100 + Random.Range (0, 200), 0 , -100 + Random.Range (0, 200)) ,
-			                            	Quaternion.Euler(new Vector3(0, Random.Range(0,4) * 90, 0)))
-
-				as GameObject;
+			                            	Quaternion.Euler(new Vector3(0, Random.Range(0,4) * 90, 0)));
 			_pedestrians.Add(go.transform);
 		}
 		Move();
