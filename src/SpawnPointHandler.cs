@@ -34,11 +34,9 @@ public class SpawnPointHandler : MonoBehaviour{
 				playerOrientationSpawnPoints.Add(_SpawnPoints[i]);
 			}
 		}
-		SpawnPoint[] radiusPoints = new SpawnPoint[pointList.Count];
-			    		radiusPoints = pointList.ToArray();
+		SpawnPoint[] radiusPoints = pointList.ToArray();
 	
-		SpawnPoint[] orientationPoints = new SpawnPoint[playerOrientationSpawnPoints.Count];
-			    		orientationPoints = playerOrientationSpawnPoints.ToArray();
+		SpawnPoint[] orientationPoints = playerOrientationSpawnPoints.ToArray();
 
 		if(random == 0){
 				if (radiusPoints.Length > 0){
